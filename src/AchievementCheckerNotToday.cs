@@ -1,0 +1,14 @@
+using ElvaRen.Framework;
+using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using UnityEngine;
+
+public class AchievementCheckerNotToday : AchievementChecker {
+	private void Start() {
+	    MessageSystem.Register<LemmyRevive>(OnRevive);
+	}
+
+    private void OnRevive(LemmyRevive message)
+    {
+        AchievementReference.AwardAchievement();
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using ElvaRen.Framework;
+using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+
+/// <summary>
+/// Asks the camera system to go back to its default controller.
+/// </summary>
+public class ActionCameraSetDefault : BaseAction {
+	
+	protected override void DoOnActivate(){
+		base.DoOnActivate ();
+
+		MessageSystem.Send (new ChangeToDefaultCamController());
+	}
+	
+}

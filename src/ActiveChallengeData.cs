@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ActiveChallengeData 
+{
+    public string challengeID = string.Empty;
+    public int progress = 0;
+}

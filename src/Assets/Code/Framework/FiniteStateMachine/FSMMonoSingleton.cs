@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Code.Framework.FiniteStateMachine 
+{
+	/// <summary>
+	/// This class has no members.
+	/// </summary>
+	class FSMMonoSingleton
+	{
+	}
+}

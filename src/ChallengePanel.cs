@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ChallengePanel : MonoBehaviour 
+{
+
+
+	void Start () 
+	{
+
+	}
+	
+	void Update () 
+	{
+
+	}
+
+}

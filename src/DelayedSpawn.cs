@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class DelayedSpawn : MonoBehaviour
+{
+    public Transform objectToSpawn;
+    public float spawnDelay = 1.0f;
+    private float spawnTimer;
+
+    public bool despawnWhenDone = true;
+    /// <summary>
+    /// Pooled objects restart their delay each time they are spawned.
+    /// </summary>
+    void OnSpawned()
+    {
+        spawnTimer = 0.0f;
+    }
+    void Update()
+    {
+        spawnTimer += Time.deltaTime;
+        if (spawnTimer >= spawnDelay)
+        {
+            PoolManager.generalPool.Spawn(this.objectToSpawn, transform.position, transform.rotation);
+            // With despawnWhenDone off, the object spawns again on every frame after the delay.
+            if (despawnWhenDone)
+            {
+                PoolManager.generalPool.Despawn(transform);
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Assets.Code.Framework.Social;
+using ElvaRen.Framework;
+using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+
+namespace ElvaRen.Framework
+{
+    /// <summary>
+    /// Shows the local player's own picture. It takes IdentityHandler.Me on every enable and again
+    /// whenever a social connection succeeds.
+    /// </summary>
+    public class MyImageController : MonoBehaviour {
+
+        [SerializeField]
+        private UITexture uiTexture;
+        [SerializeField]
+        private Texture defaultTexture;
+
+        [SerializeField]
+        private SocialAccount _SocialAccount;
+        [SerializeField]
+        private bool _useSpecificSocialAccount;
+
+        public SocialAccount SocialAccount { set { _SocialAccount = value; } }
+
+        private void Start() {
+            if (uiTexture == null) {
+                uiTexture = GetComponent<UITexture>();
+            }
+            MessageSystem.Register<ConnectionSucceeded>(OnConnect);
+        }
+
+        private void OnEnable() {
+            Person = MonoSingleton<IdentityHandler>.Instance.Me;
+        }
+
+        private void OnConnect(ConnectionSucceeded message) {
+            Person = message.Me;
+        }
+
+	    /// <summary>
+	    /// Write-only. Only Facebook gets a coroutine load here; every other network goes through
+	    /// GetImageTexture.
+	    /// </summary>
+	    public Person Person {
+                set
+                {
+                    uiTexture.material = null;
+                    uiTexture.mainTexture = defaultTexture;
+
+                 if (value != null)
+                 {
+                     if (value.Network == SocialAccount.Facebook)
+                         MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadFBTexture(ImageFound, defaultTexture));
+                     else
+                         value.GetImageTexture(ImageFound, defaultTexture);
+                 }
+                }
+        }
+
+        private void ImageFound(Texture texture) {
+            uiTexture.mainTexture = texture;
+        }
+    }
+}

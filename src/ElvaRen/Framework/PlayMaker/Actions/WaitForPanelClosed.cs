@@ -1,0 +1,44 @@
+using System;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace ElvaRen.Framework.PlayMaker.Actions
+{
+	[ActionCategory("ElvaRen")]
+	public class WaitForPanelClosed : FsmStateAction {
+		[UIHint(UIHint.FsmGameObject)]
+		[RequiredField]
+		public FsmGameObject panel;
+		private UICachedPanel cachedPanel;
+
+		public WaitForPanelClosed(){
+		}
+
+		public override void Reset(){
+			this.panel = (FsmGameObject)null;
+			this.cachedPanel = (UICachedPanel)null;
+		}
+
+		/// <summary>
+		/// Polls IsClosed after each frame's updates. A panel without UICachedPanel finishes on the
+		/// first late update instead of waiting forever.
+		/// </summary>
+		public override void OnLateUpdate(){
+			if((UnityEngine.Object)this.cachedPanel != (UnityEngine.Object)null){
+				if(!this.cachedPanel.IsClosed)
+					return;
+				this.Finish();
+			}else{
+				this.Finish();
+			}
+		}
+		
+		public override void OnEnter(){
+			if(this.panel != null && (UnityEngine.Object)this.panel.Value != (UnityEngine.Object)null){
+				this.cachedPanel = this.panel.Value.GetComponent<UICachedPanel>();
+			}else{
+				this.Finish();
+			}
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using HutongGames.PlayMaker;
+using ElvaRen.Tentacles2Touch;
+using Tentacles2Shared.PlayMaker;
+
+namespace ElvaRen.Tentacles2Shared.PlayMaker.Actions
+{
+    [ActionCategory("ElvaRen")]
+    public class GetItemType : FsmStateAction
+    {
+        [RequiredField]
+        public PowerSelector power;
+        [RequiredField]
+        [UIHint(UIHint.Variable)]
+        public FsmObject storePower;
+        
+        public override void Reset()
+        {
+            power = null;
+            storePower = null;
+        }
+
+        public override void OnEnter()
+        {
+            // The explicit cast throws if GetPower returns something that is not an ItemType.
+            storePower.Value = (ItemType)power.GetPower();
+
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using ElvaRen.Framework;
+
+namespace ElvaRen.Tentacles2Touch
+{
+	public class TombstonePickup : MonoBehaviour {
+
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine ;
+
+/// <summary>
+/// Restricted to enum types, marking them for flag-style editing in the inspector.
+/// </summary>
+[global::System.AttributeUsage(global::System.AttributeTargets.Enum)]
+public class EnumMaskAttribute : PropertyAttribute
+{
+}

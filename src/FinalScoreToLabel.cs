@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class FinalScoreToLabel : MonoBehaviour
+{
+	public UILabel label;
+	public int CurrentScore;
+	public float CurrentProgress;
+	public float CountingSpeed = 5;
+
+	/// <summary>
+	/// Starts counting at the first tier's eye target and climbs one per step toward the ripped-eye
+	/// total.
+	/// </summary>
+	private void OnEnable ()
+	{
+		if(SessionHandler.GameSession.initialTier != null)
+		{
+			CurrentScore = SessionHandler.GameSession.initialTier.RequiredEyesToComplete;
+			label.text = CurrentScore.ToString();
+			CurrentProgress = Time.realtimeSinceStartup;
+		}
+	}
+
+	private void Update ()
+	{
+		// Counts only upward, so a total below the start value is never reached and counting never
+		// stops.
+		if(SessionHandler.GameSession.initialTier != null && CurrentScore != SessionHandler.GameSession.RippedEyes)
+		{
+			// One increment every 1/CountingSpeed seconds of real time, e.g. five per second at
+			// the default speed.
+			if (Time.realtimeSinceStartup - CurrentProgress > (1 / CountingSpeed))
+			{
+				CurrentScore++;
+				CurrentProgress = Time.realtimeSinceStartup;
+			}
+			label.text = CurrentScore.ToString();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HealLemmyAction : BaseAction
+{
+
+    protected override void DoOnActivate()
+    {
+        
+    }
+
+}

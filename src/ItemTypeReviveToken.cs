@@ -1,0 +1,6 @@
+using ElvaRen.Framework;
+
+[System.Serializable, Category("Items")]
+public class ItemTypeReviveToken : ItemType
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+
+public class MaterializeAfterRespawnAction : BaseAction
+{
+    protected override void DoOnActivate()
+    {
+        base.DoOnActivate();
+        ElvaRen.Framework.MessageSystem.Send(new MaterializeAfterRespawn());
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnCreatureKilledCondition : BaseCondition {
+
+	void OnEnemyDeath()
+	{
+		SetConditionStatus(true);
+	}
+}

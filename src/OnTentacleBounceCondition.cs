@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnTentacleBounceCondition : BaseCondition
+{
+	void OnTentacleBounce(GameObject tip) 
+	{
+		SetConditionStatus(true);
+	}
+}

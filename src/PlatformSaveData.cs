@@ -1,0 +1,7 @@
+[System.Serializable]
+public class PlatformSaveData
+{
+    public bool MusicOn;
+    public bool SoundOn;
+    public bool HasShownCrossPromotion;
+}

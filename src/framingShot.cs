@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public sealed class framingShot
+{
+	private const float EXTREME_CLOSE_UP = 1f;
+
+	private const float CLOSE_UP = 3f;
+
+	private const float MEDIUM_CLOSE_UP = 6f;
+
+	private const float LONG_SHOT = 20f;
+
+	private const float EXTREME_LONG_SHOT = 100f;
+
+	private const float ALL = 1000f;
+
+	public framingShot()
+	{
+	}
+
+	/// <summary>
+	/// Upper distance for a shot size in world units; any unlisted value falls back to the medium
+	/// close-up distance, 6.
+	/// </summary>
+	public static float GetMaximumDistance(framingShot_t shot)
+	{
+		switch (shot)
+		{
+			case framingShot_t.EXTREME_CLOSE_UP:
+			{
+				return 1f;
+			}
+			case framingShot_t.CLOSE_UP:
+			{
+				return 3f;
+			}
+			case framingShot_t.MEDIUM_CLOSE_UP:
+			{
+				return 6f;
+			}
+			case framingShot_t.LONG_SHOT:
+			{
+				return 20f;
+			}
+			case framingShot_t.EXTREME_LONG_SHOT:
+			{
+				return 100f;
+			}
+			case framingShot_t.ALL:
+			{
+				return 1000f;
+			}
+		}
+		return 6f;
+	}
+}
