@@ -586,7 +586,7 @@ public class SaveGameHelper
 
     void OnRelogin( LoginStatus status, string gameconfig )
     {
-        if (status == LoginStatus.Success)
+        if (status == LoginStatus.LoginSuccess)
         {
             LoadCloud(false, false);
         }

@@ -39,7 +39,7 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
     #endregion
 
     #region Public accessors
-    public static void StartTransitionToLoopingMid(Action onMidTransition, Action onMidTransitionLoopingUpdate)
+    public static void StartTransitionToLoopingMid(Action onMidTransition = null, Action onMidTransitionLoopingUpdate = null)
     {
         // Callbacks are added with +=, so calls made during a running transition stack up; the mid
         // callback list runs once on the first looping frame and is then cleared.
@@ -52,7 +52,7 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
             Instance.ChangeState(Instance.TransitionStarting, Instance.transitionStartDuration, Instance.MidTransitionLooping);
     }
 
-    public static void ExitTransitionFromLoopingMid(Action onTransitionComplete)
+    public static void ExitTransitionFromLoopingMid(Action onTransitionComplete = null)
     {
         // Assigned, not added, so a later exit call replaces any completion callback set before
         // it.

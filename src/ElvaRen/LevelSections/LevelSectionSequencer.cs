@@ -30,7 +30,7 @@ namespace ElvaRen.LevelSections
         /// </summary>
         public static void LoadAndSetupSections(LevelSection currentPitstop, LevelSection endPitstop, Transform origin
             , SprintData sprintData, System.Action sectionsLoadedCallback
-            , SectionsSetupDone sectionsSetupDoneCallback, bool suspendFinalize)
+            , SectionsSetupDone sectionsSetupDoneCallback, bool suspendFinalize = false)
         {
             m_suspedFinalize = suspendFinalize;
             m_origin = origin;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ElvaRen.Tentacles2Touch;
-using Core;
+using static Core;
 
 namespace ElvaRen.LevelSections
 {
