@@ -1,0 +1,63 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using ElvaRen.Framework;
+using ElvaRen.Framework.Localization;
+
+/// <summary>
+/// The program's start. It does the engine's part for the first scene, which holds the Preloader
+/// with the values the scene gives it, then steps the engine's frame loop until the level scene
+/// is loaded, printing the log as it goes.
+/// </summary>
+public static class Program
+{
+	private const float FrameTime = 1f / 30f;
+	private const int MaxFrames = 3000;
+
+	public static int Main(string[] args)
+	{
+		SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Host: scene loaded: " + scene.name + " (" + mode + ")");
+
+		// Inactive while its fields are filled in, as the engine fills them in before Awake.
+		GameObject preloaderObject = new GameObject("Preloader");
+		preloaderObject.SetActive(false);
+		Preloader preloader = preloaderObject.AddComponent<Preloader>();
+		preloader.splashes = new[] { Splash("Splash_Publisher", 2f), Splash("Splash_Developer", 2f) };
+		preloader.fadeToBlackRenderer = Quad("FadeToBlack", preloaderObject.transform);
+		preloader.splashRenderer = Quad("Splash", preloaderObject.transform);
+		preloader.fadeInCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		preloader.fadeOutCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+		preloader.fadeInDuration = 0.5f;
+		preloader.fadeOutDuration = 0.5f;
+		preloader.skipFirstFadeFromBlack = false;
+		preloader.skipLastFadeFromBlack = false;
+		preloader.onChangeState = state => Debug.Log("Host: Preloader state " + state.name);
+		preloaderObject.SetActive(true);
+
+		for (int frame = 1; frame <= MaxFrames; frame++)
+		{
+			EngineLoop.Frame(FrameTime);
+			if (SceneLoadingHandler.IsLoaded && SceneLoadingHandler.Instance.LoadingLevelDone)
+			{
+				Debug.Log("Host: level scene " + SceneManager.GetActiveScene().name + " loaded after " + frame + " frames");
+				return 0;
+			}
+		}
+		Debug.LogError("Host: no level scene loaded after " + MaxFrames + " frames");
+		return 1;
+	}
+
+	private static SplashEntry Splash(string textureID, float duration)
+	{
+		return new SplashEntry { texture = new LocalizedTexture { ElementID = textureID }, duration = duration };
+	}
+
+	private static Renderer Quad(string name, Transform parent)
+	{
+		GameObject quad = new GameObject(name);
+		quad.transform.parent = parent;
+		Renderer renderer = quad.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		return renderer;
+	}
+}
