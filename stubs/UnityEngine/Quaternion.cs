@@ -31,7 +31,7 @@ namespace UnityEngine
 				float sinX = Mathf.Clamp(-m12, -1f, 1f);
 				Vector3 e;
 				e.x = (float)Math.Asin(sinX);
-				if (Math.Abs(sinX) < 0.9999f)
+				if (Math.Abs(sinX) < 0.999999f)
 				{
 					e.y = (float)Math.Atan2(m02, m22);
 					e.z = (float)Math.Atan2(m10, m11);
