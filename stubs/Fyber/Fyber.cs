@@ -1,0 +1,200 @@
+// Stand-in for the Fyber ads SDK (FyberPlugin). It answers as a device with no network: the SDK starts, the
+// install report goes nowhere, every ad request fails through FyberCallback.RequestFail and every virtual
+// currency request through FyberCallback.VirtualCurrencyError, so no ad ever becomes available.
+using System;
+
+namespace FyberPlugin
+{
+	public enum AdFormat
+	{
+		REWARDED_VIDEO,
+		INTERSTITIAL,
+		OFFER_WALL,
+	}
+
+	public enum AdStatus
+	{
+		OK,
+		ERROR,
+	}
+
+	public class Settings
+	{
+	}
+
+	public class RequestError
+	{
+		public string Description { get; internal set; }
+	}
+
+	public class VirtualCurrencyResponse
+	{
+		public double DeltaOfCoins { get; internal set; }
+	}
+
+	public class VirtualCurrencyErrorResponse
+	{
+		public string Type { get; internal set; }
+		public string Code { get; internal set; }
+		public string Message { get; internal set; }
+	}
+
+	public class AdResult
+	{
+		public AdFormat AdFormat { get; internal set; }
+		public AdStatus Status { get; internal set; }
+		public string Message { get; internal set; }
+
+		public override string ToString()
+		{
+			return AdFormat + " " + Status + " " + Message;
+		}
+	}
+
+	/// <summary>An ad ready to show; the SDK hands one out through AdAvailable, which never happens here.</summary>
+	public class Ad
+	{
+		public AdFormat AdFormat { get; internal set; }
+
+		public void Start()
+		{
+			FyberCallback.FinishAd(new AdResult { AdFormat = AdFormat, Status = AdStatus.ERROR, Message = "No ad to show" });
+		}
+	}
+
+	public static class FyberCallback
+	{
+		public static event Action<Ad> AdAvailable;
+		public static event Action<AdFormat> AdNotAvailable;
+		public static event Action<RequestError> RequestFail;
+		public static event Action<AdResult> AdFinished;
+		public static event Action<VirtualCurrencyResponse> VirtualCurrencySuccess;
+		public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
+		public static event Action<string> NativeError;
+
+		internal static void FailRequest()
+		{
+			if (RequestFail != null) RequestFail(new RequestError { Description = "No network connection" });
+		}
+
+		internal static void FailCurrencyRequest()
+		{
+			if (VirtualCurrencyError != null) VirtualCurrencyError(new VirtualCurrencyErrorResponse { Type = "ERROR_NO_INTERNET_CONNECTION", Code = "", Message = "No network connection" });
+		}
+
+		internal static void FinishAd(AdResult result)
+		{
+			if (AdFinished != null) AdFinished(result);
+		}
+	}
+
+	public static class FyberLogger
+	{
+		public static void EnableLogging(bool shouldLog)
+		{
+		}
+	}
+
+	public class Fyber
+	{
+		public static Fyber With(string appId)
+		{
+			return new Fyber();
+		}
+
+		public Fyber WithSecurityToken(string securityToken)
+		{
+			return this;
+		}
+
+		public Fyber WithUserId(string userId)
+		{
+			return this;
+		}
+
+		public Settings Start()
+		{
+			return new Settings();
+		}
+	}
+
+	public class InstallReporter
+	{
+		public static InstallReporter Create(string appId)
+		{
+			return new InstallReporter();
+		}
+
+		/// <summary>The report cannot be sent without a network; the SDK drops it silently.</summary>
+		public void Report()
+		{
+		}
+	}
+
+	public class VirtualCurrencyRequester
+	{
+		public static VirtualCurrencyRequester Create()
+		{
+			return new VirtualCurrencyRequester();
+		}
+
+		public VirtualCurrencyRequester ForCurrencyId(string currencyId)
+		{
+			return this;
+		}
+
+		public VirtualCurrencyRequester NotifyUserOnReward(bool notify)
+		{
+			return this;
+		}
+
+		public void Request()
+		{
+			FyberCallback.FailCurrencyRequest();
+		}
+	}
+
+	public class RewardedVideoRequester
+	{
+		public static RewardedVideoRequester Create()
+		{
+			return new RewardedVideoRequester();
+		}
+
+		public RewardedVideoRequester NotifyUserOnCompletion(bool notify)
+		{
+			return this;
+		}
+
+		public void Request()
+		{
+			FyberCallback.FailRequest();
+		}
+	}
+
+	public class OfferWallRequester
+	{
+		public static OfferWallRequester Create()
+		{
+			return new OfferWallRequester();
+		}
+
+		public void Request()
+		{
+			FyberCallback.FailRequest();
+		}
+	}
+
+	public class InterstitialRequester
+	{
+		public static InterstitialRequester Create()
+		{
+			return new InterstitialRequester();
+		}
+
+		public void Request()
+		{
+			FyberCallback.FailRequest();
+		}
+	}
+}

@@ -1,0 +1,303 @@
+// Stand-in for PlayMaker's state machine core (Hutong Games). An Fsm holds named states, each a list of
+// actions, and transitions (state + event name -> state; global ones from any state). Entering a state runs
+// its actions' OnEnter, each frame runs OnUpdate/OnLateUpdate on the unfinished ones, and when every action
+// has called Finish the FINISHED event fires. An event sent while an action runs takes effect when that
+// action returns. The game's FSM graphs are assets that don't exist; a test builds the states it needs.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker
+{
+	public class FsmEvent
+	{
+		static readonly Dictionary<string, FsmEvent> events = new Dictionary<string, FsmEvent>();
+
+		public string Name { get; set; }
+
+		public FsmEvent(string name)
+		{
+			Name = name;
+		}
+
+		public static FsmEvent Finished
+		{
+			get { return GetFsmEvent("FINISHED"); }
+		}
+
+		public static FsmEvent GetFsmEvent(string name)
+		{
+			FsmEvent fsmEvent;
+			if (!events.TryGetValue(name, out fsmEvent)) events[name] = fsmEvent = new FsmEvent(name);
+			return fsmEvent;
+		}
+	}
+
+	public class FsmEventData
+	{
+		public GameObject GameObjectData;
+	}
+
+	public enum OwnerDefaultOption
+	{
+		UseOwner,
+		SpecifyGameObject,
+	}
+
+	public class FsmOwnerDefault
+	{
+		public OwnerDefaultOption OwnerOption;
+		public FsmGameObject GameObject = new FsmGameObject();
+	}
+
+	public class FsmEventTarget
+	{
+		public enum EventTarget
+		{
+			Self,
+			GameObject,
+			FSMComponent,
+			BroadcastAll,
+		}
+
+		public EventTarget target;
+		public FsmOwnerDefault gameObject = new FsmOwnerDefault();
+		public PlayMakerFSM fsmComponent;
+	}
+
+	public class FsmState
+	{
+		public string Name { get; private set; }
+		public FsmStateAction[] Actions { get; private set; }
+		internal readonly Dictionary<string, string> Transitions = new Dictionary<string, string>();
+
+		public FsmState(string name, FsmStateAction[] actions)
+		{
+			Name = name;
+			Actions = actions;
+		}
+	}
+
+	public abstract class FsmStateAction
+	{
+		public bool Enabled = true;
+		public Fsm Fsm { get; set; }
+		public FsmState State { get; set; }
+		public bool Finished { get; set; }
+
+		public GameObject Owner
+		{
+			get { return Fsm != null ? Fsm.GameObject : null; }
+		}
+
+		public virtual void Reset()
+		{
+		}
+
+		public virtual void OnEnter()
+		{
+		}
+
+		public virtual void OnUpdate()
+		{
+		}
+
+		public virtual void OnLateUpdate()
+		{
+		}
+
+		public virtual void OnExit()
+		{
+		}
+
+		public void Finish()
+		{
+			Finished = true;
+		}
+
+		public void LogError(string text)
+		{
+			Debug.LogError((Fsm != null ? Fsm.Name + " : " : "") + (State != null ? State.Name + " : " : "") + GetType().Name + " : " + text);
+		}
+	}
+
+	public class Fsm
+	{
+		public static FsmEventData EventData = new FsmEventData();
+
+		readonly List<FsmState> states = new List<FsmState>();
+		readonly Dictionary<string, string> globalTransitions = new Dictionary<string, string>();
+		FsmState pending;
+		int actionsRunning;
+		bool switching;
+
+		public string Name { get; set; } = "FSM";
+		public PlayMakerFSM Owner { get; set; }
+		public FsmVariables Variables { get; } = new FsmVariables();
+		public FsmState ActiveState { get; private set; }
+
+		public GameObject GameObject
+		{
+			get { return Owner != null ? Owner.gameObject : null; }
+		}
+
+		public string ActiveStateName
+		{
+			get { return ActiveState != null ? ActiveState.Name : ""; }
+		}
+
+		/// <summary>
+		/// Adds a state (the first added is the start state). Its actions' unset public FSM variable, owner and
+		/// event-target fields get fresh empty ones, as PlayMaker's loader gives them.
+		/// </summary>
+		public FsmState AddState(string name, params FsmStateAction[] actions)
+		{
+			FsmState state = new FsmState(name, actions);
+			foreach (FsmStateAction action in actions)
+			{
+				action.Fsm = this;
+				action.State = state;
+				foreach (FieldInfo field in action.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+				{
+					Type type = field.FieldType;
+					if (field.GetValue(action) == null && !type.IsAbstract && (typeof(NamedVariable).IsAssignableFrom(type) || type == typeof(FsmOwnerDefault) || type == typeof(FsmEventTarget)))
+					{
+						field.SetValue(action, Activator.CreateInstance(type));
+					}
+				}
+			}
+			states.Add(state);
+			return state;
+		}
+
+		/// <summary>The event moves the machine from state `from` to state `to`; a null `from` means from any state.</summary>
+		public void AddTransition(string from, string eventName, string to)
+		{
+			(from == null ? globalTransitions : states.Find(s => s.Name == from).Transitions)[eventName] = to;
+		}
+
+		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
+		{
+			if (ownerDefault == null) return null;
+			return ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner ? GameObject : ownerDefault.GameObject.Value;
+		}
+
+		public void Event(string eventName)
+		{
+			Event(FsmEvent.GetFsmEvent(eventName));
+		}
+
+		/// <summary>Follows the active state's (or a global) transition for the event; an unset event does nothing.</summary>
+		public void Event(FsmEvent fsmEvent)
+		{
+			if (fsmEvent == null || ActiveState == null) return;
+			string to;
+			if (!globalTransitions.TryGetValue(fsmEvent.Name, out to) && !ActiveState.Transitions.TryGetValue(fsmEvent.Name, out to)) return;
+			pending = states.Find(s => s.Name == to);
+			SwitchStates();
+		}
+
+		public void Event(FsmEventTarget eventTarget, FsmEvent fsmEvent)
+		{
+			if (fsmEvent == null) return;
+			switch (eventTarget == null ? FsmEventTarget.EventTarget.Self : eventTarget.target)
+			{
+				case FsmEventTarget.EventTarget.Self:
+					Event(fsmEvent);
+					break;
+				case FsmEventTarget.EventTarget.GameObject:
+					GameObject go = GetOwnerDefaultTarget(eventTarget.gameObject);
+					if (go != null)
+					{
+						foreach (PlayMakerFSM fsm in go.GetComponents<PlayMakerFSM>()) fsm.Fsm.Event(fsmEvent);
+					}
+					break;
+				case FsmEventTarget.EventTarget.FSMComponent:
+					if (eventTarget.fsmComponent != null) eventTarget.fsmComponent.Fsm.Event(fsmEvent);
+					break;
+				case FsmEventTarget.EventTarget.BroadcastAll:
+					PlayMakerFSM.BroadcastEvent(fsmEvent.Name);
+					break;
+			}
+		}
+
+		/// <summary>Enters the start state.</summary>
+		public void Start()
+		{
+			if (ActiveState != null || states.Count == 0) return;
+			pending = states[0];
+			SwitchStates();
+		}
+
+		public void Update()
+		{
+			RunActive(a => a.OnUpdate());
+		}
+
+		public void LateUpdate()
+		{
+			RunActive(a => a.OnLateUpdate());
+		}
+
+		void RunActive(Action<FsmStateAction> call)
+		{
+			if (ActiveState == null) return;
+			Run(call, true);
+			if (pending == null) CheckFinished();
+			SwitchStates();
+		}
+
+		void Run(Action<FsmStateAction> call, bool unfinishedOnly)
+		{
+			actionsRunning++;
+			try
+			{
+				foreach (FsmStateAction action in ActiveState.Actions)
+				{
+					if (!action.Enabled || (unfinishedOnly && action.Finished)) continue;
+					call(action);
+					if (pending != null && unfinishedOnly) break;
+				}
+			}
+			finally
+			{
+				actionsRunning--;
+			}
+		}
+
+		void CheckFinished()
+		{
+			foreach (FsmStateAction action in ActiveState.Actions)
+			{
+				if (action.Enabled && !action.Finished) return;
+			}
+			string to;
+			if (ActiveState.Transitions.TryGetValue(FsmEvent.Finished.Name, out to)) pending = states.Find(s => s.Name == to);
+		}
+
+		/// <summary>Makes the pending state active (exit the old, enter the new) until none is pending; 1000 switches at most, as PlayMaker stops a loop.</summary>
+		void SwitchStates()
+		{
+			if (actionsRunning > 0 || switching) return;
+			switching = true;
+			try
+			{
+				for (int guard = 0; pending != null && guard < 1000; guard++)
+				{
+					FsmState next = pending;
+					pending = null;
+					if (ActiveState != null) Run(a => a.OnExit(), false);
+					ActiveState = next;
+					foreach (FsmStateAction action in next.Actions) action.Finished = false;
+					Run(a => a.OnEnter(), true);
+					if (pending == null) CheckFinished();
+				}
+			}
+			finally
+			{
+				switching = false;
+			}
+		}
+	}
+}
