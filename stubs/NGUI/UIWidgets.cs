@@ -1,6 +1,7 @@
 // Stand-in for NGUI's widgets and panels (Tasharen, global namespace). Nothing is drawn: widgets keep the
 // values set on them (text, colour, sprite, atlas, texture, size, fill, depth), MakePixelPerfect snaps the
 // transform as NGUI's base widget does, and a panel's Refresh has no draw calls to rebuild.
+using System;
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -19,7 +20,7 @@ public class UIWidget : UIRect
 	public virtual void MakePixelPerfect()
 	{
 		Vector3 pos = transform.localPosition;
-		transform.localPosition = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), Mathf.Round(pos.z));
+		transform.localPosition = new Vector3((float)Math.Round(pos.x), (float)Math.Round(pos.y), (float)Math.Round(pos.z));
 		Vector3 scale = transform.localScale;
 		transform.localScale = new Vector3(Mathf.Sign(scale.x), Mathf.Sign(scale.y), 1f);
 	}

@@ -11,7 +11,6 @@ namespace HutongGames.PlayMaker
 		Enum,
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
 		public readonly string Category;
@@ -22,7 +21,6 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class UIHintAttribute : Attribute
 	{
 		public readonly UIHint Hint;
@@ -33,12 +31,10 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RequiredFieldAttribute : Attribute
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class ObjectTypeAttribute : Attribute
 	{
 		public readonly Type ObjectType;
@@ -49,7 +45,6 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class CheckForComponentAttribute : Attribute
 	{
 		public readonly Type Type0;
