@@ -1,7 +1,7 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;
 
 /// <summary>

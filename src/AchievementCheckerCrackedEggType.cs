@@ -2,7 +2,7 @@ using UnityEngine;
 
 using ElvaRen.Framework;
 
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 /// <summary>
 /// Awards only when the cracked egg's key matches the configured egg type.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 using ElvaRen.Framework;
 
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 public class AchievementCheckerEquippedGear : AchievementChecker {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 using ElvaRen.Framework;
 
 /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using SML;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 public class AchievementCheckerGrabThreeDucks : AchievementChecker {
     /// <summary>

@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using UnityEngine;
 
 public class AchievementCheckerHumptyDumpty : AchievementChecker {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
 
 public class AchievementCheckerKillOnlyCreature : AchievementChecker {
 

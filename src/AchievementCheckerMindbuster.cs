@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 public class AchievementCheckerMindbuster : AchievementChecker {
     private void Start()

@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using UnityEngine;
 
 public class AchievementCheckerNotToday : AchievementChecker {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.InGameInfo;
+using static ElvaRen.Messages.Tentacles2Touch.InGameInfo;
 
 public class AchievementCheckerUndertaker : AchievementChecker {
     private bool awarded = false;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 using ElvaRen.Framework;
 
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using SML;
 
 public class AchievementsGrid : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
 
 /// <summary>
 /// Hands the camera system a specific controller by message, so this action holds no camera state

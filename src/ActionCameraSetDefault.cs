@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
 
 /// <summary>
 /// Asks the camera system to go back to its default controller.

@@ -1,9 +1,9 @@
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.CutsceneMessages;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.CutsceneMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -16,11 +16,11 @@ public class AppFocusHandler : MonoSingleton<AppFocusHandler> {
     {
         base.Awake();
         OrganizeSceneHierachy.MoveToPermanentFrameworkFolder(this.gameObject);
-        MessageSystem.Register<Tentacles2Touch.GraphicsMessages.ResolutionChanged>(OnResolutionChange, this);
+        MessageSystem.Register<ElvaRen.Messages.Tentacles2Touch.GraphicsMessages.ResolutionChanged>(OnResolutionChange, this);
         // An ad, social connect or purchase leaves the app, so the next resume must not open the
         // pause menu.
-        MessageSystem.Register<Tentacles2Touch.AdMessages.OnAdShow>(c => doNotPauseOnResume = true, this);
-        MessageSystem.Register<Tentacles2Touch.SocialMessages.Connect>(c => doNotPauseOnResume = true, this);
+        MessageSystem.Register<ElvaRen.Messages.Tentacles2Touch.AdMessages.OnAdShow>(c => doNotPauseOnResume = true, this);
+        MessageSystem.Register<ElvaRen.Messages.Tentacles2Touch.SocialMessages.Connect>(c => doNotPauseOnResume = true, this);
         MessageSystem.Register<CommerceMessages.PurchaseIAP>(c => doNotPauseOnResume = true, this);
     }
 
@@ -49,7 +49,7 @@ public class AppFocusHandler : MonoSingleton<AppFocusHandler> {
         if (Input.deviceOrientation != _deviceOrientation)
         {
             _deviceOrientation = Input.deviceOrientation;
-            MessageSystem.Send(new Tentacles2Touch.InputMessages.DeviceOrientationChanged(_deviceOrientation));
+            MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.InputMessages.DeviceOrientationChanged(_deviceOrientation));
         }
     }
 
@@ -81,15 +81,15 @@ public class AppFocusHandler : MonoSingleton<AppFocusHandler> {
         if (focus)
         {
             doNotPauseOnResume = false;                     // Always reset doNotPauseOnResume
-            MessageSystem.Send(new Tentacles2Touch.GraphicsMessages.FocusGained());
+            MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.GraphicsMessages.FocusGained());
         }
         else
         {
-            MessageSystem.Send(new Tentacles2Touch.GraphicsMessages.FocusLost());
+            MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.GraphicsMessages.FocusLost());
         }
     }
 
-    void OnResolutionChange(Tentacles2Touch.GraphicsMessages.ResolutionChanged message)
+    void OnResolutionChange(ElvaRen.Messages.Tentacles2Touch.GraphicsMessages.ResolutionChanged message)
     {
         // Pause when the resolution changes. The LGR paste that will end up on top of the changed resolution has issues because the wrong aspect ratio gets cached and reused
         OpenPauseMenu();

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using ElvaRen.Framework;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.ActionConditionMessages;
+using static ElvaRen.Messages.ActionConditionMessages;
 
 /// <summary>
 /// The BaseCondition class is the base behavior used by all conditions. <p>

@@ -1,10 +1,10 @@
 using UnityEngine;
 using ElvaRen.Framework;
 using Tentacles2Touch.Configs.Base;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.CommerceMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 
 

@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
 using UnityEngine;
 
 /// <summary>

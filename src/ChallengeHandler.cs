@@ -5,9 +5,9 @@ using System.Globalization;
 
 using ValueType = Fabric.ValueType;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.InGameInfo;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InGameInfo;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 /// <summary>
 /// Central owner of the single active challenge. Loaded from the resource path in Creator and kept

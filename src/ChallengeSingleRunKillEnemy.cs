@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Kill streak within one life. A new spawn always resets it; damage resets it only when

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Counts a consecutive streak of the given type. Any other kill or a death resets it. With a null

@@ -1,9 +1,9 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using UnityEngine;
 
 
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 /// <summary>
 /// didTakeDamage is reset on each spawn, so only damage in the current life blocks completion.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 /// <summary>
 /// Completes on the first Bezerk activation; there is no progress count.

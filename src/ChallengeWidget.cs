@@ -1,5 +1,4 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.ChallengeMessages;
 using ElvaRen.Framework;
 
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using ElvaRen.Framework;
 
 

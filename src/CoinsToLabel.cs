@@ -1,11 +1,10 @@
 using UnityEngine;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using ElvaRen.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.Tentacles2Touch.BlingFlow;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 public class CoinsToLabel : MonoBehaviour 
 {

@@ -1,9 +1,8 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using ElvaRen.Framework;
 using ElvaRen.Social;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.PlayMaker;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
 using ElvaRen.Messages.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using System;
 using Assets.Code.Framework.Social;
 

@@ -1,6 +1,6 @@
 using Assets.Code.Tentacles2Touch.Core;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using UnityEngine;
 
 [RequireComponent(typeof(CurveMover))]

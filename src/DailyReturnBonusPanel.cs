@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using ElvaRen.Framework;
 
 public class DailyReturnBonusPanel : MonoBehaviour {

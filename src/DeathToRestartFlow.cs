@@ -1,9 +1,9 @@
 using UnityEngine;
 
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 
 /// <summary>

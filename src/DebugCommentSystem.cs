@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.DebugMessages;
+using static ElvaRen.Messages.Tentacles2Touch.DebugMessages;
 using UnityEngine;
 
 public class DebugCommentSystem : MonoSingleton<DebugCommentSystem>

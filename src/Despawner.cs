@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using ElvaRen.Framework;
 
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
 
 public class DisableShootingInputAction : BaseAction
 {

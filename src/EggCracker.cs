@@ -1,7 +1,7 @@
 using System;
 using ElvaRen.Framework;
 
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 public class FinishLevelAction : BaseAction
 {

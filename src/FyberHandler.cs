@@ -4,7 +4,7 @@ using FyberPlugin;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using Facebook.Unity;
 
 public class FyberHandler : MonoSingleton<FyberHandler>

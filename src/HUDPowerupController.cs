@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 /// <summary>
 /// Power-up button cycling passive, activated, locked and highlight states by the vault count for

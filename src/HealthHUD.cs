@@ -3,10 +3,10 @@ using System.Collections.Generic;
 
 using ElvaRen.Messages.Tentacles2Touch;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 /// <summary>
 /// Health HUD requires a UIGrid and a HealthHUDHeart prefab to function.

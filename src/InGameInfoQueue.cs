@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
 using static ElvaRen.Messages.Tentacles2Touch.InGameInfo;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Shows one pop-up panel at a time and queues the rest in arrival order; each one closes after

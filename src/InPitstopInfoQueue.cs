@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ElvaRen.Framework;
 using ElvaRen.Messages.Tentacles2Touch;
 using InPitstopMessage = ElvaRen.Messages.Tentacles2Touch.InPitstopInfo.InPitstopMessage;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Globalization;
 using ElvaRen.Framework;
 using UnityEngine;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 
 public class ItemTypeCountToLabel : MonoBehaviour 
 {

@@ -1,7 +1,7 @@
 using Assets.Code.Social;
 using Assets.Code.Framework.Social;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using ElvaRen.Framework.Social;
 using UnityEngine;
 using Assets.Code.Extensions;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 /// <summary>
 /// Singleton for the player creature; Awake sets the static instance, so Instance and the static

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
-using ElvaRen.Messages.Tentacles2Touch.ItemMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.ItemMessages;
 
 /// <summary>
 /// Drives the Animator from game messages and blends idle poses by the active power-ups.

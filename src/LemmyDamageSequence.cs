@@ -1,6 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Reacts to each LemmyDamage message with push, damage or death effects, then a 0.3 s cooldown.

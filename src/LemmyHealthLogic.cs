@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 

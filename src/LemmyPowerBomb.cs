@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.ItemMessages;
+using static ElvaRen.Messages.Tentacles2Touch.ItemMessages;
 using ElvaRen.Tentacles2Touch;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Tentacles2Touch.Gameplay;
 using System;

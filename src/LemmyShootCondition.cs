@@ -1,8 +1,7 @@
 using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Messages.Tentacles2Touch ;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages ;
-using ElvaRen.Messages.Tentacles2Touch.PlayerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages ;
 
 public class LemmyShootCondition : BaseCondition
 {

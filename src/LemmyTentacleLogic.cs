@@ -5,7 +5,7 @@ using UnityEngine;
 using ElvaRen.Tentacles2Touch;
 using System.Linq;
 using Object = UnityEngine.Object;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Owns the tentacle tips and the single claw, and each physics step adds the pull of connected

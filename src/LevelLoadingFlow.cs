@@ -1,8 +1,8 @@
 using System;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
-using ElvaRen.Messages.Fabric.VolumeMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Fabric.VolumeMessages;
 
 /// <summary>
 /// Handles the entire flow of loading a level. It starts loading core components for a level, 

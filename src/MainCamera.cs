@@ -3,9 +3,9 @@ using ElvaRen.Framework;
 using ElvaRen.Messages.Tentacles2Touch;
 using UnityEngine;
 using UnityEngine.Rendering;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Singleton camera rig that blends every registered controller holder each frame and writes the

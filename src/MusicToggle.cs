@@ -1,5 +1,5 @@
 using UnityEngine;
-using ElvaRen.Messages.Fabric.VolumeMessages;
+using static ElvaRen.Messages.Fabric.VolumeMessages;
 using ElvaRen.Framework;
 
 [RequireComponent(typeof(UIToggle))]

@@ -1,5 +1,5 @@
 using ElvaRen.Messages.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ElvaRen.Tentacles2Touch.LevelSections;
-using ElvaRen.Messages.Tentacles2Touch.GameMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;
 using FyberPlugin;
 

@@ -1,10 +1,10 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.CommerceMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
 using ElvaRen.Tentacles2Touch;
 
 /// <summary>

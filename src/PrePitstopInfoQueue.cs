@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.InGameInfo;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.InGameInfo;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 

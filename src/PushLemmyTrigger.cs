@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Framework.SaveLoadAndSettings.Settings;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Overwrites the global Physics.gravity while the player stays inside; every exit path resets it

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.GraphicsMessages;
+using static ElvaRen.Messages.Tentacles2Touch.GraphicsMessages;
 
 /// <summary>
 /// Keeps the offset between server and device clock, refreshed hourly, on focus gain and on

@@ -1,4 +1,4 @@
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 using UnityEngine;
 using ElvaRen.Framework;
 

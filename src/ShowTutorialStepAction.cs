@@ -1,8 +1,8 @@
 using UnityEngine;
-using ElvaRen.Tentacles2Touch.TutorialMessages;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Tentacles2Touch.TutorialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using System;
 
 /// <summary>

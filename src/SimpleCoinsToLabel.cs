@@ -1,6 +1,6 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.CommerceMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using UnityEngine;
 
 

@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using ElvaRen.Framework;
 
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 /// <summary>
 /// Heart row that mirrors Lemmy's health: one heart per point of max health, with the partly spent

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using UnityEngine;
 
 /// <summary>

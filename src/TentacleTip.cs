@@ -1,7 +1,7 @@
 using System;
 using ElvaRen.Framework;
 using UnityEngine;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// State machine for a single tentacle tip: stays hidden in the body, idles near it, flies out when

@@ -3,8 +3,8 @@ using ElvaRen.Framework;
 using ElvaRen.Framework.Utils;
 using System;
 using ElvaRen.Messages.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 /// <summary>
 /// Transition manager global between levels

@@ -1,6 +1,6 @@
 using System.Globalization;
 using ElvaRen.Framework;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 using UnityEngine;
 using ElvaRen.Tentacles2Touch;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.GraphicsMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.GraphicsMessages;
 
 namespace ElvaRen.Framework
 {

@@ -186,6 +186,14 @@ namespace ElvaRen.Framework
 			}
         }
 
+        /// <summary>
+        /// Sends a message that carries no data.
+        /// </summary>
+        public static void Send<T>() where T : struct, Message
+        {
+            Send(default(T));
+        }
+
         public static void EntitySend<T>(GameObject target, T message, Action callBack = null) where T : struct, Message
         {
             IMessageSender iSender = senders[Sender<T>.ID];
@@ -487,6 +495,17 @@ namespace ElvaRen.Framework
 
         public static void Send<T>(this GameObject target, T signal) where T : struct, Message {
             MessageSystem.EntitySend(target, signal);
+        }
+
+        /// <summary>
+        /// A component's subscription to a global message; it ends when the component is destroyed.
+        /// </summary>
+        public static void Register<T>(this Component owner, Action<T> callback) where T : struct, Message {
+            MessageSystem.Register(callback, owner);
+        }
+
+        public static void UnRegister<T>(this Component owner, Action<T> callback) where T : struct, Message {
+            MessageSystem.UnRegister(callback);
         }
     }
 

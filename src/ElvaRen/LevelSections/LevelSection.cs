@@ -1,9 +1,8 @@
 using UnityEngine;
 using ElvaRen.Messages.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.PowerupMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
 using System;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SectionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SectionMessages;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 

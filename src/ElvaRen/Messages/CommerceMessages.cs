@@ -138,5 +138,24 @@ namespace ElvaRen.Messages
                 InAppData = inAppData;
             }
         }
+
+		public struct AfterReceivedInAppData : Message
+		{
+		}
+
+		public struct RestorePurchases : Message
+		{
+		}
+
+		public struct RestorePurchasesDone : Message
+		{
+		}
+
+		/// <summary>
+		/// Sent after anything in the vault changed: gold, items or their counts.
+		/// </summary>
+		public struct VaultChanged : Message
+		{
+		}
 	}
 }

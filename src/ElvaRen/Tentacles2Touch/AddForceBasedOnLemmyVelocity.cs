@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 [RequireComponent(typeof(Rigidbody))]
 public class AddForceBasedOnLemmyVelocity : BatchedBehavior<AddForceBasedOnLemmyVelocityBatcher, AddForceBasedOnLemmyVelocity>

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ElvaRen.Framework;
-using ElvaRen.Messages.DataSyncMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.DataSyncMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using UnityEngine;
 
 namespace ElvaRen.Tentacles2Touch

@@ -1,8 +1,8 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 namespace ElvaRen.Tentacles2Touch
 {

@@ -1,7 +1,7 @@
 using JSHData.Extensions;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -131,7 +131,7 @@ namespace ElvaRen.Tentacles2Touch {
         }
 
         private IEnumerator ShowFail() {
-            if (failedMessage.Reason == ConnectionFailed.FailReason.UserCanceled) {
+            if (failedMessage.Reason == ConnectionFailed.FailedReason.CancelledByUser) {
                 _label.text = _connectXboxCancelledMessage.Text;
             }
             else {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Framework;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 
 namespace ElvaRen.Tentacles2Touch {
     /// <summary>

@@ -1,6 +1,6 @@
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using System;
 using UnityEngine;
 

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
-using ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.Tentacles2Touch.DebugMessages;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.DebugMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using ElvaRen.LevelSections;
 
 namespace ElvaRen.Tentacles2Touch

@@ -1,6 +1,6 @@
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using JSHData.Extensions;
 using UnityEngine;
 using ElvaRen.Framework;

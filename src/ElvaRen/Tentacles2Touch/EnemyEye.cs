@@ -2,10 +2,9 @@ using UnityEngine;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Common;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.CrabBossMessages;
-using ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>
 /// Eye on an enemy that can be ripped out by the player, exploded by damage, or chewed for health;

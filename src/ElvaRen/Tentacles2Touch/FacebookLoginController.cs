@@ -1,9 +1,9 @@
 using Assets.Code.Framework.Social;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using UnityEngine;
 using Assets.Code.Managers;
 using Assets.Code.Extensions;

@@ -1,15 +1,13 @@
 using UnityEngine;
 
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.DebugMessages;
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.FreshRestart;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using ElvaRen.Messages.Tentacles2Touch.SprintTierMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.DebugMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using ElvaRen.Framework;
 using ElvaRen.LevelSections;
-using ElvaRen.Messages.Tentacles2Touch.CameraMessages;
+using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
 
 namespace ElvaRen.Tentacles2Touch
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.CommerceMessages;
 
 namespace ElvaRen.Tentacles2Touch
 {

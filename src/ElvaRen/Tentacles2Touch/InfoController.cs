@@ -4,7 +4,7 @@ using Assets.Code.Extensions;
 using Assets.Code.Managers;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using UnityEngine;
 using ElvaRen.LevelSections;
 

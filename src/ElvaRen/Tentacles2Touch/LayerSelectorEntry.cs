@@ -1,7 +1,7 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using UnityEngine;
 using Assets.Code.Managers;
 using Assets.Code.Extensions;

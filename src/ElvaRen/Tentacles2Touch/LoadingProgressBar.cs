@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;
 
 namespace ElvaRen.Tentacles2Touch

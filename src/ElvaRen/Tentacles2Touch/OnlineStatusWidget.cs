@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.WindowsMessages;
+using static ElvaRen.Messages.Tentacles2Touch.WindowsMessages;
 using UnityEngine;
 
 namespace ElvaRen.Tentacles2Touch

@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using Assets.Code.Framework.Social;
 using ElvaRen.Framework.Localization;
 using ElvaRen.LevelSections;

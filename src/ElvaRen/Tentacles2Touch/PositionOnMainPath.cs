@@ -1,7 +1,7 @@
 using System;
 using ElvaRen.Framework;
 using ElvaRen.Messages.Tentacles2Touch;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

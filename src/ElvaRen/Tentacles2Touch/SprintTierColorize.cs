@@ -1,5 +1,5 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;
 
 namespace ElvaRen.Tentacles2Touch

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.ItemMessages;
+using static ElvaRen.Messages.Tentacles2Touch.ItemMessages;
 using UnityEngine;
 
 namespace ElvaRen.Tentacles2Touch

@@ -3,8 +3,7 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
-using ElvaRen.Framework.Messages;
-using ElvaRen.Messages.Tentacles2Touch.InputMessages;
+using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
 
 namespace ElvaRen.Tentacles2Touch {
 	

@@ -1,12 +1,12 @@
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
-using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using System;
 using UnityEngine;
 using BrainCloudPortable;
 using ElvaRen.FFWD.GUI;
 using ElvaRen.FFWD;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using Object = System.Object;
 using Assets.Code.Framework.Social;
 

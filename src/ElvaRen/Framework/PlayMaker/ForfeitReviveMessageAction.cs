@@ -1,5 +1,5 @@
 using HutongGames.PlayMaker;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace ElvaRen.Framework.PlayMaker
 {

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using ElvaRen.Messages.Tentacles2Touch.Transaction;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Framework.Identity;
 

@@ -4,7 +4,7 @@ namespace ElvaRen.Framework.PlayMaker
 
     using HutongGames.PlayMaker;
 
-    using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+    using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
     /// <summary>
     /// The register for level messages.

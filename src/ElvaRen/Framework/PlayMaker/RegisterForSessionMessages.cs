@@ -4,7 +4,7 @@ namespace ElvaRen.Framework.PlayMaker
 
     using HutongGames.PlayMaker;
 
-    using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+    using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
     /// <summary>
     /// The register for session messages.

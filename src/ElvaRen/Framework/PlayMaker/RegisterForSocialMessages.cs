@@ -6,8 +6,8 @@ namespace ElvaRen.Framework.PlayMaker
 
     using HutongGames.PlayMaker;
 
-    using ElvaRen.Messages.CommerceMessages;
-    using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+    using static ElvaRen.Messages.CommerceMessages;
+    using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 
     /// <summary>
     /// The register for messages.

@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.Analytics;
-using ElvaRen.Messages.Tentacles2Touch.Elvaren;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 
 namespace ElvaRen.Framework.PlayMaker
 {

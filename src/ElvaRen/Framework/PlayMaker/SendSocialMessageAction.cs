@@ -1,7 +1,7 @@
 using Assets.Code.Framework.Social;
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 
 namespace ElvaRen.Framework.PlayMaker
 {

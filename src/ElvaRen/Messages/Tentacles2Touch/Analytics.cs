@@ -74,7 +74,8 @@ namespace ElvaRen.Messages.Tentacles2Touch
 				BombShop,
 				ShieldShop,
 				BezerkShop,
-				RestartLayer
+				RestartLayer,
+				ZoomAndEnhance
 			}
 			
 			public readonly MenuType Menu;
@@ -205,6 +206,30 @@ namespace ElvaRen.Messages.Tentacles2Touch
 				GoldReward = 0;
 				WasVideo = wasVideo;
 			}
+		}
+
+		public struct IntroShown : Message
+		{
+		}
+
+		public struct IntroSkip : Message
+		{
+		}
+
+		public struct PauseGame : Message
+		{
+		}
+
+		public struct SaveGameMerged : Message
+		{
+		}
+
+		public struct UnpauseGame : Message
+		{
+		}
+
+		public struct UpsellPresented : Message
+		{
 		}
 	}
 }

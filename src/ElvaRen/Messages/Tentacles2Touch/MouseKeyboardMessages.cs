@@ -19,5 +19,29 @@ namespace ElvaRen.Messages.Tentacles2Touch{
 				this.Cursor = cursor;
 			}
 		}
+
+		public struct MenuCursorOff : Message
+		{
+		}
+
+		public struct MenuCursorOn : Message
+		{
+		}
+
+		public struct MouseOverCreatureOff : Message
+		{
+		}
+
+		public struct MouseOverCreatureOn : Message
+		{
+		}
+
+		public struct SwitchedToMouseAndKeyboardInput : Message
+		{
+		}
+
+		public struct SwitchedToTouchInput : Message
+		{
+		}
 	}
 }

@@ -17,5 +17,20 @@ namespace ElvaRen.Messages.Tentacles2Touch
 				StartingTier = startTier;
 			}
 		}
+
+		public struct StartSprintFlow : Message
+		{
+		}
+
+		public struct ResetSprintFlowDone : Message
+		{
+		}
+
+		/// <summary>
+		/// Asks PrePitstopInfoQueue to build its queue of pre-pitstop messages.
+		/// </summary>
+		public struct CompletePrepitstopFlowCreation : Message
+		{
+		}
 	}
 }

@@ -116,5 +116,49 @@ namespace ElvaRen.Messages.Tentacles2Touch
 						Hammer = hammer;
 					}
 				}
+
+				public struct ForfeitRevive : Message
+				{
+				}
+
+				public struct FriendsEggCracked : Message
+				{
+				}
+
+				public struct GlobalTransitionDone : Message
+				{
+				}
+
+				public struct HideLoadingIndicator : Message
+				{
+				}
+
+				public struct OnEnterPitstopMainMenu : Message
+				{
+				}
+
+				public struct OnPitStopMenuFullyOpened : Message
+				{
+				}
+
+				public struct OnShopShuffleDone : Message
+				{
+				}
+
+				public struct OpenBuyGold : Message
+				{
+				}
+
+				public struct ReviveDuringLimbo : Message
+				{
+				}
+
+				public struct ShowLoadingIndicator : Message
+				{
+				}
+
+				public struct UpdateFriendsEggs : Message
+				{
+				}
 		}
 }

@@ -17,5 +17,9 @@ namespace ElvaRen.Messages.Tentacles2Touch
 				IsOnline = isOnline;
 			}
 		}
+
+		public struct RequestNetworkStatusChanged : Message
+		{
+		}
 	}
 }

@@ -1,9 +1,8 @@
 using Assets.Code.Tentacles2Touch.Advertising;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Messages.Tentacles2Touch.LevelMessages;
-using ElvaRen.Messages.Tentacles2Touch.PlayerMessages;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using UnityEngine;
 
 namespace Assets.Code.Tentacles2Touch.Advertising

@@ -1,4 +1,4 @@
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
 using HutongGames.PlayMaker;
 
 namespace ElvaRen.Framework.PlayMaker.Actions

@@ -1,7 +1,6 @@
 using System;
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.ImmediateMessages;
 
 namespace ElvaRen.Framework.PlayMaker.Actions
 {

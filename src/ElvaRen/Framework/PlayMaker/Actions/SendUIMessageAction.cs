@@ -1,6 +1,6 @@
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Messages.Tentacles2Touch.UIMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace ElvaRen.Framework.PlayMaker.Actions
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 
-using ElvaRen.Messages.Tentacles2Touch.SprintFlow;
+using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
 
 namespace ElvaRen.Framework.PlayMaker.Actions {
 	[ActionCategory("ElvaRen")]

@@ -1,0 +1,11 @@
+using ElvaRen.Framework;
+
+namespace ElvaRen.Messages
+{
+	public struct ActionConditionMessages
+	{
+		public struct ResetAllConditions : Message
+		{
+		}
+	}
+}

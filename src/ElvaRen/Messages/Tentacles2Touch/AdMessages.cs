@@ -1,0 +1,11 @@
+using ElvaRen.Framework;
+
+namespace ElvaRen.Messages.Tentacles2Touch
+{
+	public struct AdMessages
+	{
+		public struct OnAdShow : Message
+		{
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using ElvaRen.Framework;
+
+namespace ElvaRen.Messages.Tentacles2Touch
+{
+	public struct CutsceneMessages
+	{
+		public struct Ended : Message
+		{
+			public readonly AnimatedCutsceneController cutscene;
+
+			public Ended(AnimatedCutsceneController cutscene)
+			{
+				cutscene = cutscene;
+			}
+		}
+
+		public struct Loaded : Message
+		{
+			public readonly AnimatedCutsceneController cutscene;
+
+			public Loaded(AnimatedCutsceneController cutscene)
+			{
+				cutscene = cutscene;
+			}
+		}
+
+		public struct TimeResumed : Message
+		{
+		}
+	}
+}
