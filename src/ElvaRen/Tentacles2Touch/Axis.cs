@@ -1,0 +1,9 @@
+namespace ElvaRen.Tentacles2Touch
+{
+	public enum Axis
+	{
+		X,
+		Y,
+		Z,
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something the bomb power can blow up.
+/// </summary>
+public interface IBombTarget
+{
+	int Explode();
+}
