@@ -83,9 +83,15 @@ public static class MathUtils
 	public static Matrix4x4 MatrixLerp(Matrix4x4 from, Matrix4x4 to, float t)
 	{
 		Matrix4x4 result = new Matrix4x4();
-		for (int i = 0; i < 16; i++)
+		for (int column = 0; column < 4; column++)
 		{
-			result[i] = Mathf.Lerp(from[i], to[i], t);
+			Vector4 a = from.GetColumn(column);
+			Vector4 b = to.GetColumn(column);
+			for (int row = 0; row < 4; row++)
+			{
+				a[row] = Mathf.Lerp(a[row], b[row], t);
+			}
+			result.SetColumn(column, a);
 		}
 		return result;
 	}
