@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.Mesh: keeps the geometry arrays set on it (nothing is uploaded or drawn); CombineMeshes
+// appends the given meshes' vertices and triangles.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Mesh : Object
+	{
+		int[][] submeshes = { new int[0] };
+
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector4[] tangents { get; set; } = new Vector4[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Vector2[] uv2 { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
+		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
+		public int vertexCount { get { return vertices.Length; } }
+		public Bounds bounds { get; set; }
+
+		public int subMeshCount
+		{
+			get { return submeshes.Length; }
+			set { System.Array.Resize(ref submeshes, value); }
+		}
+
+		public int[] triangles
+		{
+			get { return GetTriangles(0); }
+			set { submeshes = new[] { value }; }
+		}
+
+		public int[] GetTriangles(int submesh) { return submeshes[submesh] ?? new int[0]; }
+		public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = triangles; }
+		public void Optimize() { }
+
+		public void RecalculateBounds()
+		{
+			var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
+			foreach (Vector3 v in vertices)
+				b.Encapsulate(v);
+			bounds = b;
+		}
+
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+		{
+			var verts = new List<Vector3>();
+			var tris = new List<int>();
+			foreach (CombineInstance c in combine)
+			{
+				foreach (int i in c.mesh.triangles)
+					tris.Add(i + verts.Count);
+				foreach (Vector3 v in c.mesh.vertices)
+					verts.Add(useMatrices ? c.transform.MultiplyPoint3x4(v) : v);
+			}
+			vertices = verts.ToArray();
+			triangles = tris.ToArray();
+		}
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh { get; set; }
+		public Matrix4x4 transform { get; set; }
+	}
+
+	public struct BoneWeight
+	{
+		public int boneIndex0 { get; set; }
+		public int boneIndex1 { get; set; }
+		public int boneIndex2 { get; set; }
+		public int boneIndex3 { get; set; }
+		public float weight0 { get; set; }
+		public float weight1 { get; set; }
+		public float weight2 { get; set; }
+		public float weight3 { get; set; }
+	}
+}

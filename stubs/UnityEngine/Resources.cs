@@ -1,0 +1,158 @@
+// Stand-in for UnityEngine.Resources and TextAsset. Reads what the game ships under src/Resources (copied to
+// Resources/ next to the program): .txt/.json/.bytes files are TextAssets; a .json file whose top level has a "$type"
+// naming a ScriptableObject or component type is that asset, its fields set from the file (a string where an
+// engine object is expected is loaded as a resource path). What isn't shipped: a texture or a prefab (a GameObject
+// outside the scene holding a fresh component of the requested type) is a blank placeholder; anything else is null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public byte[] bytes { get; internal set; }
+		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+	}
+
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static readonly string[] extensions = { ".json", ".txt", ".bytes" };
+
+		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string file = extensions.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
+			string key = file ?? path + "|" + systemTypeInstance.FullName;
+			if (!cache.TryGetValue(key, out Object asset))
+				asset = cache[key] = file != null ? Read(file) : Placeholder(Path.GetFileName(path), systemTypeInstance);
+			return Pick(asset, systemTypeInstance);
+		}
+
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			string folder = Path.Combine(Root, path);
+			if (!Directory.Exists(folder))
+				return new Object[0];
+			return Directory.GetFiles(folder).Where(f => extensions.Contains(Path.GetExtension(f))).OrderBy(f => f)
+				.Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance))
+				.Where(o => o != null).ToArray();
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
+
+		static Object Read(string file)
+		{
+			string name = Path.GetFileNameWithoutExtension(file);
+			byte[] bytes = File.ReadAllBytes(file);
+			JObject json = file.EndsWith(".json") ? JToken.Parse(Encoding.UTF8.GetString(bytes)) as JObject : null;
+			Type type = FindType((string)json?["$type"]);
+			if (type == null)
+				return new TextAsset { name = name, bytes = bytes };
+			json.Remove("$type");
+			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Prefab(name, type);
+			asset.name = name;
+			JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new ResourceReference() } })
+				.Populate(json.CreateReader(), asset is GameObject go ? go.GetComponent(type) : asset);
+			return asset;
+		}
+
+		static Type FindType(string name)
+		{
+			if (name == null)
+				return null;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				try
+				{
+					Type t = a.GetType(name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name);
+					if (t != null)
+						return t;
+				}
+				catch (ReflectionTypeLoadException)
+				{
+				}
+			}
+			return null;
+		}
+
+		static Object Placeholder(string name, Type type)
+		{
+			if (typeof(Texture).IsAssignableFrom(type))
+				return new Texture2D(2, 2) { name = name };
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+				return Prefab(name, type == typeof(Object) || type == typeof(GameObject) ? null : type);
+			return null;
+		}
+
+		static GameObject Prefab(string name, Type component)
+		{
+			EngineLoop.creatingAsset = true;
+			try
+			{
+				var go = new GameObject(name);
+				if (component != null && component != typeof(Transform))
+					go.AddComponent(component);
+				return go;
+			}
+			finally
+			{
+				EngineLoop.creatingAsset = false;
+			}
+		}
+
+		static Object Pick(Object asset, Type type)
+		{
+			if (asset is GameObject go && typeof(Component).IsAssignableFrom(type))
+				return go.GetComponent(type);
+			return type.IsInstanceOfType(asset) ? asset : null;
+		}
+
+		/// <summary>Fields as the engine's serializer sees them: public or [SerializeField].</summary>
+		class FieldResolver : DefaultContractResolver
+		{
+			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+			{
+				var fields = new List<MemberInfo>();
+				for (Type t = objectType; t != null && t != typeof(Object); t = t.BaseType)
+					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+				return fields;
+			}
+
+			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+			{
+				JsonProperty property = base.CreateProperty(member, memberSerialization);
+				property.Readable = property.Writable = true;
+				return property;
+			}
+		}
+
+		/// <summary>An engine object named by its resource path.</summary>
+		class ResourceReference : JsonConverter
+		{
+			public override bool CanConvert(Type objectType) { return typeof(Object).IsAssignableFrom(objectType); }
+			public override bool CanWrite { get { return false; } }
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				return reader.TokenType == JsonToken.String ? Load((string)reader.Value, objectType) : null;
+			}
+
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { }
+		}
+	}
+}
