@@ -248,6 +248,11 @@ public abstract class FSMMonoBehaviour : BatchedBehavior<FSMMonoBehaviorBatcher,
 		return (FSMState)AddStateToList<FSMState>(name, onUpdateState, onEnterState);
 	}
 
+	public FSMState AddStateToList(string name)
+	{
+		return AddStateToList(name, null);
+	}
+
 	public FSMState AddStateToList(string name, Action<float> onUpdateState)
 	{
 		return (FSMState)AddStateToList<FSMState>(name, onUpdateState);
