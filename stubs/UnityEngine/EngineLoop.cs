@@ -143,7 +143,13 @@ namespace UnityEngine
 		internal static bool Call(Component target, string name, object value)
 		{
 			MethodInfo m = Find(target.GetType(), name, 1);
-			return m != null && Send(target, name, value) || Send(target, name);
+			if (m == null)
+				return Send(target, name);
+			Type wanted = m.GetParameters()[0].ParameterType;
+			if (value is AnimationEvent e && !wanted.IsInstanceOfType(e))
+				value = wanted == typeof(string) ? e.stringParameter : wanted == typeof(float) ? e.floatParameter
+					: wanted == typeof(int) ? (object)e.intParameter : e.objectReferenceParameter;
+			return Send(target, name, value);
 		}
 
 		// Activation

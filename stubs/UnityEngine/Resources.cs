@@ -70,23 +70,17 @@ namespace UnityEngine
 			return asset;
 		}
 
+		/// <summary>A ScriptableObject or component type by full or plain name, from any loaded assembly.</summary>
 		static Type FindType(string name)
 		{
 			if (name == null)
 				return null;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
 			{
-				try
-				{
-					Type t = a.GetType(name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name);
-					if (t != null)
-						return t;
-				}
-				catch (ReflectionTypeLoadException)
-				{
-				}
-			}
-			return null;
+				try { return a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+			}).Where(t => typeof(ScriptableObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t)).ToList();
+			return types.Find(t => t.FullName == name) ?? types.Find(t => t.Name == name);
 		}
 
 		static Object Placeholder(string name, Type type)
