@@ -116,6 +116,19 @@ namespace HutongGames.PlayMaker
 			Finished = true;
 		}
 
+		/// <summary>A copy of the action for a copied FSM; a field bound to one of the FSM's variables is bound to the copy's.</summary>
+		internal FsmStateAction Copy(Dictionary<NamedVariable, NamedVariable> map)
+		{
+			FsmStateAction copy = (FsmStateAction)MemberwiseClone();
+			foreach (FieldInfo field in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				NamedVariable variable = field.GetValue(this) as NamedVariable;
+				NamedVariable bound;
+				if (variable != null) field.SetValue(copy, map.TryGetValue(variable, out bound) ? bound : variable.Copy());
+			}
+			return copy;
+		}
+
 		public void LogError(string text)
 		{
 			Debug.LogError((Fsm != null ? Fsm.Name + " : " : "") + (State != null ? State.Name + " : " : "") + GetType().Name + " : " + text);
@@ -175,6 +188,20 @@ namespace HutongGames.PlayMaker
 		public void AddTransition(string from, string eventName, string to)
 		{
 			(from == null ? globalTransitions : states.Find(s => s.Name == from).Transitions)[eventName] = to;
+		}
+
+		/// <summary>A fresh machine with copies of this one's variables, states, actions and transitions, as an instantiated FSM gets.</summary>
+		internal Fsm Copy()
+		{
+			Fsm copy = new Fsm { Name = Name };
+			Dictionary<NamedVariable, NamedVariable> map = Variables.CopyTo(copy.Variables);
+			foreach (FsmState state in states)
+			{
+				FsmState stateCopy = copy.AddState(state.Name, Array.ConvertAll(state.Actions, a => a.Copy(map)));
+				foreach (KeyValuePair<string, string> transition in state.Transitions) stateCopy.Transitions[transition.Key] = transition.Value;
+			}
+			foreach (KeyValuePair<string, string> transition in globalTransitions) copy.globalTransitions[transition.Key] = transition.Value;
+			return copy;
 		}
 
 		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)

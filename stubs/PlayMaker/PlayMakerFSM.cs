@@ -1,7 +1,8 @@
 // Stand-in for PlayMaker's FSM component and globals (Hutong Games, global namespace). PlayMakerFSM is a
 // MonoBehaviour that runs one Fsm: Start enters the start state, Update and LateUpdate run the active state's
 // actions, SendEvent/BroadcastEvent move it through its transitions. A test builds states with AddState and
-// AddTransition. PlayMakerGlobals holds the global variables.
+// AddTransition; an instantiated copy gets its own copy of the machine. PlayMakerGlobals holds the global
+// variables.
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -9,7 +10,7 @@ using UnityEngine;
 public class PlayMakerFSM : MonoBehaviour
 {
 	static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
-	readonly Fsm fsm = new Fsm();
+	Fsm fsm = new Fsm();
 
 	public Fsm Fsm
 	{
@@ -42,8 +43,10 @@ public class PlayMakerFSM : MonoBehaviour
 		fsm.AddTransition(from, eventName, to);
 	}
 
+	/// <summary>An instantiated copy arrives holding its original's machine and gets its own copy of it.</summary>
 	void Awake()
 	{
+		if (fsm.Owner != null && fsm.Owner != this) fsm = fsm.Copy();
 		fsm.Owner = this;
 		fsmList.Add(this);
 	}

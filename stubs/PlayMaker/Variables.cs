@@ -11,6 +11,11 @@ namespace HutongGames.PlayMaker
 	public abstract class NamedVariable
 	{
 		public string Name { get; set; } = "";
+
+		internal NamedVariable Copy()
+		{
+			return (NamedVariable)MemberwiseClone();
+		}
 	}
 
 	public abstract class FsmValue<T> : NamedVariable
@@ -81,6 +86,13 @@ namespace HutongGames.PlayMaker
 		{
 			NamedVariable variable;
 			return variables.TryGetValue(name, out variable) ? variable as FsmObject : null;
+		}
+
+		internal Dictionary<NamedVariable, NamedVariable> CopyTo(FsmVariables target)
+		{
+			Dictionary<NamedVariable, NamedVariable> map = new Dictionary<NamedVariable, NamedVariable>();
+			foreach (KeyValuePair<string, NamedVariable> pair in variables) target.variables[pair.Key] = map[pair.Value] = pair.Value.Copy();
+			return map;
 		}
 
 		T Get<T>(string name) where T : NamedVariable, new()

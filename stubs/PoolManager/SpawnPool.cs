@@ -22,14 +22,19 @@ public class PrefabPool
 public class SpawnPoolsDict : Dictionary<string, SpawnPool>
 {
 	static readonly List<SpawnPoolsDict> all = new List<SpawnPoolsDict>();
+	static readonly List<SpawnPool> live = new List<SpawnPool>();
 
+	/// <summary>Holds every live pool, including those awake before it was made.</summary>
 	public SpawnPoolsDict()
 	{
 		all.Add(this);
+		foreach (SpawnPool pool in live) this[pool.poolName] = pool;
 	}
 
 	internal static void Register(SpawnPool pool, bool add)
 	{
+		if (add) live.Add(pool);
+		else live.Remove(pool);
 		foreach (SpawnPoolsDict dict in all)
 		{
 			if (add) dict[pool.poolName] = pool;

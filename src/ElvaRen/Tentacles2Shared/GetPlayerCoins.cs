@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using brainCloud;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Shared;

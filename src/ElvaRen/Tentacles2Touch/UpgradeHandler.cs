@@ -3,7 +3,6 @@ using ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using System;
 using UnityEngine;
-using BrainCloudPortable;
 using ElvaRen.FFWD.GUI;
 using ElvaRen.FFWD;
 using ElvaRen.Messages.Tentacles2Touch.UIMessages;
