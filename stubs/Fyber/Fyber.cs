@@ -64,6 +64,7 @@ namespace FyberPlugin
 
 	public static class FyberCallback
 	{
+#pragma warning disable 0067 // raised only when an ad or a reward arrives, which never happens here
 		public static event Action<Ad> AdAvailable;
 		public static event Action<AdFormat> AdNotAvailable;
 		public static event Action<RequestError> RequestFail;
@@ -71,6 +72,7 @@ namespace FyberPlugin
 		public static event Action<VirtualCurrencyResponse> VirtualCurrencySuccess;
 		public static event Action<VirtualCurrencyErrorResponse> VirtualCurrencyError;
 		public static event Action<string> NativeError;
+#pragma warning restore 0067
 
 		internal static void FailRequest()
 		{

@@ -64,7 +64,6 @@ public class UIButtonColor : UIWidgetContainer
 	public State state
 	{
 		get { return mState; }
-		set { SetState(value, false); }
 	}
 
 	/// <summary>NGUI tweens the target's colour to the state's; the stand-in keeps the state.</summary>
