@@ -10,7 +10,7 @@ namespace ElvaRen.Messages.Tentacles2Touch
 
 			public Ended(AnimatedCutsceneController cutscene)
 			{
-				cutscene = cutscene;
+				this.cutscene = cutscene;
 			}
 		}
 
@@ -20,7 +20,7 @@ namespace ElvaRen.Messages.Tentacles2Touch
 
 			public Loaded(AnimatedCutsceneController cutscene)
 			{
-				cutscene = cutscene;
+				this.cutscene = cutscene;
 			}
 		}
 

@@ -53,9 +53,9 @@ namespace ElvaRen.Messages.Tentacles2Touch
 
 			public PowerSwipeUpdated(float bombFraction, float shieldFraction, float bezerkFraction)
 			{
-				bombFraction = bombFraction;
-				shieldFraction = shieldFraction;
-				bezerkFraction = bezerkFraction;
+				this.bombFraction = bombFraction;
+				this.shieldFraction = shieldFraction;
+				this.bezerkFraction = bezerkFraction;
 			}
 		}
 
