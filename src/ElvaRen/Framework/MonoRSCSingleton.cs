@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace ElvaRen.Framework
 {
-	public interface SingletonCreator
-	{
-		string ResourcePath { get; }
-	}
-
 	/// <summary>
 	/// Singleton whose instance is loaded from a Resources prefab at the path given by C.
 	/// </summary>
