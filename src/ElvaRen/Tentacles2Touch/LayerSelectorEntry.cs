@@ -54,7 +54,7 @@ namespace ElvaRen.Tentacles2Touch
 
             // The warning wording depends on whether leaving loses campaign progress or switches
             // game mode.
-            var message = SessionHandler.Instance.GameMode == GameModes.Campaign ?
+            var message = SessionHandler.Instance.GameMode == GameMode.Campaign ?
                 strings.Warnings.SelectLayerWillLooseProgress :
                 strings.Warnings.SwitchingGameModeWillLooseProgress;
 
