@@ -84,5 +84,14 @@ namespace UnityEngine
 	public class Font : Object { }
 }
 
-namespace UnityEngine.UI { }
-namespace UnityEngine.Rendering { }
+// The game imports these two namespaces without using anything from them; a namespace only exists in a
+// referenced assembly while it holds a type.
+namespace UnityEngine.UI
+{
+	internal class NamespacePlaceholder { }
+}
+
+namespace UnityEngine.Rendering
+{
+	internal class NamespacePlaceholder { }
+}
