@@ -49,7 +49,7 @@ namespace UnityEngine
 				if (isEnabled == value)
 					return;
 				isEnabled = value;
-				if (owner != null && owner.IsLive)
+				if (awoken && owner.IsLive)
 				{
 					if (value)
 						EngineLoop.Enable(this);

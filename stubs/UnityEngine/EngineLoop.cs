@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static bool creatingAsset;
 		static float fixedTime;
@@ -112,7 +112,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type type, string name, int argCount)
 		{
-			string key = type.FullName + ":" + name + ":" + argCount;
+			var key = (type, name, argCount);
 			if (methods.TryGetValue(key, out MethodInfo found))
 				return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
