@@ -3,11 +3,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 /// <summary>
 /// The program's start. It does the engine's part for the first scene, which holds the Preloader
 /// with the values the scene gives it, then steps the engine's frame loop until the level scene
-/// is loaded, printing the log as it goes.
+/// is loaded, printing the log and the start's messages as it goes.
 /// </summary>
 public static class Program
 {
@@ -17,6 +19,20 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Host: scene loaded: " + scene.name + " (" + mode + ")");
+		MessageSystem.Register<PreloaderMessages.PreloadingStarted>(message => Debug.Log("Host: PreloadingStarted"));
+		MessageSystem.Register<SavegameLoadDone>(message => Debug.Log("Host: SavegameLoadDone"));
+		MessageSystem.Register<CloudLoadDone>(message => Debug.Log("Host: CloudLoadDone"));
+		MessageSystem.Register<TransitionInStarted>(message => Debug.Log("Host: TransitionInStarted"));
+		MessageSystem.Register<LoadingStarted>(message => Debug.Log("Host: LoadingStarted"));
+		int shownTenth = -1;
+		MessageSystem.Register<LoadingProgress>(message =>
+		{
+			if ((int)(message.Progress * 10f) != shownTenth)
+			{
+				shownTenth = (int)(message.Progress * 10f);
+				Debug.Log("Host: LoadingProgress " + message.Progress.ToString("0.00"));
+			}
+		});
 
 		// Inactive while its fields are filled in, as the engine fills them in before Awake.
 		GameObject preloaderObject = new GameObject("Preloader");
@@ -39,7 +55,7 @@ public static class Program
 			EngineLoop.Frame(FrameTime);
 			if (SceneLoadingHandler.IsLoaded && SceneLoadingHandler.Instance.LoadingLevelDone)
 			{
-				Debug.Log("Host: level scene " + SceneManager.GetActiveScene().name + " loaded after " + frame + " frames");
+				Debug.Log("Host: level scene " + Application.loadedLevelName + " loaded after " + frame + " frames");
 				return 0;
 			}
 		}

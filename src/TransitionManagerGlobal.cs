@@ -89,7 +89,7 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
         MessageSystem.Register<SprintIsReady>(SprintIsReady);
         TimeUtils.AddStopTime("RestartingSprint");
 
-        Core.RestartLevel(SprintTier.CurrentTier);
+        Core.RestartLevel(ElvaRen.Tentacles2Touch.SprintTier.CurrentTier);
     }
 
     /// <summary>

@@ -7,11 +7,9 @@ namespace Game.Tests
 {
 	public class SaveGameTests
 	{
-		private readonly string folder;
-
 		public SaveGameTests()
 		{
-			folder = TestWorld.Reset();
+			TestWorld.Reset();
 		}
 
 		[Fact]
@@ -36,7 +34,7 @@ namespace Game.Tests
 		[Fact]
 		public void UnreadableSaveGivesAFreshGame()
 		{
-			File.WriteAllText(Path.Combine(folder, SaveGameHelper.SAVESLOT + ".sav"), "not a save");
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, SaveGameHelper.SAVESLOT + ".sav"), "not a save");
 			SessionHandler session = MonoSingleton<SessionHandler>.Instance;
 			Assert.Equal(0, session.SaveGame.Highscore);
 			Assert.Equal(-1, session.SaveGame.CurrentRunEyes);

@@ -14,7 +14,7 @@ namespace Game.Tests
 		{
 			// tests/Game.Tests/bin/<configuration>/<framework>/ -> host/bin/<configuration>/<framework>/
 			DirectoryInfo output = new DirectoryInfo(System.AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-			string root = output.Parent.Parent.Parent.Parent.FullName;
+			string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
 			string hostFolder = Path.Combine(root, "host", "bin", output.Parent.Name, output.Name);
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(hostFolder, "Host.dll") + "\"")
 			{
@@ -39,8 +39,9 @@ namespace Game.Tests
 			string log = RunHost(TestWorld.Reset());
 			string[] steps =
 			{
-				"Preloader state firstFramePreload", "Core: loading SessionHandler", "save game loaded", "Preloader state fadeOut",
-				"Preloader state splashesDone", "Core: loading level Campaign", "scene loaded: LoadScreen", "level scene Campaign loaded"
+				"Preloader state firstFramePreload", "Core: loading SessionHandler", "SavegameLoadDone", "Core: loading IdentityHandler",
+				"Preloader state changeSplash", "Core: loading level Campaign", "TransitionInStarted", "LoadingStarted",
+				"scene loaded: LoadScreen", "scene loaded: Campaign", "level scene Campaign loaded"
 			};
 			int at = 0;
 			foreach (string step in steps)
