@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Every method here is [Conditional("UNITY_EDITOR")], so calls to it, including the evaluation of

@@ -14,6 +14,7 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
+		public Color32[] colors32 { get; set; } = new Color32[0];
 		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
 		public int vertexCount { get { return vertices.Length; } }
