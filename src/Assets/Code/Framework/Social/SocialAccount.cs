@@ -9,5 +9,6 @@ namespace Assets.Code.Framework.Social
 		GameCenter,
 		GooglePlayGames,
 		XBoxLive,
+		None,
 	}
 }
