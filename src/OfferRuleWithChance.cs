@@ -1,0 +1,7 @@
+/// <summary>
+/// An entry of a ShopOfferRuleSet's rule list.
+/// </summary>
+[System.Serializable]
+public class OfferRuleWithChance
+{
+}

@@ -1,0 +1,10 @@
+using ElvaRen.Framework;
+using UnityEngine;
+
+/// <summary>
+/// The item filter asset a ShopOfferRuleSet names.
+/// </summary>
+[Category("Shop")]
+public class ShopItemFilter : ScriptableObject
+{
+}
