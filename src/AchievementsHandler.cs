@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using ElvaRen.Framework;
+using UnityEngine;
+using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
+
+/// <summary>
+/// Keeps the state of every achievement the game knows through its references, as a device with
+/// no player signed in to the game service does: unlocks are recorded here and announced.
+/// </summary>
+public class AchievementsHandler : MonoRSCSingleton<AchievementsHandler, AchievementsHandler.Creator>
+{
+	public struct Creator : SingletonCreator
+	{
+		string SingletonCreator.ResourcePath { get { return "Core/RSC_AchievementsHandler"; } }
+	}
+
+	public static bool IsAchievementsLoaded { get; private set; }
+
+	public AchievementReference[] AchievementReferences = new AchievementReference[0];
+
+	private readonly List<AchievementData> achievements = new List<AchievementData>();
+
+	public IEnumerable<AchievementData> Achievements
+	{
+		get { return achievements; }
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		OrganizeSceneHierachy.MoveToPermanentFrameworkFolder(gameObject);
+		LoadAchievements();
+	}
+
+	/// <summary>
+	/// Every achievement starts locked, named by its reference's localized texts.
+	/// </summary>
+	private void LoadAchievements()
+	{
+		for (int i = 0; i < AchievementReferences.Length; i++)
+		{
+			achievements.Add(new AchievementData(AchievementReferences[i].Achievement, false, 0, null, null, null, null, DateTimeOffset.MinValue));
+		}
+		IsAchievementsLoaded = true;
+		MessageSystem.Send(new AchievementsLoaded());
+	}
+
+	/// <summary>
+	/// Awarding an achievement that is already unlocked does nothing.
+	/// </summary>
+	public void AwardAchievement(AchievementId achievement)
+	{
+		AchievementData data = GetAchievementData(achievement);
+		if (data == null || data.Unlocked)
+		{
+			return;
+		}
+		data.Unlocked = true;
+		MessageSystem.Send(new AchievementWasUnlocked(data));
+	}
+
+	public AchievementData GetAchievementData(AchievementId achievement)
+	{
+		return achievements.Find(data => data.Achievement == achievement);
+	}
+
+	public AchievementReference GetReference(AchievementId achievement)
+	{
+		return Array.Find(AchievementReferences, reference => reference.Achievement == achievement);
+	}
+
+	public int GetUnlockedGamerScore()
+	{
+		int score = 0;
+		foreach (AchievementData data in achievements)
+		{
+			if (data.Unlocked)
+			{
+				score += data.Gamerscore;
+			}
+		}
+		return score;
+	}
+}
