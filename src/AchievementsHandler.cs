@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ElvaRen.Framework;
-using UnityEngine;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 
 /// <summary>
