@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using SML;
 using ElvaRen.Framework;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ElvaRen.Framework;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
-using SML;
 
 public class AchievementsGrid : MonoBehaviour {
 

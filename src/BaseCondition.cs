@@ -246,7 +246,7 @@ public abstract class BaseCondition : BatchedBehavior<BaseConditionBatcher, Base
 	/// <param name="logic">Logic: if logic is ANY, the method can return true as soon as a conditionStatus is found to be true; if logic is ALL, the method returns true only if all conditions return true.</param>
 	public static bool CheckConditions(List<BaseCondition> conditions, BaseAction.ActivatorBool logic)
 	{
-		if (logic == BaseAction.ActivatorBool.All)
+		if (logic == BaseAction.ActivatorBool.AND)
 		{
 			bool conditionsMet = true;
 			

@@ -1,7 +1,6 @@
 using UnityEngine;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using ElvaRen.Framework;
-using ElvaRen.Social;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 

@@ -101,7 +101,7 @@ public class OrganizeSceneHierachy : MonoBehaviour
 	/// Lookup order is the cache, then GameObject.Find (active objects only), then a new empty
 	/// GameObject with that name.
 	/// </summary>
-	public static Transform FindOrCreateOrganizationGO(string name, bool setPermanent)
+	public static Transform FindOrCreateOrganizationGO(string name, bool setPermanent = false)
 	{
 		GameObject x;
 		if (OrganizeSceneHierachy.cachedGOs.ContainsKey(name))

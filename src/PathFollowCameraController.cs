@@ -1,3 +1,4 @@
+using ElvaRen.Framework;
 using ElvaRen.Messages.Tentacles2Touch;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;

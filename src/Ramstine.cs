@@ -1,5 +1,4 @@
 using UnityEngine;
-using FYFY;
 
 /// <summary>
 /// Charging enemy: walks toward the player, aims when within ramDistance, then charges along

@@ -23,6 +23,7 @@ namespace UnityEngine
 		readonly Dictionary<int, AnimatorStateInfo> current = new Dictionary<int, AnimatorStateInfo>();
 
 		public Avatar avatar { get; set; }
+		public int layerCount { get { return 1; } }
 
 		/// <summary>A fixed 32-bit FNV-1a hash of the name.</summary>
 		public static int StringToHash(string name)

@@ -117,6 +117,11 @@ namespace UnityEngine
 
 		/// <summary>Moves current towards target like a critically damped spring reaching it in about smoothTime
 		/// seconds, never overshooting.</summary>
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+		}
+
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);

@@ -1,4 +1,3 @@
-using JSHData.Extensions;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;

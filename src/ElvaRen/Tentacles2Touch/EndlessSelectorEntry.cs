@@ -1,7 +1,6 @@
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
-using JSHData.Extensions;
 using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;

@@ -114,7 +114,7 @@ namespace ElvaRen.Tentacles2Touch
 
         public Vector3 CurrentPathDirection()
         {
-            return traverser.CurrentPathDirection();
+            return traverser.CurrentPathDirection(0f);
         }
 
         void OnDrawGizmos()
