@@ -51,7 +51,21 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<AnimationState> stateList = new List<AnimationState>();
+		[SerializeField] AnimationClip[] m_Animations;
+
+		/// <summary>The clips set on the component (m_Animations) become its states on first use.</summary>
+		List<AnimationState> states
+		{
+			get
+			{
+				AnimationClip[] clips = m_Animations;
+				m_Animations = null;
+				foreach (AnimationClip c in clips ?? new AnimationClip[0])
+					AddClip(c, c.name);
+				return stateList;
+			}
+		}
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;

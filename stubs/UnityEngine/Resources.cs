@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Resources and TextAsset. Reads what the game ships under src/Resources (copied to
 // Resources/ next to the program): .txt/.json/.bytes files are TextAssets; a .json file whose top level has a "$type"
 // naming a ScriptableObject or component type is that asset, its fields set from the file (a string where an
-// engine object is expected is loaded as a resource path). What isn't shipped: a texture or a prefab (a GameObject
+// engine object is expected is loaded as a resource path). What isn't shipped: a texture, an animation clip or a prefab (a GameObject
 // outside the scene holding a fresh component of the requested type) is a blank placeholder; anything else is null.
 using System;
 using System.Collections.Generic;
@@ -87,6 +87,8 @@ namespace UnityEngine
 		{
 			if (typeof(Texture).IsAssignableFrom(type))
 				return new Texture2D(2, 2) { name = name };
+			if (type == typeof(AnimationClip))
+				return new AnimationClip { name = name };
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				return Prefab(name, type == typeof(Object) || type == typeof(GameObject) ? null : type);
 			return null;
@@ -125,6 +127,12 @@ namespace UnityEngine
 					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
 				return fields;
+			}
+
+			protected override JsonContract CreateContract(Type objectType)
+			{
+				// An engine object is read field by field, even one that is also a collection (Animation).
+				return typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
 			}
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
