@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static bool creatingAsset;
 		static float fixedTime;
@@ -112,7 +112,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type type, string name, int argCount)
 		{
-			string key = type.FullName + ":" + name + ":" + argCount;
+			var key = (type, name, argCount);
 			if (methods.TryGetValue(key, out MethodInfo found))
 				return found;
 			for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -143,7 +143,13 @@ namespace UnityEngine
 		internal static bool Call(Component target, string name, object value)
 		{
 			MethodInfo m = Find(target.GetType(), name, 1);
-			return m != null && Send(target, name, value) || Send(target, name);
+			if (m == null)
+				return Send(target, name);
+			Type wanted = m.GetParameters()[0].ParameterType;
+			if (value is AnimationEvent e && !wanted.IsInstanceOfType(e))
+				value = wanted == typeof(string) ? e.stringParameter : wanted == typeof(float) ? e.floatParameter
+					: wanted == typeof(int) ? (object)e.intParameter : e.objectReferenceParameter;
+			return Send(target, name, value);
 		}
 
 		// Activation
