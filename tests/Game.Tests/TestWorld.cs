@@ -20,6 +20,8 @@ namespace Game.Tests
 		{
 			EngineLoop.Reset();
 			MessageSystem.Reset(false);
+			// Subscriptions made without an owner belong to this object, which the engine reset destroyed.
+			MessageSystem.gameObject = new GameObject("MessageSystem GameObject");
 			foreach (Type type in typeof(MonoSingleton<>).Assembly.GetTypes())
 			{
 				for (Type t = type; t != null; t = t.BaseType)
