@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using Tentacles2Touch.Configs.Base;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using static ElvaRen.Messages.CommerceMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;

@@ -1,5 +1,4 @@
 using Assets.Code.Tentacles2Touch.Core;
-using Assets.Code.Tentacles2Touch.ToolBoxReplacements;
 using UnityEngine;
 
 public class ChunkGeometryAlongPath : MonoBehaviour, IPreBuildOptimizable

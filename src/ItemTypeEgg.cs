@@ -1,7 +1,6 @@
 using JsonFx.Json;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
-using ElvaRen.Framework.Rewards;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 

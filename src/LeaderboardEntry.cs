@@ -1,10 +1,7 @@
-using Assets.Code.Social;
 using Assets.Code.Framework.Social;
 using ElvaRen.Framework;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
-using ElvaRen.Framework.Social;
 using UnityEngine;
-using Assets.Code.Extensions;
 
 /// <summary>
 /// One leaderboard row; the name and picture update again when the person's data finishes loading.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ElvaRen.Tentacles2Touch.LevelSections;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ElvaRen.Tentacles2Touch.LevelSections;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;

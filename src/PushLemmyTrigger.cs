@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Framework.SaveLoadAndSettings.Settings;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 
 /// <summary>

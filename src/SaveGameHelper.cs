@@ -11,7 +11,6 @@ using ElvaRen.Messages.Tentacles2Touch;
 using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
-using ElvaRen.Tentacles2Touch.Helpers;
 using ElvaRen.Framework;
 using UnityEngine.SocialPlatforms;
 

@@ -1,4 +1,3 @@
-using ElvaRen.Tentacles2Touch.Helpers;
 using UnityEngine;
 using System;
 using System.Collections;

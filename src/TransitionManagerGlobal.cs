@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Framework.Utils;
 using System;
 using ElvaRen.Messages.Tentacles2Touch;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;

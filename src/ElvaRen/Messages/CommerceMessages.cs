@@ -1,5 +1,4 @@
 using ElvaRen.Framework;
-using ElvaRen.Utils;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine.Purchasing;
 

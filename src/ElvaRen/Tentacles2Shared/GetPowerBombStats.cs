@@ -1,7 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
-using Tentacles2.PlayMaker.Actions;
 
 namespace ElvaRen.Tentacles2Shared
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaRen.Framework;
-using ElvaRen.Framework.Utility;
 
 namespace ElvaRen.Tentacles2Touch
 {

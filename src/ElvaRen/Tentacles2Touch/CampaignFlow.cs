@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ElvaRen.FFLogic.Actions;
 using ElvaRen.Framework;
 using ElvaRen.LevelSections;
 using static ElvaRen.Messages.Tentacles2Touch.Analytics;

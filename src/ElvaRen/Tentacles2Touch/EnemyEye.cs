@@ -1,6 +1,5 @@
 using UnityEngine;
 using ElvaRen.Tentacles2Touch;
-using ElvaRen.Common;
 using ElvaRen.Framework;
 using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;

@@ -5,8 +5,6 @@ using static ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using UnityEngine;
-using Assets.Code.Managers;
-using Assets.Code.Extensions;
 
 namespace ElvaRen.Tentacles2Touch
 {

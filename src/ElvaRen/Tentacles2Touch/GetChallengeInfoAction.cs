@@ -3,7 +3,6 @@ using HutongGames.PlayMaker;
 using Tentacles2Shared;
 using ElvaRen.Tentacles2Touch;
 using ElvaRen.Framework;
-using Tentacles2Touch.Event;
 
 namespace ElvaRen.Tentacles2Touch
 {

@@ -2,7 +2,6 @@ using ElvaRen.Framework;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
-using Tentacles2.PlayMaker.Actions;
 
 namespace ElvaRen.Tentacles2Touch
 {

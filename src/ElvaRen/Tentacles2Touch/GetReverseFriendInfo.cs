@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using Assets.Code.Framework.Social;
-using ElvaRen.UIPrototype;
 
 namespace ElvaRen.Tentacles2Touch
 {

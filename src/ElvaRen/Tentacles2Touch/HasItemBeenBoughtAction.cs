@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Linq;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
-using Tentacles2.PlayMaker.Actions;
 
 namespace ElvaRen.Tentacles2Touch
 {

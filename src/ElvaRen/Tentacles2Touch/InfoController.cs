@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Code.Extensions;
-using Assets.Code.Managers;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;

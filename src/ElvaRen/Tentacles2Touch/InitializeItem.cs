@@ -3,7 +3,6 @@ using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
-using Tentacles2.PlayMaker.Actions;
 
 namespace ElvaRen.Tentacles2Touch
 {

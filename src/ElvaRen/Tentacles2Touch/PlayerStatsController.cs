@@ -5,8 +5,6 @@ using ElvaRen.Framework.Localization;
 using ElvaRen.LevelSections;
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Code.Managers;
-using Assets.Code.Extensions;
 
 namespace ElvaRen.Tentacles2Touch
 {

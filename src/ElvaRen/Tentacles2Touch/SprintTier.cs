@@ -1,7 +1,5 @@
 using UnityEngine;
-using ElvaRen.LevelSignatures;
 using ElvaRen.LevelSections;
-using ElvaRen.Framework.SaveLoadAndSettings;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
 

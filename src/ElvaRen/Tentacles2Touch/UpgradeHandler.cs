@@ -3,7 +3,6 @@ using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using System;
 using UnityEngine;
-using ElvaRen.FFWD.GUI;
 using ElvaRen.FFWD;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 using Object = System.Object;

@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using ElvaRen.Framework;
-using ElvaRen.Framework.Framework.Identity;
 
 namespace ElvaRen.Framework.PlayMaker
 {

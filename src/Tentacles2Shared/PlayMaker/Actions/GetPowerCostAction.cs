@@ -4,7 +4,6 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
 using ElvaRen.LevelSections;
-using Tentacles2.PlayMaker.Actions;
 
 namespace Tentacles2Shared.PlayMaker.Actions
 {

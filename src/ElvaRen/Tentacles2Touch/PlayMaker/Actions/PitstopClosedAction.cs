@@ -1,10 +1,8 @@
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
-using Tentacles2.PlayMaker;
 using UnityEngine;
 using HutongGames.PlayMaker;
 using ElvaRen.FFWD;
-using Tentacles2.PlayMaker.Actions;
 
 namespace ElvaRen.Tentacles2Touch.PlayMaker.Actions
 {

@@ -1,3 +1,5 @@
+// Stand-in for the Lift back-end library's cloud save: the game's server is not here, so every request fails
+// through its callback as it does without a signed-in session.
 using System;
 using System.Collections;
 using System.Security.Cryptography;

@@ -1,3 +1,4 @@
+// Stand-in for the Lift back-end library's result of a local save or load.
 namespace Lift.Infrastructure
 {
 	public enum SaveLoadResult

@@ -1,3 +1,4 @@
+// Stand-in for the Lift back-end library's local save containers: one file per key in the persistent data path.
 using System;
 using System.IO;
 using System.Text;
