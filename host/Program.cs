@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ElvaRen.Framework;
@@ -32,6 +33,9 @@ public static class Program
 				Debug.Log("Host: LoadingProgress " + message.Progress.ToString("0.00"));
 			}
 		});
+
+		bool saved = Directory.Exists(Application.persistentDataPath) && Directory.GetFiles(Application.persistentDataPath).Length > 0;
+		Debug.Log("Host: data folder " + Application.persistentDataPath + (saved ? " holds saved data" : " is empty, so the game makes a new save game"));
 
 		// Inactive while its fields are filled in, as the engine fills them in before Awake.
 		GameObject preloaderObject = new GameObject("Preloader");
