@@ -12,7 +12,7 @@ using static ElvaRen.Messages.Tentacles2Touch.SprintFlow;
 
 /// <summary>
 /// Creates the game's core components one step at a time, as the preloader and the level loading
-/// flow pace it, and starts levels. Steps before the level marker must be done before a level may
+/// flow pace it, and starts levels. The steps up to the Lemmy scene must be done before a level may
 /// load; the rest load while the level does.
 /// </summary>
 public class Core : MonoSingleton<Core>
@@ -193,6 +193,8 @@ public class Core : MonoSingleton<Core>
 		OrganizeSceneHierachy.MoveToPermanentFrameworkFolder(gameObject);
 		MessageSystem.Register<EnterPitStop>(message => GlobalState = State.InPitstop, this);
 		MessageSystem.Register<ExitPitStop>(message => GlobalState = State.InGameplay, this);
+		// The intro's pit stop is passed straight through into the tutorial's gameplay.
+		MessageSystem.Register<ExitFirstPitStop>(message => GlobalState = State.InGameplay, this);
 		MessageSystem.Register<SwitchGameMode>(OnSwitchGameMode, this);
 	}
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// The two ways to play. Story and Normal are older names of the campaign, kept by some flows.
+/// The two ways to play. Story and Normal are other names of the campaign, as some flows call it.
 /// </summary>
 public enum GameMode
 {

@@ -5,7 +5,7 @@ using JsonFx.Json;
 
 /// <summary>
 /// Everything the player keeps between sessions, written as JSON locally and to the cloud. Upgrade
-/// runs after every load and brings older saves to the current layout.
+/// runs after every load and stamps the current layout version.
 /// </summary>
 [Serializable]
 public class SaveGame
@@ -138,35 +138,8 @@ public class SaveGame
 			CurrentRunID, CurrentRunEyes, CurrentRunDuration, CurrentRunDamage, CurrentRunMultiplier, CurrentPickedUpTombstones, CurrentPistops, CurrentReviveDecisions);
 	}
 
-	/// <summary>
-	/// Fills what an older save lacks and stamps the current layout version.
-	/// </summary>
 	public void Upgrade()
 	{
-		if (activeChallenge == null)
-		{
-			activeChallenge = new ActiveChallengeData();
-		}
-		if (completedChallenges == null)
-		{
-			completedChallenges = new List<string>();
-		}
-		if (PlayerStats == null)
-		{
-			PlayerStats = new PlayerStats();
-		}
-		if (activeVanityItems == null)
-		{
-			activeVanityItems = new ActiveVanityItemData();
-		}
-		if (EggTimes == null)
-		{
-			EggTimes = new Dictionary<string, DateTime>();
-		}
-		if (PlatformData == null)
-		{
-			PlatformData = new Dictionary<string, PlatformSaveData>();
-		}
 		Version = CurrentVersion;
 	}
 }
