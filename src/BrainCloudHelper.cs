@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using ElvaRen.Framework;
+using JsonFx.Json;
 
 /// <summary>
 /// The game's requests to brainCloud beyond the sign-in: the server's clock and the player state
@@ -28,11 +30,16 @@ public class BrainCloudHelper : MonoSingleton<BrainCloudHelper>
 	}
 
 	/// <summary>
-	/// Asks brainCloud for its clock. The request needs a brainCloud session; with none, as on a
-	/// device with no account or no network, it fails through the callback.
+	/// Asks brainCloud for its clock, which answers in milliseconds since 1970 (UTC); a failed
+	/// request answers false.
 	/// </summary>
 	public void GetBrainCloudTime(Action<bool, DateTime> callback, bool silent)
 	{
-		callback(false, DateTime.UtcNow);
+		BrainCloudWrapper.GetBC().TimeService.ReadServerTime((response, cbObject) =>
+		{
+			Dictionary<string, object> answer = (Dictionary<string, object>)JsonReader.Deserialize(response);
+			long milliseconds = Convert.ToInt64(((Dictionary<string, object>)answer["data"])["server_time"]);
+			callback(true, new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(milliseconds));
+		}, (status, reasonCode, error, cbObject) => callback(false, DateTime.UtcNow));
 	}
 }
