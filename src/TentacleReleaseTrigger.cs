@@ -1,19 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// A trigger that tentacle tips let go in: a tip entering it goes back to idle, and with
-/// ReleaseOnStay so does any tip still inside.
+/// A trigger that tentacle tips and claws let go in: one entering it goes back to idle, and with
+/// ReleaseOnStay so does any tentacle tip still inside.
 /// </summary>
 public class TentacleReleaseTrigger : MonoBehaviour
 {
 	public bool ReleaseOnStay;
 
 	/// <summary>
-	/// Sent by the tip's own trigger.
+	/// Sent by the trigger of a tentacle tip or of a claw; both go back to idle through ToIdle.
 	/// </summary>
-	void OnTentacleTriggerEnter(TentacleTip tip)
+	void OnTentacleTriggerEnter(MonoBehaviour tip)
 	{
-		tip.ToIdle();
+		tip.SendMessage("ToIdle");
 	}
 
 	void OnTriggerStay(Collider collider)
