@@ -19,7 +19,7 @@ public class CurveForceField : MonoBehaviour
 		}
 		Vector3 lemmyPosition = Lemmy.Transform.position;
 		float pathPosition = path.GetClosestPathPosition(lemmyPosition);
-		if ((path.PositionOnPath(pathPosition) - lemmyPosition).sqrMagnitude < FloatExtensions.Squared(radius))
+		if ((path.PositionOnPath(pathPosition) - lemmyPosition).sqrMagnitude < radius.Squared())
 		{
 			Lemmy.Instance.GetComponent<Rigidbody>().AddForce(path.ForwardVectorOnPath(pathPosition) * force);
 		}

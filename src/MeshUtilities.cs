@@ -42,8 +42,8 @@ public static class MeshUtilities
 	}
 
 	/// <summary>
-	/// Replaces mesh with the renderer's mesh baked in its bind pose, optionally with all its
-	/// submeshes merged into one.
+	/// Replaces mesh with the renderer's mesh baked in the pose its bones hold now, optionally with
+	/// all its submeshes merged into one.
 	/// </summary>
 	public static void SkinnedMeshRendererToMesh(SkinnedMeshRenderer skin, ref Mesh mesh, bool mergeSubmeshes)
 	{

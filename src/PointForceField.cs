@@ -11,7 +11,7 @@ public class PointForceField : MonoBehaviour
 	void FixedUpdate()
 	{
 		Vector3 away = Lemmy.Transform.position - transform.position;
-		if (away.sqrMagnitude < FloatExtensions.Squared(radius))
+		if (away.sqrMagnitude < radius.Squared())
 		{
 			Lemmy.Instance.GetComponent<Rigidbody>().AddForce(away.normalized * force);
 		}
