@@ -18,13 +18,11 @@ namespace Fabric
 
 	public enum EventStatus
 	{
-		Handled,
 		Failed,
 	}
 
 	public enum ValueType
 	{
-		Float,
 	}
 
 	public struct EventInfo
@@ -37,11 +35,6 @@ namespace Fabric
 		public string _eventName;
 		public GameObject parentGameObject;
 		public string _parameter;
-
-		public override string ToString()
-		{
-			return _eventName + " (" + EventAction + ")";
-		}
 	}
 
 	public interface IEventListener

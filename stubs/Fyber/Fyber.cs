@@ -133,13 +133,22 @@ namespace FyberPlugin
 		}
 	}
 
-	public class VirtualCurrencyRequester
+	/// <summary>The SDK's request builders: an ad request fails through FyberCallback.RequestFail.</summary>
+	public abstract class Requester<T> where T : Requester<T>, new()
 	{
-		public static VirtualCurrencyRequester Create()
+		public static T Create()
 		{
-			return new VirtualCurrencyRequester();
+			return new T();
 		}
 
+		public virtual void Request()
+		{
+			FyberCallback.FailRequest();
+		}
+	}
+
+	public class VirtualCurrencyRequester : Requester<VirtualCurrencyRequester>
+	{
 		public VirtualCurrencyRequester ForCurrencyId(string currencyId)
 		{
 			return this;
@@ -150,53 +159,25 @@ namespace FyberPlugin
 			return this;
 		}
 
-		public void Request()
+		public override void Request()
 		{
 			FyberCallback.FailCurrencyRequest();
 		}
 	}
 
-	public class RewardedVideoRequester
+	public class RewardedVideoRequester : Requester<RewardedVideoRequester>
 	{
-		public static RewardedVideoRequester Create()
-		{
-			return new RewardedVideoRequester();
-		}
-
 		public RewardedVideoRequester NotifyUserOnCompletion(bool notify)
 		{
 			return this;
 		}
-
-		public void Request()
-		{
-			FyberCallback.FailRequest();
-		}
 	}
 
-	public class OfferWallRequester
+	public class OfferWallRequester : Requester<OfferWallRequester>
 	{
-		public static OfferWallRequester Create()
-		{
-			return new OfferWallRequester();
-		}
-
-		public void Request()
-		{
-			FyberCallback.FailRequest();
-		}
 	}
 
-	public class InterstitialRequester
+	public class InterstitialRequester : Requester<InterstitialRequester>
 	{
-		public static InterstitialRequester Create()
-		{
-			return new InterstitialRequester();
-		}
-
-		public void Request()
-		{
-			FyberCallback.FailRequest();
-		}
 	}
 }

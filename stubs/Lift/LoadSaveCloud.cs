@@ -16,7 +16,6 @@ namespace Lift
 	{
 		public enum ErrorCode
 		{
-			None,
 			SessionNotActive
 		}
 

@@ -54,17 +54,10 @@ public class UIButtonColor : UIWidgetContainer
 	public enum State
 	{
 		Normal,
-		Hover,
-		Pressed,
 		Disabled,
 	}
 
 	protected State mState = State.Normal;
-
-	public State state
-	{
-		get { return mState; }
-	}
 
 	/// <summary>NGUI tweens the target's colour to the state's; the stand-in keeps the state.</summary>
 	public virtual void SetState(State state, bool instant)

@@ -2,20 +2,11 @@
 // tables really lay out their active children on localPosition; SpringPanel really springs a panel to its
 // target; scroll views keep no bounds or scroll bars; UICamera has no pointer, since input reports nothing.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	bool mReposition;
@@ -41,69 +32,39 @@ public class UIGrid : UIWidgetContainer
 		if (mReposition) Reposition();
 	}
 
-	/// <summary>
-	/// Places the active children one cell apart from the grid's origin, along a row (Horizontal) or a
-	/// column (Vertical), going right and down; a line holds maxPerLine cells (0: one line).
-	/// </summary>
+	/// <summary>Places the active children one cell apart in a row going right from the grid's origin (NGUI's
+	/// default: horizontal, no limit per line).</summary>
 	public void Reposition()
 	{
 		mReposition = false;
-		int x = 0, y = 0;
+		int x = 0;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 		}
 	}
 }
 
 public class UITable : UIWidgetContainer
 {
-	public int columns = 0;
-	public Vector2 padding = Vector2.zero;
-
 	/// <summary>
-	/// Lays the active children out in rows of `columns` (0: one row), going right and down. Each child's
-	/// size is the box around the widgets under it (centred on their positions, width by height); a column
-	/// is as wide as its widest child and a row as tall as its tallest, plus padding on each side.
+	/// Lays the active children out side by side in one row going right (NGUI's default: no column limit,
+	/// no padding), their tops on the table's origin. Each child's size is the box around the widgets under
+	/// it (centred on their positions, width by height).
 	/// </summary>
 	public void Reposition()
 	{
-		List<Transform> children = new List<Transform>();
+		float x = 0f;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
-			if (t.gameObject.activeSelf) children.Add(t);
-		}
-		int perRow = columns > 0 ? columns : Math.Max(children.Count, 1);
-		Vector2[] min = new Vector2[children.Count], max = new Vector2[children.Count];
-		float[] colWidth = new float[perRow], rowHeight = new float[children.Count / perRow + 1];
-		for (int i = 0; i < children.Count; i++)
-		{
-			WidgetBox(children[i], out min[i], out max[i]);
-			colWidth[i % perRow] = Math.Max(colWidth[i % perRow], max[i].x - min[i].x);
-			rowHeight[i / perRow] = Math.Max(rowHeight[i / perRow], max[i].y - min[i].y);
-		}
-		float xOffset = 0f, yOffset = 0f;
-		for (int i = 0; i < children.Count; i++)
-		{
-			if (i > 0 && i % perRow == 0)
-			{
-				xOffset = 0f;
-				yOffset += rowHeight[i / perRow - 1] + padding.y * 2f;
-			}
-			Transform t = children[i];
-			t.localPosition = new Vector3(xOffset + padding.x - min[i].x, -yOffset - padding.y - max[i].y, t.localPosition.z);
-			xOffset += colWidth[i % perRow] + padding.x * 2f;
+			if (!t.gameObject.activeSelf) continue;
+			Vector2 min, max;
+			WidgetBox(t, out min, out max);
+			t.localPosition = new Vector3(x - min.x, -max.y, t.localPosition.z);
+			x += max.x - min.x;
 		}
 	}
 
@@ -199,11 +160,11 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>The touch being handled; none, since input reports nothing.</summary>
 	public static MouseOrTouch currentTouch;
-	public static GameObject hoveredObject;
 
+	/// <summary>Whether the pointer is over the object; never, since input reports nothing.</summary>
 	public static bool IsHighlighted(GameObject go)
 	{
-		return hoveredObject != null && hoveredObject == go;
+		return false;
 	}
 }
 

@@ -1,5 +1,5 @@
-// Stand-in for PlayMaker's action attributes (Hutong Games). PlayMaker's editor reads them; here they only
-// keep their arguments.
+// Stand-in for PlayMaker's action attributes (Hutong Games). PlayMaker's editor reads them; here they are plain
+// markers.
 using System;
 
 namespace HutongGames.PlayMaker
@@ -13,21 +13,15 @@ namespace HutongGames.PlayMaker
 
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-
 		public ActionCategoryAttribute(string category)
 		{
-			Category = category;
 		}
 	}
 
 	public sealed class UIHintAttribute : Attribute
 	{
-		public readonly UIHint Hint;
-
 		public UIHintAttribute(UIHint hint)
 		{
-			Hint = hint;
 		}
 	}
 
@@ -37,21 +31,15 @@ namespace HutongGames.PlayMaker
 
 	public sealed class ObjectTypeAttribute : Attribute
 	{
-		public readonly Type ObjectType;
-
 		public ObjectTypeAttribute(Type objectType)
 		{
-			ObjectType = objectType;
 		}
 	}
 
 	public sealed class CheckForComponentAttribute : Attribute
 	{
-		public readonly Type Type0;
-
 		public CheckForComponentAttribute(Type type0)
 		{
-			Type0 = type0;
 		}
 	}
 }

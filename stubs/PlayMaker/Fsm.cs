@@ -2,7 +2,9 @@
 // actions, and transitions (state + event name -> state; global ones from any state). Entering a state runs
 // its actions' OnEnter, each frame runs OnUpdate/OnLateUpdate on the unfinished ones, and when every action
 // has called Finish the FINISHED event fires. An event sent while an action runs takes effect when that
-// action returns. The game's FSM graphs are assets that don't exist; a test builds the states it needs.
+// action returns. The game's FSM graphs are assets that don't exist; a test builds the states it needs. Owner
+// and event targets hold no settings of their own (the game sets none): they mean the FSM's own object and
+// the FSM itself.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -39,31 +41,12 @@ namespace HutongGames.PlayMaker
 		public GameObject GameObjectData;
 	}
 
-	public enum OwnerDefaultOption
-	{
-		UseOwner,
-		SpecifyGameObject,
-	}
-
 	public class FsmOwnerDefault
 	{
-		public OwnerDefaultOption OwnerOption;
-		public FsmGameObject GameObject = new FsmGameObject();
 	}
 
 	public class FsmEventTarget
 	{
-		public enum EventTarget
-		{
-			Self,
-			GameObject,
-			FSMComponent,
-			BroadcastAll,
-		}
-
-		public EventTarget target;
-		public FsmOwnerDefault gameObject = new FsmOwnerDefault();
-		public PlayMakerFSM fsmComponent;
 	}
 
 	public class FsmState
@@ -81,15 +64,9 @@ namespace HutongGames.PlayMaker
 
 	public abstract class FsmStateAction
 	{
-		public bool Enabled = true;
 		public Fsm Fsm { get; set; }
 		public FsmState State { get; set; }
 		public bool Finished { get; set; }
-
-		public GameObject Owner
-		{
-			get { return Fsm != null ? Fsm.GameObject : null; }
-		}
 
 		public virtual void Reset()
 		{
@@ -104,10 +81,6 @@ namespace HutongGames.PlayMaker
 		}
 
 		public virtual void OnLateUpdate()
-		{
-		}
-
-		public virtual void OnExit()
 		{
 		}
 
@@ -153,11 +126,6 @@ namespace HutongGames.PlayMaker
 		public GameObject GameObject
 		{
 			get { return Owner != null ? Owner.gameObject : null; }
-		}
-
-		public string ActiveStateName
-		{
-			get { return ActiveState != null ? ActiveState.Name : ""; }
 		}
 
 		/// <summary>
@@ -206,8 +174,7 @@ namespace HutongGames.PlayMaker
 
 		public GameObject GetOwnerDefaultTarget(FsmOwnerDefault ownerDefault)
 		{
-			if (ownerDefault == null) return null;
-			return ownerDefault.OwnerOption == OwnerDefaultOption.UseOwner ? GameObject : ownerDefault.GameObject.Value;
+			return ownerDefault != null ? GameObject : null;
 		}
 
 		public void Event(string eventName)
@@ -227,26 +194,7 @@ namespace HutongGames.PlayMaker
 
 		public void Event(FsmEventTarget eventTarget, FsmEvent fsmEvent)
 		{
-			if (fsmEvent == null) return;
-			switch (eventTarget == null ? FsmEventTarget.EventTarget.Self : eventTarget.target)
-			{
-				case FsmEventTarget.EventTarget.Self:
-					Event(fsmEvent);
-					break;
-				case FsmEventTarget.EventTarget.GameObject:
-					GameObject go = GetOwnerDefaultTarget(eventTarget.gameObject);
-					if (go != null)
-					{
-						foreach (PlayMakerFSM fsm in go.GetComponents<PlayMakerFSM>()) fsm.Fsm.Event(fsmEvent);
-					}
-					break;
-				case FsmEventTarget.EventTarget.FSMComponent:
-					if (eventTarget.fsmComponent != null) eventTarget.fsmComponent.Fsm.Event(fsmEvent);
-					break;
-				case FsmEventTarget.EventTarget.BroadcastAll:
-					PlayMakerFSM.BroadcastEvent(fsmEvent.Name);
-					break;
-			}
+			Event(fsmEvent);
 		}
 
 		/// <summary>Enters the start state.</summary>
@@ -270,21 +218,22 @@ namespace HutongGames.PlayMaker
 		void RunActive(Action<FsmStateAction> call)
 		{
 			if (ActiveState == null) return;
-			Run(call, true);
+			Run(call);
 			if (pending == null) CheckFinished();
 			SwitchStates();
 		}
 
-		void Run(Action<FsmStateAction> call, bool unfinishedOnly)
+		/// <summary>Calls the active state's unfinished actions in order until an event is pending.</summary>
+		void Run(Action<FsmStateAction> call)
 		{
 			actionsRunning++;
 			try
 			{
 				foreach (FsmStateAction action in ActiveState.Actions)
 				{
-					if (!action.Enabled || (unfinishedOnly && action.Finished)) continue;
+					if (action.Finished) continue;
 					call(action);
-					if (pending != null && unfinishedOnly) break;
+					if (pending != null) break;
 				}
 			}
 			finally
@@ -297,7 +246,7 @@ namespace HutongGames.PlayMaker
 		{
 			foreach (FsmStateAction action in ActiveState.Actions)
 			{
-				if (action.Enabled && !action.Finished) return;
+				if (!action.Finished) return;
 			}
 			string to;
 			if (ActiveState.Transitions.TryGetValue(FsmEvent.Finished.Name, out to)) pending = states.Find(s => s.Name == to);
@@ -314,10 +263,9 @@ namespace HutongGames.PlayMaker
 				{
 					FsmState next = pending;
 					pending = null;
-					if (ActiveState != null) Run(a => a.OnExit(), false);
 					ActiveState = next;
 					foreach (FsmStateAction action in next.Actions) action.Finished = false;
-					Run(a => a.OnEnter(), true);
+					Run(a => a.OnEnter());
 					if (pending == null) CheckFinished();
 				}
 			}

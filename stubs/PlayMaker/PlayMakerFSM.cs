@@ -12,22 +12,6 @@ public class PlayMakerFSM : MonoBehaviour
 	static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
 	Fsm fsm = new Fsm();
 
-	public Fsm Fsm
-	{
-		get { return fsm; }
-	}
-
-	public string FsmName
-	{
-		get { return fsm.Name; }
-		set { fsm.Name = value; }
-	}
-
-	public string ActiveStateName
-	{
-		get { return fsm.ActiveStateName; }
-	}
-
 	public FsmVariables FsmVariables
 	{
 		get { return fsm.Variables; }

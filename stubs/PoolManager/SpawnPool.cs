@@ -115,11 +115,6 @@ public class SpawnPool : MonoBehaviour
 		return inst;
 	}
 
-	public bool IsSpawned(Transform instance)
-	{
-		return prefabPools.Exists(p => p.spawned.Contains(instance));
-	}
-
 	public void Despawn(Transform instance)
 	{
 		PrefabPool prefabPool = prefabPools.Find(p => p.spawned.Contains(instance));

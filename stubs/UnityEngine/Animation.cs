@@ -1,7 +1,6 @@
 // Stand-in for the engine's legacy animation: nothing is skinned or moved. Animation keeps its clips and a state
 // per clip; playing states advance with the frame (by speed), stop at the clip's end unless looping, and fire the
 // clip's AnimationEvents as messages to the GameObject when their time is passed.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +10,6 @@ namespace UnityEngine
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public float length { get; set; } = 1f;
 		public float frameRate { get; set; } = 60f;
-		public WrapMode wrapMode { get; set; }
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 	}
 
@@ -49,7 +47,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		readonly List<AnimationState> stateList = new List<AnimationState>();
 		[SerializeField] AnimationClip[] m_Animations;
@@ -69,16 +67,14 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states.RemoveAll(s => s.name == newName);
-			states.Add(new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
+			states.Add(new AnimationState { clip = clip, name = newName });
 		}
 
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
@@ -142,7 +138,7 @@ namespace UnityEngine
 							gameObject.SendMessage(e.functionName, e, e.messageOptions);
 					if (s.time >= s.length && s.wrapMode == WrapMode.Loop)
 						s.time %= s.length;
-					else if (s.time >= s.length && s.wrapMode != WrapMode.ClampForever)
+					else if (s.time >= s.length)
 						s.enabled = false;
 				}
 		}

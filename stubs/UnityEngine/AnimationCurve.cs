@@ -6,15 +6,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys = new Keyframe[0];
 
-		public AnimationCurve()
-		{
-		}
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys;
-		}
-
 		public int length { get { return keys.Length; } }
 
 		public Keyframe this[int index] { get { return keys[index]; } }
@@ -42,7 +33,7 @@ namespace UnityEngine
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+			return new AnimationCurve { keys = new[] { new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd) } };
 		}
 	}
 }

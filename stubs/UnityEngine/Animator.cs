@@ -37,7 +37,6 @@ namespace UnityEngine
 		public void SetBool(int id, bool value) { parameters[id] = value; }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { parameters[id] = value; }
-		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public float GetFloat(int id) { return parameters.TryGetValue(id, out object v) ? (float)v : 0f; }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }

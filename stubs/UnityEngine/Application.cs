@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Application: a player (not the editor) on this machine. Scene loads go through
 // EngineLoop (loaded at the end of the frame; the async forms over two frames). persistentDataPath, which also holds
 // PlayerPrefs, is the folder named by the environment variable GAME_DATA_FOLDER, else "PlayerData" next to the
-// program; tests point it elsewhere with Application.SetDataFolder(path). Quit sets EngineLoop.QuitRequested.
+// program; tests point it elsewhere with Application.SetDataFolder(path).
 using System;
 using System.Globalization;
 using System.IO;
@@ -56,10 +56,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { return EngineLoop.Load(name, false, 1); }
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(index.ToString()); }
 		public static void LoadLevelAdditive(string name) { EngineLoop.Load(name, true, 0); }
-		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(index.ToString()); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return EngineLoop.Load(name, true, 1); }
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return LoadLevelAdditiveAsync(index.ToString()); }
-
-		public static void Quit() { EngineLoop.QuitRequested = true; }
 	}
 }

@@ -9,6 +9,5 @@ namespace UnityEngine
 	public class AudioReverbZone : Behaviour
 	{
 		public float minDistance { get; set; } = 10f;
-		public float maxDistance { get; set; } = 15f;
 	}
 }

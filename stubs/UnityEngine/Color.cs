@@ -55,11 +55,5 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return HashCode.Combine(r, g, b, a);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
-	}
+		}	}
 }

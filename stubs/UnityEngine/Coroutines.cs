@@ -49,6 +49,5 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

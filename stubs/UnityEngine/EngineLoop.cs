@@ -17,15 +17,12 @@ namespace UnityEngine
 		internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<ScriptableObject> scriptables = new List<ScriptableObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static bool creatingAsset;
 		static float fixedTime;
 		static int fixedSteps;
-
-		/// <summary>Set by Application.Quit; the host ends its loop (and calls Quit) when it sees it.</summary>
-		public static bool QuitRequested { get; internal set; }
 
 		public static void Frame(float deltaTime)
 		{
@@ -72,7 +69,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			Resources.cache.Clear();
 			Application.loadedLevelName = "";
-			QuitRequested = false;
 			fixedTime = 0;
 			fixedSteps = 0;
 			Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = 0;
@@ -234,20 +230,15 @@ namespace UnityEngine
 
 		// Destruction
 
-		internal static void DestroyLater(Object obj, float delay)
-		{
-			toDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-		}
+		internal static void DestroyLater(Object obj) { toDestroy.Add(obj); }
 
 		static void RunDestroys()
 		{
-			foreach (var entry in toDestroy.ToArray())
-				if (entry.Value <= Time.time)
-				{
-					toDestroy.Remove(entry);
-					if (entry.Key)
-						DestroyNow(entry.Key);
-				}
+			Object[] due = toDestroy.ToArray();
+			toDestroy.Clear();
+			foreach (Object obj in due)
+				if (obj)
+					DestroyNow(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -380,7 +371,7 @@ namespace UnityEngine
 
 		// Cloning and finding
 
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -408,7 +399,6 @@ namespace UnityEngine
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map);
 			root.name = source.name + "(Clone)";
-			root.transform.SetParent(parent, false);
 			if (position.HasValue)
 				root.transform.position = position.Value;
 			if (rotation.HasValue)
@@ -457,7 +447,7 @@ namespace UnityEngine
 		/// [NonSerialized], not delegates or dictionaries.</summary>
 		static bool Serialized(FieldInfo f)
 		{
-			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsNotSerialized
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType);
 		}
 

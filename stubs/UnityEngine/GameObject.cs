@@ -48,8 +48,6 @@ namespace UnityEngine
 			EngineLoop.ActivationChanged(this, was);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type componentType)
@@ -88,11 +86,9 @@ namespace UnityEngine
 			return components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			List<T> found = Collect<T>(includeInactive, false, true);
+			List<T> found = Collect<T>(false, false, true);
 			return found.Count > 0 ? found[0] : default(T);
 		}
 
@@ -205,8 +201,7 @@ namespace UnityEngine
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			var go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer));
-			go.AddComponent(type == PrimitiveType.Sphere ? typeof(SphereCollider) : type == PrimitiveType.Capsule ? typeof(CapsuleCollider)
-				: type == PrimitiveType.Cube ? typeof(BoxCollider) : typeof(MeshCollider));
+			go.AddComponent(type == PrimitiveType.Sphere ? typeof(SphereCollider) : typeof(BoxCollider));
 			go.GetComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
 			return go;
 		}

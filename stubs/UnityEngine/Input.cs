@@ -30,8 +30,7 @@ namespace UnityEngine
 
 	public class TouchScreenKeyboard
 	{
-		public string text { get; set; }
 		public bool done { get; private set; }
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text }; }
+		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard(); }
 	}
 }

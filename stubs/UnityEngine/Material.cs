@@ -8,10 +8,8 @@ namespace UnityEngine
 	{
 		Dictionary<string, object> values = new Dictionary<string, object>();
 
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
+		public Material(Shader shader) { }
 
-		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = 2000;
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }

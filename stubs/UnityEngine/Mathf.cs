@@ -119,17 +119,12 @@ namespace UnityEngine
 		/// seconds, never overshooting.</summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
+			float deltaTime = Time.deltaTime;
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
 			float x = omega * deltaTime;
 			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
+			float change = current - target;
 			float originalTarget = target;
 			target = current - change;
 			float temp = (currentVelocity + omega * change) * deltaTime;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Mesh: keeps the geometry arrays set on it (nothing is uploaded or drawn); CombineMeshes
-// appends the given meshes' vertices and triangles.
+// Stand-in for UnityEngine.Mesh: keeps the geometry arrays set on it (nothing is uploaded or drawn, no bounds kept);
+// CombineMeshes appends the given meshes' vertices and triangles.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,7 +18,6 @@ namespace UnityEngine
 		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
 		public int vertexCount { get { return vertices.Length; } }
-		public Bounds bounds { get; set; }
 
 		public int subMeshCount
 		{
@@ -35,14 +34,7 @@ namespace UnityEngine
 		public int[] GetTriangles(int submesh) { return submeshes[submesh] ?? new int[0]; }
 		public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = triangles; }
 		public void Optimize() { }
-
-		public void RecalculateBounds()
-		{
-			var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
-			foreach (Vector3 v in vertices)
-				b.Encapsulate(v);
-			bounds = b;
-		}
+		public void RecalculateBounds() { }
 
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{

@@ -56,17 +56,13 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return Alive(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (Alive(obj))
-				EngineLoop.DestroyLater(obj, t);
+				EngineLoop.DestroyLater(obj);
 		}
 
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (Alive(obj))
 				EngineLoop.DestroyNow(obj);
@@ -79,21 +75,14 @@ namespace UnityEngine
 				go.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, null, null); }
+		public static Object Instantiate(Object original) { return EngineLoop.Clone(original, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return EngineLoop.Clone(original, position, rotation, null);
+			return EngineLoop.Clone(original, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return EngineLoop.Clone(original, position, rotation, parent);
-		}
-
-		public static Object Instantiate(Object original, Transform parent) { return EngineLoop.Clone(original, null, null, parent); }
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)EngineLoop.Clone(original, null, null, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineLoop.Clone(original, null, null); }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{

@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	public class BoxCollider : Collider
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
@@ -61,10 +59,10 @@ namespace UnityEngine
 				AddForce(away.normalized * explosionForce * (1f - away.magnitude / explosionRadius));
 		}
 
-		Vector3 Change(Vector3 amount, ForceMode mode)
+		/// <summary>The velocity change of a body of mass 1.</summary>
+		static Vector3 Change(Vector3 amount, ForceMode mode)
 		{
-			float perMass = mode == ForceMode.Force || mode == ForceMode.Impulse ? 1f / mass : 1f;
-			return amount * perMass * (mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f);
+			return amount * (mode == ForceMode.Force ? Time.fixedDeltaTime : 1f);
 		}
 	}
 
@@ -97,8 +95,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) { return false; }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
 		{

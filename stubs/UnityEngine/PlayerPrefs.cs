@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings by key, kept in PlayerPrefs.json under
+// Stand-in for UnityEngine.PlayerPrefs: ints and strings by key, kept in PlayerPrefs.json under
 // Application.persistentDataPath and written on every change.
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal class Store
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -42,21 +41,16 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(Prefs.ints, key, value); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(Prefs.ints, key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(Prefs.floats, key, value); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(Prefs.floats, key, defaultValue); }
+		public static int GetInt(string key) { return Get(Prefs.ints, key, 0); }
 		public static void SetString(string key, string value) { Set(Prefs.strings, key, value); }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(Prefs.strings, key, defaultValue); }
 
 		public static bool HasKey(string key)
 		{
-			return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key);
+			return Prefs.ints.ContainsKey(key) || Prefs.strings.ContainsKey(key);
 		}
 
-		static bool Remove(string key) { return Prefs.ints.Remove(key) | Prefs.floats.Remove(key) | Prefs.strings.Remove(key); }
+		static bool Remove(string key) { return Prefs.ints.Remove(key) | Prefs.strings.Remove(key); }
 
 		public static void DeleteKey(string key)
 		{
@@ -64,6 +58,6 @@ namespace UnityEngine
 				Save();
 		}
 
-		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs)); }
+		static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Prefs)); }
 	}
 }

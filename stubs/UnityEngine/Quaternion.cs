@@ -214,31 +214,5 @@ namespace UnityEngine
 				(1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z,
 				(xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
-		}
-
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-
-		public override int GetHashCode()
-		{
-			return HashCode.Combine(x, y, z, w);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
-	}
+		}	}
 }

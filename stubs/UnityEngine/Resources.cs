@@ -1,30 +1,22 @@
-// Stand-in for UnityEngine.Resources and TextAsset. Reads what the game ships under src/Resources (copied to
-// Resources/ next to the program): .txt/.json/.bytes files are TextAssets; a .json file whose top level has a "$type"
-// naming a ScriptableObject or component type is that asset, its fields set from the file (a string where an
-// engine object is expected is loaded as a resource path). What isn't shipped: a texture, an animation clip or a prefab (a GameObject
-// outside the scene holding a fresh component of the requested type) is a blank placeholder; anything else is null.
+// Stand-in for UnityEngine.Resources. Reads what the game ships under src/Resources (copied to Resources/ next to the
+// program): a .json file whose top level has a "$type" naming a ScriptableObject or component type is that asset, its
+// fields set from the file (a string where an engine object is expected is loaded as a resource path). What isn't
+// shipped: a texture, an animation clip or a prefab (a GameObject outside the scene holding a fresh component of the
+// requested type) is a blank placeholder; anything else is null.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-	public class TextAsset : Object
-	{
-		public byte[] bytes { get; internal set; }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-	}
-
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		static readonly string[] extensions = { ".json", ".txt", ".bytes" };
 
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -33,10 +25,10 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string file = extensions.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
-			string key = file ?? path + "|" + systemTypeInstance.FullName;
+			string file = Path.Combine(Root, path + ".json");
+			string key = File.Exists(file) ? file : path + "|" + systemTypeInstance.FullName;
 			if (!cache.TryGetValue(key, out Object asset))
-				asset = cache[key] = file != null ? Read(file) : Placeholder(Path.GetFileName(path), systemTypeInstance);
+				asset = cache[key] = key == file ? Read(file) : Placeholder(Path.GetFileName(path), systemTypeInstance);
 			return Pick(asset, systemTypeInstance);
 		}
 
@@ -47,7 +39,7 @@ namespace UnityEngine
 			string folder = Path.Combine(Root, path);
 			if (!Directory.Exists(folder))
 				return new Object[0];
-			return Directory.GetFiles(folder).Where(f => extensions.Contains(Path.GetExtension(f))).OrderBy(f => f)
+			return Directory.GetFiles(folder, "*.json").OrderBy(f => f)
 				.Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), systemTypeInstance))
 				.Where(o => o != null).ToArray();
 		}
@@ -57,11 +49,10 @@ namespace UnityEngine
 		static Object Read(string file)
 		{
 			string name = Path.GetFileNameWithoutExtension(file);
-			byte[] bytes = File.ReadAllBytes(file);
-			JObject json = file.EndsWith(".json") ? JToken.Parse(Encoding.UTF8.GetString(bytes)) as JObject : null;
+			JObject json = JToken.Parse(File.ReadAllText(file)) as JObject;
 			Type type = FindType((string)json?["$type"]);
 			if (type == null)
-				return new TextAsset { name = name, bytes = bytes };
+				return null;
 			json.Remove("$type");
 			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Prefab(name, type);
 			asset.name = name;
@@ -127,12 +118,6 @@ namespace UnityEngine
 					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(f => !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
 				return fields;
-			}
-
-			protected override JsonContract CreateContract(Type objectType)
-			{
-				// An engine object is read field by field, even one that is also a collection (Animation).
-				return typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
 			}
 
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

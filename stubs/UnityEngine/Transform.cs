@@ -130,12 +130,10 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation(dir, worldUp);
 		}
 
+		/// <summary>Turns about the axis in local space (the game names no other Space).</summary>
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			else
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		}
 	}
 }

@@ -52,19 +52,9 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x + b.x, a.y + b.y);
-		}
-
 		public static Vector2 operator -(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x - b.x, a.y - b.y);
-		}
-
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
 		}
 
 		public static Vector2 operator *(Vector2 a, float d)
@@ -72,24 +62,9 @@ namespace UnityEngine
 			return new Vector2(a.x * d, a.y * d);
 		}
 
-		public static Vector2 operator *(float d, Vector2 a)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
 		public static Vector2 operator /(Vector2 a, float d)
 		{
 			return new Vector2(a.x / d, a.y / d);
-		}
-
-		public static bool operator ==(Vector2 lhs, Vector2 rhs)
-		{
-			return SqrMagnitude(lhs - rhs) < Vector3.kEpsilon * Vector3.kEpsilon;
-		}
-
-		public static bool operator !=(Vector2 lhs, Vector2 rhs)
-		{
-			return !(lhs == rhs);
 		}
 
 		public static implicit operator Vector2(Vector3 v)
@@ -100,21 +75,5 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
-		}
-
-		public override int GetHashCode()
-		{
-			return HashCode.Combine(x, y);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1})", x, y);
-		}
-	}
+		}	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public struct Vector3
 	{
-		public const float kEpsilon = 1e-5f;
+		internal const float kEpsilon = 1e-5f;
 
 		public float x;
 		public float y;

@@ -64,11 +64,5 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector4 v)
 		{
 			return new Vector3(v.x, v.y, v.z);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
-	}
+		}	}
 }

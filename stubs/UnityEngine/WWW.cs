@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW: a real HTTP request through System.Net.Http (GET, or POST with data and headers),
-// running in the background; isDone, text, bytes and error report it. Images are not decoded: texture is a blank
+// running in the background; isDone, text and error report it. Images are not decoded: texture is a blank
 // placeholder.
 using System;
 using System.Collections.Generic;
@@ -52,8 +52,7 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes { get { return isDone && request.Status == TaskStatus.RanToCompletion ? request.Result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
+		public string text { get { return isDone && request.Status == TaskStatus.RanToCompletion ? Encoding.UTF8.GetString(request.Result) : ""; } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 	}
 }

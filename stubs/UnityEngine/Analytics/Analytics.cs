@@ -7,13 +7,6 @@ namespace UnityEngine.Analytics
 	public enum AnalyticsResult
 	{
 		Ok,
-		NotInitialized,
-		AnalyticsDisabled,
-		TooManyItems,
-		SizeLimitReached,
-		TooManyRequests,
-		InvalidData,
-		UnsupportedPlatform,
 	}
 
 	public static class Analytics

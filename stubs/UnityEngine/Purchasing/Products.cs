@@ -6,8 +6,6 @@ namespace UnityEngine.Purchasing
 	public enum ProductType
 	{
 		Consumable,
-		NonConsumable,
-		Subscription,
 	}
 
 	public class ProductDefinition
