@@ -7,4 +7,5 @@ using System;
 public class Comment
 {
 	public string Project;
+	public string Text;
 }

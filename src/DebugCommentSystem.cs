@@ -24,6 +24,7 @@ public class DebugCommentSystem : MonoSingleton<DebugCommentSystem>
 
     public static void SetCommentText(string text)
     {
+        MonoSingleton<DebugCommentSystem>.Instance._currentComment = new Comment { Text = text };
     }
 
     public static void EndComment(bool submit)
@@ -107,7 +108,6 @@ public class DebugCommentSystem : MonoSingleton<DebugCommentSystem>
         {
         }
 
-        // _currentComment is never assigned here, so what gets queued depends on code elsewhere.
         _commentQueue.Enqueue(_currentComment);
 
         if (_textfield != null && _textfield.transform.parent != null)

@@ -1,3 +1,5 @@
+// An editor tool: Watch's own calls to Sync are kept as in the editor; callers elsewhere keep their build's symbols.
+#define UNITY_EDITOR
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,13 +41,14 @@ public class DebugWatcher : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Watch bodies have no effect; only Sync writes to the dictionary.
+	/// Each Watch hands the value's text to the watcher's Sync, which keeps the latest per name.
 	/// </summary>
 	[Conditional("UNITY_EDITOR")]
 	public static void Watch(string name, float v)
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString());
 		}
 	}
 
@@ -54,6 +57,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString(), cat);
 		}
 	}
 
@@ -62,6 +66,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString());
 		}
 	}
 
@@ -70,6 +75,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString(), cat);
 		}
 	}
 
@@ -78,6 +84,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString());
 		}
 	}
 
@@ -86,6 +93,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString(), cat);
 		}
 	}
 
@@ -94,6 +102,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString());
 		}
 	}
 
@@ -102,6 +111,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString(), cat);
 		}
 	}
 
@@ -110,6 +120,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString());
 		}
 	}
 
@@ -118,6 +129,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v.ToString(), cat);
 		}
 	}
 
@@ -126,6 +138,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v);
 		}
 	}
 
@@ -134,6 +147,7 @@ public class DebugWatcher : MonoBehaviour
 	{
 		if (DebugWatcher._instance)
 		{
+			DebugWatcher._instance.Sync(name, v, cat);
 		}
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.IO;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using ElvaRen.Framework;
@@ -95,7 +96,11 @@ public class PerformanceMetricsRecord
                 break;
             case State.SAVE_STATS:
                 // SAVE_STATS lasts exactly one Update before CLOSING, and CLOSING sets hasClosed
-                // on the following Update.
+                // on the following Update. A section's record is written to the persistent data path.
+                if (RecordingIsValid())
+                {
+                    File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "PerformanceMetrics_" + _sectionID + ".bytes"), MetricsToBytes());
+                }
                 _state = State.CLOSING; 
                 break;
             case State.CLOSING:
@@ -116,7 +121,7 @@ public class PerformanceMetricsRecord
 
     private PerfMetrics UpdateRecord()
     {
-        return new PerfMetrics()
+        PerfMetrics metrics = new PerfMetrics()
         {
             fps = _avgFps,            
             position = ElvaRen.LevelSections.LevelSection.CurrentSection.transform.InverseTransformPoint(Lemmy.Instance.transform.position),
@@ -125,6 +130,9 @@ public class PerformanceMetricsRecord
             
             bytes = new byte[28] //7 pr entry * sizeof(float) = 28byte
         };
+        float[] entry = { metrics.fps, metrics.fpsMin, metrics.fpsMax, metrics.position.x, metrics.position.y, metrics.position.z, Time.time };
+        System.Buffer.BlockCopy(entry, 0, metrics.bytes, 0, metrics.bytes.Length);
+        return metrics;
     }
 
     /// <summary>
