@@ -443,6 +443,32 @@ namespace UnityEngine
 				((Behaviour)to).enabled = b.enabled;
 		}
 
+		/// <summary>The engine's serializer leaves no serialized field of a [Serializable] class, an array or a list
+		/// null: a component added or an asset created gets them new and empty, as a scene or prefab holds them.</summary>
+		internal static void FillSerialized(object target, int depth = 0)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly && depth < 7; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(all))
+				{
+					Type type = f.FieldType;
+					if (!Serialized(f) || f.GetValue(target) != null)
+						continue;
+					if (type.IsArray && type.GetArrayRank() == 1)
+						f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(target, Activator.CreateInstance(type));
+					else if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+						&& type.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(type))
+					{
+						object value = type.GetConstructor(all, null, Type.EmptyTypes, null) != null
+							? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+						FillSerialized(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+		}
+
 		/// <summary>The fields the engine's serializer would copy: public or [SerializeField], not readonly or
 		/// [NonSerialized], not delegates or dictionaries.</summary>
 		static bool Serialized(FieldInfo f)

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using ElvaRen.FFWD;
 using ElvaRen.Framework;
@@ -42,19 +41,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A cached panel as the UI scene holds it: the serializer has filled its (empty) sound triggers.
-		/// </summary>
-		static UICachedPanel Panel(GameObject panel)
-		{
-			UICachedPanel cached = panel.AddComponent<UICachedPanel>();
-			foreach (FieldInfo sound in typeof(AnimatedPanel).GetFields().Where(field => field.FieldType == typeof(FabricAudioEventTrigger)))
-			{
-				sound.SetValue(cached, RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger)));
-			}
-			return cached;
-		}
-
-		/// <summary>
 		/// The comment service stand-in, started as its README command does, on a free local port.
 		/// </summary>
 		static Process StartCommentService(out string url)
@@ -82,7 +68,7 @@ namespace Game.Tests
 			{
 				GameObject panel = new GameObject("Comment (CP)");
 				DebugCommentButton button = new GameObject("CommentButton").AddComponent<DebugCommentButton>();
-				button.CommentPanel = Panel(panel);
+				button.CommentPanel = panel.AddComponent<UICachedPanel>();
 				button.inputtext = Child<UILabel>(panel, "Input");
 				UIButton submit = Child<UIButton>(panel, "Submit");
 				typeof(DebugCommentButton).GetField("submitButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(button, submit);
@@ -134,7 +120,7 @@ namespace Game.Tests
 			MonoSingleton<IdentityHandler>.Create();
 			// A panel of the UI scene: its graph starts it, and it closes itself once initialized.
 			GameObject panel = new GameObject("DebugProfile (CP)", typeof(PlayMakerFSM));
-			Panel(panel);
+			panel.AddComponent<UICachedPanel>();
 			UITable table = Child<UITable>(panel, "Table");
 			DebugMenuProfileEntry template = Child<DebugMenuProfileEntry>(table.gameObject, "Entry");
 			template.entryLabel = Child<UILabel>(template.gameObject, "Label");
