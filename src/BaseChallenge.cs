@@ -42,13 +42,15 @@ public abstract class BaseChallenge : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reports only the first completion; the object lives on until the pit stop opens.
+	/// Reports only the first completion; the object lives on until the pit stop opens. The save
+	/// game then holds no active challenge, which is how the pit stop finds the completed one.
 	/// </summary>
 	protected void ChallengeCompleted()
 	{
 		if (IsCompleted) return;
 		IsCompleted = true;
 		ChallengeHandler.ChallengeCompleted(this);
+		ChallengeHandler.UnregisterChallenge(this);
 	}
 
 	public void SetProgress(int progress)
