@@ -2,7 +2,7 @@
 // program): a .json file whose top level has a "$type" naming a ScriptableObject or component type is that asset, its
 // fields set from the file (a string where an engine object is expected is loaded as a resource path). What isn't
 // shipped: a texture, an animation clip or a prefab (a GameObject outside the scene holding a fresh component of the
-// requested type) is a blank placeholder; anything else is null.
+// requested type) is a blank placeholder; anything else is null. A prefab's "$children" lists its child objects the same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,16 +48,24 @@ namespace UnityEngine
 
 		static Object Read(string file)
 		{
-			string name = Path.GetFileNameWithoutExtension(file);
-			JObject json = JToken.Parse(File.ReadAllText(file)) as JObject;
+			return Read(JToken.Parse(File.ReadAllText(file)) as JObject, Path.GetFileNameWithoutExtension(file));
+		}
+
+		/// <summary>The asset a JSON object describes; a prefab's "$children" are more such objects, its child objects.</summary>
+		static Object Read(JObject json, string name)
+		{
 			Type type = FindType((string)json?["$type"]);
 			if (type == null)
 				return null;
+			JArray children = json["$children"] as JArray;
 			json.Remove("$type");
+			json.Remove("$children");
 			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Prefab(name, type);
 			asset.name = name;
 			JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new ResourceReference() } })
 				.Populate(json.CreateReader(), asset is GameObject go ? go.GetComponent(type) : asset);
+			foreach (JObject child in children ?? new JArray())
+				(Read(child, (string)child["$type"]) as GameObject)?.transform.SetParent(((GameObject)asset).transform, false);
 			return asset;
 		}
 
