@@ -15,7 +15,7 @@ public class AchievementCheckerBullfighter : AchievementChecker {
     private bool FightHasStarted = false;
     private bool HasUsedPower = false;
 
-    void  OnStart ()
+    void  Start ()
     {   
         MessageSystem.Register<BombActivated>(BombActivated, this);
 

@@ -6,6 +6,7 @@ using ElvaRen.Framework.Localization;
 public class AchievementReference : ScriptableObject {
     public AchievementId Achievement;
     public string GoogleID;
+    public int Gamerscore;
 
     public LocalizedString Title;
     public LocalizedString HowToDescription;

@@ -33,20 +33,22 @@ public class AchievementsHandler : MonoRSCSingleton<AchievementsHandler, Achieve
 	}
 
 	/// <summary>
-	/// Every achievement starts locked, named by its reference's localized texts.
+	/// Every achievement starts locked, named by its reference's localized texts and worth its
+	/// reference's gamerscore.
 	/// </summary>
 	private void LoadAchievements()
 	{
 		for (int i = 0; i < AchievementReferences.Length; i++)
 		{
-			achievements.Add(new AchievementData(AchievementReferences[i].Achievement, false, 0, null, null, null, null, DateTimeOffset.MinValue));
+			achievements.Add(new AchievementData(AchievementReferences[i].Achievement, false, AchievementReferences[i].Gamerscore, null, null, null, null, DateTimeOffset.MinValue));
 		}
 		IsAchievementsLoaded = true;
 		MessageSystem.Send(new AchievementsLoaded());
 	}
 
 	/// <summary>
-	/// Awarding an achievement that is already unlocked does nothing.
+	/// Awarding an achievement that is already unlocked does nothing. An unlock is announced, and the
+	/// pages that show achievements are told to reload them.
 	/// </summary>
 	public void AwardAchievement(AchievementId achievement)
 	{
@@ -57,6 +59,7 @@ public class AchievementsHandler : MonoRSCSingleton<AchievementsHandler, Achieve
 		}
 		data.Unlocked = true;
 		MessageSystem.Send(new AchievementWasUnlocked(data));
+		MessageSystem.Send(new OnReloadAchievements());
 	}
 
 	public AchievementData GetAchievementData(AchievementId achievement)

@@ -96,6 +96,7 @@ public class Core : MonoSingleton<Core>
 			// The audio manager scene calls back only when it holds a manager that has not started yet.
 			loaders.Add(new CoreComponentLoader(FabricSceneTools.LoadFabricSceneAsync, "AudioManager", false));
 			loaders.Add(new CoreComponentLoader(MonoRSCSingleton<UpgradeHandler, UpgradeHandler.Creator>.Create, "UpgradeHandler"));
+			loaders.Add(new CoreComponentLoader(MonoRSCSingleton<AchievementsHandler, AchievementsHandler.Creator>.Create, "AchievementsHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<CrossPlatformPromotionHandler>.Create, "CrossPlatformPromotionHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugCommentSystem>.Create, "DebugCommentSystem"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugProfileMenu>.Create, "DebugProfileMenu"));
