@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
@@ -24,14 +23,6 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// An audio trigger as a scene holds it (the engine never leaves a serialized class null).
-		/// </summary>
-		internal static FabricAudioEventTrigger Audio()
-		{
-			return (FabricAudioEventTrigger)RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger));
-		}
-
-		/// <summary>
 		/// A one-eyed enemy of the type, with the given behaviours beside its body.
 		/// </summary>
 		internal static BaseEnemy Enemy(EnemyType type, params Type[] behaviours)
@@ -42,7 +33,6 @@ namespace Game.Tests
 			eyes.transform.parent = enemy.transform;
 			var container = eyes.AddComponent<EnemyEyeContainer>();
 			var eye = new GameObject("Eye").AddComponent<EnemyEye>();
-			eye.ripEyeAudioEvent = Audio();
 			eye.transform.parent = eyes.transform;
 			container.eyes.Add(eye);
 			BaseEnemy baseEnemy = enemy.AddComponent<BaseEnemy>();
@@ -70,7 +60,6 @@ namespace Game.Tests
 				if (field.FieldType == typeof(AnimatedPanel))
 				{
 					var panel = new GameObject(field.Name).AddComponent<AnimatedPanel>();
-					panel.OnClosingAudioEvent = panel.OnClosedAudioEvent = panel.OnOpeningAudioEvent = panel.OnOpenAudioEvent = Audio();
 					field.SetValue(queue, panel);
 				}
 				else if (field.FieldType == typeof(ChallengeWidget))
