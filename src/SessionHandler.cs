@@ -66,6 +66,7 @@ public class SessionHandler : MonoSingleton<SessionHandler>
 		OrganizeSceneHierachy.MoveToPermanentFrameworkFolder(gameObject);
 		MessageSystem.Register<CloudSaveResult>(message => WasLastCloudSaveSuccessfull = message.Success, this);
 		MessageSystem.Register<IdentityInitDone>(message => saveGameHelper.LoadCloud(false, false), this);
+		MessageSystem.Register<ReplyOverwriteSaveGame>(message => { if (message.Overwrite) saveGameHelper.LoadCloud(true, true); }, this);
 
 		saveGameHelper = new SaveGameHelper(this);
 		saveGameHelper.LoadLocal();
