@@ -18,8 +18,9 @@ public class ServerTime : MonoSingleton<ServerTime>
 	public TimeSpan TimeDifference
 	{
 		// Server time is converted to local so both sides share a kind; e.g. server 12:00:10 local
-		// against device 12:00:00 gives +10 s.
-		get {	return LastServerTime.ToLocalTime() - LastLocalTime; }
+		// against device 12:00:00 gives +10 s. Until the server has answered, the device's clock
+		// stands.
+		get {	return m_hasServerTime ? LastServerTime.ToLocalTime() - LastLocalTime : TimeSpan.Zero; }
 	}
 	
 	public DateTime LastLocalTime
@@ -55,7 +56,6 @@ public class ServerTime : MonoSingleton<ServerTime>
 
 	/// <summary>
 	/// Measures against the estimated server now, so a 10 s offset shortens the wait by 10 s.
-	/// Before the first success the offset comes from default DateTimes.
 	/// </summary>
 	public TimeSpan TimeUntil(DateTime time)
 	{
