@@ -1,6 +1,7 @@
 // Stand-in for the Fyber ads SDK (FyberPlugin). It answers as a device with no network: the SDK starts, the
 // install report goes nowhere, every ad request fails through FyberCallback.RequestFail and every virtual
-// currency request through FyberCallback.VirtualCurrencyError, so no ad ever becomes available.
+// currency request through FyberCallback.VirtualCurrencyError, so no ad becomes available. Only a test's own
+// call sets FyberCallback.AdFinish: ad requests are then answered with an ad that finishes with that status.
 using System;
 
 namespace FyberPlugin
@@ -51,21 +52,26 @@ namespace FyberPlugin
 		}
 	}
 
-	/// <summary>An ad ready to show; the SDK hands one out through AdAvailable, which never happens here.</summary>
+	/// <summary>An ad ready to show; the SDK hands one out through AdAvailable, only when a test has set one.</summary>
 	public class Ad
 	{
+		internal AdStatus finish;
+
 		public AdFormat AdFormat { get; internal set; }
 
 		public void Start()
 		{
-			FyberCallback.FinishAd(new AdResult { AdFormat = AdFormat, Status = AdStatus.ERROR, Message = "No ad to show" });
+			FyberCallback.FinishAd(new AdResult { AdFormat = AdFormat, Status = finish, Message = "Ad closed" });
 		}
 	}
 
 	public static class FyberCallback
 	{
-#pragma warning disable 0067 // raised only when an ad or a reward arrives, which never happens here
+		/// <summary>Null, as with no network: no ad. Set only by a test's own call.</summary>
+		public static AdStatus? AdFinish;
+
 		public static event Action<Ad> AdAvailable;
+#pragma warning disable 0067 // raised only when the network answers, which never happens here
 		public static event Action<AdFormat> AdNotAvailable;
 		public static event Action<RequestError> RequestFail;
 		public static event Action<AdResult> AdFinished;
@@ -74,9 +80,16 @@ namespace FyberPlugin
 		public static event Action<string> NativeError;
 #pragma warning restore 0067
 
-		internal static void FailRequest()
+		internal static void AnswerRequest(AdFormat format)
 		{
-			if (RequestFail != null) RequestFail(new RequestError { Description = "No network connection" });
+			if (AdFinish == null)
+			{
+				if (RequestFail != null) RequestFail(new RequestError { Description = "No network connection" });
+			}
+			else if (AdAvailable != null)
+			{
+				AdAvailable(new Ad { AdFormat = format, finish = AdFinish.Value });
+			}
 		}
 
 		internal static void FailCurrencyRequest()
@@ -133,9 +146,11 @@ namespace FyberPlugin
 		}
 	}
 
-	/// <summary>The SDK's request builders: an ad request fails through FyberCallback.RequestFail.</summary>
+	/// <summary>The SDK's request builders: an ad request fails through FyberCallback.RequestFail unless a test set an ad.</summary>
 	public abstract class Requester<T> where T : Requester<T>, new()
 	{
+		internal AdFormat format;
+
 		public static T Create()
 		{
 			return new T();
@@ -143,7 +158,7 @@ namespace FyberPlugin
 
 		public virtual void Request()
 		{
-			FyberCallback.FailRequest();
+			FyberCallback.AnswerRequest(format);
 		}
 	}
 
@@ -167,6 +182,11 @@ namespace FyberPlugin
 
 	public class RewardedVideoRequester : Requester<RewardedVideoRequester>
 	{
+		public RewardedVideoRequester()
+		{
+			format = AdFormat.REWARDED_VIDEO;
+		}
+
 		public RewardedVideoRequester NotifyUserOnCompletion(bool notify)
 		{
 			return this;
@@ -175,9 +195,17 @@ namespace FyberPlugin
 
 	public class OfferWallRequester : Requester<OfferWallRequester>
 	{
+		public OfferWallRequester()
+		{
+			format = AdFormat.OFFER_WALL;
+		}
 	}
 
 	public class InterstitialRequester : Requester<InterstitialRequester>
 	{
+		public InterstitialRequester()
+		{
+			format = AdFormat.INTERSTITIAL;
+		}
 	}
 }
