@@ -97,6 +97,7 @@ public class Core : MonoSingleton<Core>
 			loaders.Add(new CoreComponentLoader(FabricSceneTools.LoadFabricSceneAsync, "AudioManager", false));
 			loaders.Add(new CoreComponentLoader(MonoRSCSingleton<UpgradeHandler, UpgradeHandler.Creator>.Create, "UpgradeHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<CrossPlatformPromotionHandler>.Create, "CrossPlatformPromotionHandler"));
+			loaders.Add(new CoreComponentLoader(MonoSingleton<InAppPurchaseHandler>.Create, "InAppPurchaseHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugCommentSystem>.Create, "DebugCommentSystem"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugProfileMenu>.Create, "DebugProfileMenu"));
 		}

@@ -1,9 +1,16 @@
 using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
+using ElvaRen.Framework.PlayMaker;
 using ElvaRen.Tentacles2Touch;
 using FyberPlugin;
+using HutongGames.PlayMaker;
+using Tentacles2Shared.PlayMaker.Actions;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
+using static ElvaRen.Messages.CommerceMessages;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace Game.Tests
@@ -22,6 +29,20 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			FyberCallback.AdFinish = null;
+			UnityPurchasing.StorePrices.Clear();
+		}
+
+		/// <summary>
+		/// A panel as a scene holds it: its audio triggers are there, with no event set.
+		/// </summary>
+		static AnimatedPanel Panel(string name)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			AnimatedPanel panel = go.AddComponent<AnimatedPanel>();
+			panel.OnOpeningAudioEvent = panel.OnOpenAudioEvent = panel.OnClosingAudioEvent = panel.OnClosedAudioEvent =
+				(FabricAudioEventTrigger)RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger));
+			return panel;
 		}
 
 		static void Frames(float seconds)
@@ -60,6 +81,44 @@ namespace Game.Tests
 			widget.watchAdd.SendMessage("OnClick");
 			widget.watchAdd.SendMessage("OnClick");
 			Assert.Equal(200, IdentityHandler.Vault.Coins);
+		}
+	
+		[Fact]
+		public void GoldForRealMoneyIsNotCreditedUnpaidAndTheStorePricesReachTheShop()
+		{
+			AnimatedPanel contacting = Panel("ContactingAppstore");
+			int opened = 0;
+			contacting.OpenStartEvent += () => opened++;
+			var overlay = new GameObject("Appstore");
+			overlay.SetActive(false);
+			typeof(ContactingAppstoreController).GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic)
+				.SetValue(overlay.AddComponent<ContactingAppstoreController>(), contacting);
+			overlay.SetActive(true);
+			ItemTypeGold gold = ItemLibrary.Item<ItemTypeGold>("GoldA");
+			var shop = new GameObject("GoldShop").AddComponent<PlayMakerFSM>();
+			var price = new GetGoldItemRealMoneyString { ItemType = new FsmObject { Value = gold } };
+			shop.AddState("waiting", new RegisterForSocialMessages { ReadOnly = RegisterForSocialMessages.Messages.AfterReceivedInAppData });
+			shop.AddState("prices", price);
+			shop.AddTransition("waiting", "AfterReceivedInAppData", "prices");
+			EngineLoop.Frame(0.1f);
+			Assert.Equal("Waiting for store", gold.InAppData.FormattedPrice);
+
+			UnityPurchasing.StorePrices["GoldA"] = "0,99 €";
+			MonoSingleton<InAppPurchaseHandler>.Create();
+			Assert.Equal("0,99 €", price.outPrice.Value);
+
+			bool? paid = null;
+			IdentityHandler.Vault.Buy(gold, done => paid = done);
+			Assert.False(paid);
+			Assert.Equal(0, IdentityHandler.Vault.Coins);
+			Assert.False(IdentityHandler.Vault.Has(gold));
+			Assert.Equal(1, opened);
+			Assert.True(contacting.IsClosed);
+
+			MessageSystem.Send(new RestorePurchases());
+			Assert.Equal(2, opened);
+			Assert.True(contacting.IsClosed);
+			Assert.False(IdentityHandler.Vault.Has(gold));
 		}
 	}
 }

@@ -1,11 +1,13 @@
 // Stand-in for Unity IAP's product catalogue (UnityEngine.Purchasing): products with their definition and
-// store metadata, as the store hands them over. Nothing in src calls the billing itself, so no purchase can
-// happen here; the catalogue is built by whoever makes the products (a test).
+// store metadata, as the store hands them over (UnityPurchasing.cs makes them).
+using System;
+
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
 		Consumable,
+		NonConsumable,
 	}
 
 	public class ProductDefinition
@@ -34,6 +36,8 @@ namespace UnityEngine.Purchasing
 	{
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
+		public string receipt { get; internal set; }
+		public string transactionID { get; internal set; }
 
 		public Product(ProductDefinition definition, ProductMetadata metadata)
 		{
@@ -49,6 +53,11 @@ namespace UnityEngine.Purchasing
 		public ProductCollection(Product[] products)
 		{
 			all = products;
+		}
+
+		public Product WithID(string id)
+		{
+			return Array.Find(all, product => product.definition.id == id);
 		}
 	}
 }
