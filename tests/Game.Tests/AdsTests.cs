@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
 using ElvaRen.Framework.PlayMaker;
+using ElvaRen.Tentacles2Shared.PlayMaker.Actions;
 using ElvaRen.Tentacles2Touch;
 using FyberPlugin;
 using HutongGames.PlayMaker;
@@ -119,6 +120,33 @@ namespace Game.Tests
 			Assert.Equal(2, opened);
 			Assert.True(contacting.IsClosed);
 			Assert.False(IdentityHandler.Vault.Has(gold));
+		}
+	
+		[Fact]
+		public void VipMultiplierAndNoAdsTakeEffectOnlyWhenOwned()
+		{
+			var profile = new GameObject("Profile").AddComponent<PlayMakerFSM>();
+			var vip = new GetVIPMultiplier();
+			profile.AddState("vip", vip);
+			profile.AddTransition(null, "refresh", "vip");
+			EngineLoop.Frame(0.1f);
+			Assert.Equal(0f, vip.storeVIPMultiplier.Value);
+			IdentityHandler.Vault.Give(ItemLibrary.Item<ItemTypeGold>("GoldA").BrainCloudKey, 1, true);
+			profile.SendEvent("refresh");
+			Assert.Equal(0.5f, vip.storeVIPMultiplier.Value);
+
+			SessionHandler.Instance.SaveGame.HighestTierReached = 2;
+			FyberCallback.AdFinish = AdStatus.OK;
+			FyberHandler ads = MonoSingleton<FyberHandler>.Instance;
+			Frames(2.5f);
+			int shown = 0;
+			string noAds = ItemLibrary.Item<ItemTypeDisableAds>("disableadsforever").BrainCloudKey;
+			IdentityHandler.Vault.Give(noAds, 1, true);
+			ads.ShowInterstitial(status => shown++);
+			Assert.Equal(0, shown);
+			IdentityHandler.Vault.Consume(noAds, 1, true);
+			ads.ShowInterstitial(status => shown++);
+			Assert.Equal(1, shown);
 		}
 	}
 }
