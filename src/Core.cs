@@ -79,6 +79,7 @@ public class Core : MonoSingleton<Core>
 			loaders = new List<CoreComponentLoader>
 			{
 				new CoreComponentLoader(MonoSingleton<SessionHandler>.Create, "SessionHandler"),
+				new CoreComponentLoader(() => new T2Telemetry(), "T2Telemetry"),
 				new CoreComponentLoader(ConnectionStatusWidget.Init, "ConnectionStatusWidget"),
 				new CoreComponentLoader(DataSyncer.LoadAllSyncers, "DataSyncer"),
 				new CoreComponentLoader(AssetBank.Create, "AssetBank"),

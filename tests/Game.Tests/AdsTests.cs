@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
@@ -12,6 +13,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 using static ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace Game.Tests
@@ -147,6 +149,33 @@ namespace Game.Tests
 			IdentityHandler.Vault.Consume(noAds, 1, true);
 			ads.ShowInterstitial(status => shown++);
 			Assert.Equal(1, shown);
+		}
+	
+		[Fact]
+		public void TelemetryRecordsTheGamesEventsWithTheirFields()
+		{
+			UnityEngine.Analytics.Analytics.Events.Clear();
+			new T2Telemetry();
+			var menu = new GameObject("GoldShop").AddComponent<PlayMakerFSM>();
+			menu.AddState("open", new SendAnalyticsMessageAction { SendOpenWindow = true, MenuType = MenuShown.MenuType.GoldShop });
+			EngineLoop.Frame(0.1f);
+			SessionHandler.SprintSession.Gold = 30;
+			SessionHandler.Instance.BeforePrePitstop();
+			IdentityHandler.Vault.Buy(ItemLibrary.Item<ItemTypeTemporary>("Doubler"));
+
+			var recorded = new Dictionary<string, Dictionary<string, object>>();
+			foreach (KeyValuePair<string, Dictionary<string, object>> e in UnityEngine.Analytics.Analytics.Events)
+			{
+				recorded[e.Key] = e.Value;
+			}
+			Assert.Equal("GoldShop", recorded["Menu_Open"]["Menu"]);
+			Assert.Equal(1, recorded["Menu_Open"]["Layer"]);
+			Assert.Equal(30, recorded["Sprint_Completed"]["GoldWon"]);
+			Assert.Equal(30, recorded["Gold_Receive"]["Amount"]);
+			Assert.Equal("SprintGold", recorded["Gold_Receive"]["Reason"]);
+			Assert.Equal("Doubler", recorded["Gold_Spend"]["Item"]);
+			Assert.Equal(10, recorded["Gold_Spend"]["GoldCost"]);
+			Assert.Equal(20, recorded["Gold_Spend"]["TotalGold"]);
 		}
 	}
 }
