@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Assets.Code.Tentacles2Touch.Advertising;
 using ElvaRen.Framework;
 using ElvaRen.Framework.PlayMaker;
 using ElvaRen.Tentacles2Shared.PlayMaker.Actions;
@@ -14,6 +15,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using static ElvaRen.Messages.CommerceMessages;
 using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace Game.Tests
@@ -176,6 +178,23 @@ namespace Game.Tests
 			Assert.Equal("Doubler", recorded["Gold_Spend"]["Item"]);
 			Assert.Equal(10, recorded["Gold_Spend"]["GoldCost"]);
 			Assert.Equal(20, recorded["Gold_Spend"]["TotalGold"]);
+		}
+	
+		[Fact]
+		public void CrossPlatformPromotionShowsNothingWhenNoneIsSet()
+		{
+			SaveGame save = SessionHandler.Instance.SaveGame;
+			save.HasBeenInPitstop = true;
+			MonoSingleton<CrossPlatformPromotionHandler>.Create();
+			ShowInfoDialouge? said = null;
+			MessageSystem.Register<ShowInfoDialouge>(message => said = message, new GameObject());
+
+			for (int i = 0; i < 3; i++)
+			{
+				MessageSystem.Send(new EnterPitStop(null));
+			}
+			Assert.True(save.GetPlatformSaveData().HasShownCrossPromotion);
+			Assert.Null(said);
 		}
 	}
 }

@@ -18,6 +18,7 @@ namespace Assets.Code.Tentacles2Touch.Advertising
 			// Overwrites any inspector value with the AdSettings asset loaded from Resources.
 			_settings = Resources.Load<AdSettings>("AdSettings");
 			OrganizeSceneHierachy.MoveToPermanentFrameworkFolder(gameObject);
+			MessageSystem.Register<EnterPitStop>(EnterPitstop, gameObject);
 		}
 
 		void EnterPitstop(EnterPitStop obj)
