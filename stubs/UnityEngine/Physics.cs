@@ -1,5 +1,6 @@
 // Stand-in for the engine's physics: colliders and bodies keep the values set on them (a force changes a body's
-// velocity), nothing is simulated, queries answer no hit and no collision events are raised.
+// velocity), nothing is simulated, queries answer no hit (CheckSphere excepted: it finds the colliders in the
+// sphere) and no collision events are raised.
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -115,6 +116,22 @@ namespace UnityEngine
 
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) { return new RaycastHit[0]; }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) { return new Collider[0]; }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = -1) { return false; }
+		/// <summary>
+		/// Whether an enabled collider of an active object on the mask's layers reaches into the sphere: a sphere
+		/// collider by its radius (scaled), any other collider by its position.
+		/// </summary>
+		public static bool CheckSphere(Vector3 position, float radius, int layerMask = -1)
+		{
+			foreach (Collider collider in EngineLoop.FindAll(typeof(Collider)))
+			{
+				SphereCollider sphere = collider as SphereCollider;
+				Transform t = collider.transform;
+				Vector3 centre = sphere != null ? t.TransformPoint(sphere.center) : t.position;
+				float reach = sphere != null ? sphere.radius * Mathf.Max(t.lossyScale.x, Mathf.Max(t.lossyScale.y, t.lossyScale.z)) : 0f;
+				if (collider.enabled && (layerMask & 1 << collider.gameObject.layer) != 0 && (centre - position).magnitude <= radius + reach)
+					return true;
+			}
+			return false;
+		}
 	}
 }
