@@ -1,11 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
 using ElvaRen.Framework.PlayMaker.Actions;
+using ElvaRen.Tentacles2Touch;
 using Fabric;
 using UnityEngine;
 using Xunit;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 namespace Game.Tests
 {
@@ -48,6 +52,14 @@ namespace Game.Tests
 			{
 				EngineLoop.Frame(0.1f);
 			}
+		}
+
+		/// <summary>
+		/// A field the scene sets in the inspector.
+		/// </summary>
+		static FieldInfo Field(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
 		}
 
 		static List<string> Posted()
@@ -93,6 +105,52 @@ namespace Game.Tests
 			lemmy.transform.position = new Vector3(3f, 0f, 0f);
 			Frames(1.5f);
 			Assert.Equal(new[] { "Bite", "DoorOpen", "Hum", "Stroke" }, Posted().OrderBy(name => name));
+		}
+	
+		[Fact]
+		public void MusicPicksATrackAndLayersFollowTheCreaturesQuietAroundPitStops()
+		{
+			AudioManager();
+			BaseEnemy.ActiveEnemies.Clear();
+			var go = new GameObject("Music");
+			go.SetActive(false);
+			MusicAndSFXHandler music = go.AddComponent<MusicAndSFXHandler>();
+			foreach (string name in new[] { "_mediumCreatureCountOn", "_mediumCreaturesCountOff", "_highCreatureCountOn", "_highCreatureCountOff" })
+			{
+				Field(music, name).SetValue(music, Trigger(name.Substring(1)));
+			}
+			Field(music, "_mediumCreatureCount").SetValue(music, 2);
+			Field(music, "_highCreatureCount").SetValue(music, 4);
+			music._musicEntries = new[] { new MusicEntry { TrackName = "Calm" }, new MusicEntry { TrackName = "Frantic", AvailableFromTier = 3 } };
+			go.SetActive(true);
+			var enemies = new List<GameObject>();
+			for (int i = 0; i < 4; i++)
+			{
+				enemies.Add(new GameObject("Enemy"));
+				enemies[i].SetActive(false);
+				enemies[i].AddComponent<BaseEnemy>();
+			}
+			EngineLoop.Frame(0.1f);
+
+			MessageSystem.Send(new LemmySpawned());
+			Assert.Equal("Calm", ((MusicEntry)Field(music, "_currentTrack").GetValue(music)).TrackName);
+
+			MessageSystem.Send(new ExitFirstPitStop());
+			enemies.ForEach(enemy => enemy.SetActive(true));
+			Frames(1f);
+			Assert.Empty(Posted());
+			Frames(1.5f);
+			enemies[0].SetActive(false);
+			EngineLoop.Frame(0.1f);
+			MessageSystem.Send(new StartPitStopApproach());
+			enemies[0].SetActive(true);
+			Frames(3f);
+			Assert.Equal(new[] { "mediumCreatureCountOn", "highCreatureCountOn", "highCreatureCountOff", "mediumCreaturesCountOff" }, Posted());
+
+			EventManager.Posted.Clear();
+			MessageSystem.Send(new ExitPitStop(null));
+			Frames(2.5f);
+			Assert.Equal(new[] { "mediumCreatureCountOn", "highCreatureCountOn" }, Posted());
 		}
 	}
 }

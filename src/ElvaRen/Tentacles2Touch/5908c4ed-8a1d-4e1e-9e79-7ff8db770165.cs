@@ -51,6 +51,7 @@ namespace ElvaRen.Tentacles2Touch
 			MessageSystem.Register<LevelMessages.StartPitStopApproach>(OnStartPitstopApproach);
 			MessageSystem.Register<LevelMessages.ExitPitStop>(OnExitPitstop);
 			MessageSystem.Register<LevelMessages.ExitFirstPitStop>(OnExitFirstPitstop);
+			MessageSystem.Register<LemmyMessages.LemmySpawned>(OnLemmySpawn);
 		}
 
 		private void OnStartPitstopApproach(LevelMessages.StartPitStopApproach message)
@@ -84,7 +85,7 @@ namespace ElvaRen.Tentacles2Touch
 			_reactivateCreatureCountMessagesTime = 0;
 		}
 
-		private void OnLemmySpawn()
+		private void OnLemmySpawn(LemmyMessages.LemmySpawned message)
 		{
 			PickRandomTrack();
 		}
