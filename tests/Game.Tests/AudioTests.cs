@@ -8,6 +8,7 @@ using ElvaRen.Tentacles2Touch;
 using Fabric;
 using UnityEngine;
 using Xunit;
+using static ElvaRen.Messages.Fabric.VolumeMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
@@ -151,6 +152,57 @@ namespace Game.Tests
 			MessageSystem.Send(new ExitPitStop(null));
 			Frames(2.5f);
 			Assert.Equal(new[] { "mediumCreatureCountOn", "highCreatureCountOn" }, Posted());
+		}
+	
+		[Fact]
+		public void SavedVolumesApplyAtStartAndSettingsChangeThem()
+		{
+			SaveGame save = SessionHandler.Instance.SaveGame;
+			save.SoundOn = false;
+			var heard = new List<string>();
+			var listener = new GameObject("Toggles");
+			MessageSystem.Register<MusicVolumeChanged>(message => heard.Add("music " + message.NewVolume), listener);
+			MessageSystem.Register<SoundVolumeChanged>(message => heard.Add("sound " + message.NewVolume), listener);
+
+			FabricAudioManager manager = AudioManager();
+			Assert.Equal(new[] { "sound 0", "music 1" }, heard);
+			Assert.Equal(0f, manager.sfxVolume.Volume);
+
+			FabricAudioManager.MusicOn = false;
+			Assert.False(save.MusicOn);
+			Assert.Equal(0f, manager.musicVolume.Volume);
+			save.SoundOn = true;
+			MessageSystem.Send(new UpdateVolumeSettings());
+			Assert.Equal(1f, manager.sfxVolume.Volume);
+			Assert.Equal(new[] { "sound 0", "music 1", "music 0", "sound 1", "music 0" }, heard);
+		}
+	
+		[Fact]
+		public void ReverbZoneTurnsOnAroundTheListenerAndOffAway()
+		{
+			AudioManager();
+			var zone = new GameObject("Cave");
+			zone.SetActive(false);
+			zone.AddComponent<AudioReverbZone>().minDistance = 8f;
+			SphereCollider trigger = zone.AddComponent<SphereCollider>();
+			zone.AddComponent<AudioReverbZoneTrigger>();
+			AudioReverbZoneEvents events = zone.AddComponent<AudioReverbZoneEvents>();
+			events.OnEnter = Trigger("CaveOn");
+			events.OnExit = Trigger("CaveOff");
+			zone.transform.position = new Vector3(20f, 0f, 0f);
+			zone.SetActive(true);
+			EngineLoop.Frame(0.1f);
+			Assert.Equal(8f, trigger.radius);
+			Assert.Empty(Posted());
+
+			zone.transform.position = new Vector3(5f, 0f, 0f);
+			Frames(0.3f);
+			zone.transform.position = new Vector3(9f, 0f, 0f);
+			EngineLoop.Frame(0.1f);
+			zone.transform.position = new Vector3(0f, 6f, 0f);
+			EngineLoop.Frame(0.1f);
+			MessageSystem.Send(new LemmyDeath());
+			Assert.Equal(new[] { "CaveOn", "CaveOff", "CaveOn", "CaveOff" }, Posted());
 		}
 	}
 }
