@@ -87,7 +87,7 @@ namespace Game.Tests
 			widget.watchAdd.SendMessage("OnClick");
 			Assert.Equal(200, IdentityHandler.Vault.Coins);
 		}
-	
+
 		[Fact]
 		public void GoldForRealMoneyIsNotCreditedUnpaidAndTheStorePricesReachTheShop()
 		{
@@ -125,7 +125,7 @@ namespace Game.Tests
 			Assert.True(contacting.IsClosed);
 			Assert.False(IdentityHandler.Vault.Has(gold));
 		}
-	
+
 		[Fact]
 		public void VipMultiplierAndNoAdsTakeEffectOnlyWhenOwned()
 		{
@@ -152,7 +152,7 @@ namespace Game.Tests
 			ads.ShowInterstitial(status => shown++);
 			Assert.Equal(1, shown);
 		}
-	
+
 		[Fact]
 		public void TelemetryRecordsTheGamesEventsWithTheirFields()
 		{
@@ -179,7 +179,7 @@ namespace Game.Tests
 			Assert.Equal(10, recorded["Gold_Spend"]["GoldCost"]);
 			Assert.Equal(20, recorded["Gold_Spend"]["TotalGold"]);
 		}
-	
+
 		[Fact]
 		public void CrossPlatformPromotionShowsNothingWhenNoneIsSet()
 		{

@@ -107,7 +107,7 @@ namespace Game.Tests
 			Frames(1.5f);
 			Assert.Equal(new[] { "Bite", "DoorOpen", "Hum", "Stroke" }, Posted().OrderBy(name => name));
 		}
-	
+
 		[Fact]
 		public void MusicPicksATrackAndLayersFollowTheCreaturesQuietAroundPitStops()
 		{
@@ -153,7 +153,7 @@ namespace Game.Tests
 			Frames(2.5f);
 			Assert.Equal(new[] { "mediumCreatureCountOn", "highCreatureCountOn" }, Posted());
 		}
-	
+
 		[Fact]
 		public void SavedVolumesApplyAtStartAndSettingsChangeThem()
 		{
@@ -176,7 +176,7 @@ namespace Game.Tests
 			Assert.Equal(1f, manager.sfxVolume.Volume);
 			Assert.Equal(new[] { "sound 0", "music 1", "music 0", "sound 1", "music 0" }, heard);
 		}
-	
+
 		[Fact]
 		public void ReverbZoneTurnsOnAroundTheListenerAndOffAway()
 		{
