@@ -79,6 +79,7 @@ public class Core : MonoSingleton<Core>
 			loaders = new List<CoreComponentLoader>
 			{
 				new CoreComponentLoader(MonoSingleton<SessionHandler>.Create, "SessionHandler"),
+				new CoreComponentLoader(() => new T2Telemetry(), "T2Telemetry"),
 				new CoreComponentLoader(ConnectionStatusWidget.Init, "ConnectionStatusWidget"),
 				new CoreComponentLoader(DataSyncer.LoadAllSyncers, "DataSyncer"),
 				new CoreComponentLoader(AssetBank.Create, "AssetBank"),
@@ -98,6 +99,7 @@ public class Core : MonoSingleton<Core>
 			loaders.Add(new CoreComponentLoader(MonoRSCSingleton<UpgradeHandler, UpgradeHandler.Creator>.Create, "UpgradeHandler"));
 			loaders.Add(new CoreComponentLoader(MonoRSCSingleton<AchievementsHandler, AchievementsHandler.Creator>.Create, "AchievementsHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<CrossPlatformPromotionHandler>.Create, "CrossPlatformPromotionHandler"));
+			loaders.Add(new CoreComponentLoader(MonoSingleton<InAppPurchaseHandler>.Create, "InAppPurchaseHandler"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugCommentSystem>.Create, "DebugCommentSystem"));
 			loaders.Add(new CoreComponentLoader(MonoSingleton<DebugProfileMenu>.Create, "DebugProfileMenu"));
 		}
