@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Assets.Code.Tentacles2Touch.Advertising;
 using ElvaRen.Framework;
 using ElvaRen.Framework.PlayMaker;
@@ -38,16 +37,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// A panel as a scene holds it: its audio triggers are there, with no event set.
+		/// A panel as a scene holds it, closed.
 		/// </summary>
 		static AnimatedPanel Panel(string name)
 		{
 			var go = new GameObject(name);
 			go.SetActive(false);
-			AnimatedPanel panel = go.AddComponent<AnimatedPanel>();
-			panel.OnOpeningAudioEvent = panel.OnOpenAudioEvent = panel.OnClosingAudioEvent = panel.OnClosedAudioEvent =
-				(FabricAudioEventTrigger)RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger));
-			return panel;
+			return go.AddComponent<AnimatedPanel>();
 		}
 
 		static void Frames(float seconds)

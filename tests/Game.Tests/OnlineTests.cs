@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Assets.Code.Framework.Social;
 using ElvaRen.Framework;
 using ElvaRen.Framework.Localization;
@@ -58,8 +57,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// As a scene holds it, the component's serialized arrays and values are never empty; with
-		/// references, each empty object field it keeps is a fresh child or asset too.
+		/// As a scene holds it: with references, each empty object field the component keeps is a fresh
+		/// child or asset.
 		/// </summary>
 		static void Fill(MonoBehaviour component, bool references = true)
 		{
@@ -73,15 +72,7 @@ namespace Game.Tests
 						continue;
 					}
 					object value = null;
-					if (t.IsArray)
-					{
-						value = Array.CreateInstance(t.GetElementType(), 0);
-					}
-					else if (t == typeof(LocalizedString) || t == typeof(FabricAudioEventTrigger))
-					{
-						value = RuntimeHelpers.GetUninitializedObject(t);
-					}
-					else if (references && !t.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(t))
+					if (references && !t.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(t))
 					{
 						value = ScriptableObject.CreateInstance(t);
 					}
