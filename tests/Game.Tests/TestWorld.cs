@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using ElvaRen.Framework;
 using UnityEngine;
@@ -10,35 +13,70 @@ using UnityEngine;
 namespace Game.Tests
 {
 	/// <summary>
-	/// A fresh engine, message system and data folder for a test. The game's singletons refuse to
-	/// come back once destroyed (a guard for shutdown), so their flags are cleared as a new start
-	/// would have them.
+	/// A fresh engine, message system and data folder for a test, as a new start of the program has
+	/// them: the static fields of the game and the stand-ins go back to the values they had before the
+	/// first test, and collections that were empty then are emptied.
 	/// </summary>
 	static class TestWorld
 	{
+		class Start
+		{
+			public FieldInfo Field;
+			public object Value;
+			public MethodInfo Clear;
+		}
+
+		static List<Start> initial;
+
 		public static string Reset()
 		{
 			EngineLoop.Reset();
-			MessageSystem.Reset(false);
-			// Subscriptions made without an owner belong to this object, which the engine reset destroyed.
-			MessageSystem.gameObject = new GameObject("MessageSystem GameObject");
-			foreach (Type type in typeof(MonoSingleton<>).Assembly.GetTypes())
+			if (initial == null)
 			{
-				for (Type t = type; t != null; t = t.BaseType)
+				initial = Statics().Select(field => new Start { Field = field, Value = field.GetValue(null) }).ToList();
+				foreach (Start start in initial)
 				{
-					if (t.IsGenericType && !t.ContainsGenericParameters)
+					if (start.Value is IEnumerable items && !(start.Value is string) && !items.GetEnumerator().MoveNext())
 					{
-						FieldInfo destroyed = t.GetField("hasBeenDestroyed", BindingFlags.Static | BindingFlags.NonPublic);
-						if (destroyed != null)
-						{
-							destroyed.SetValue(null, false);
-						}
+						start.Clear = start.Value.GetType().GetMethod("Clear", Type.EmptyTypes);
 					}
 				}
 			}
+			foreach (Start start in initial)
+			{
+				if (!start.Field.IsInitOnly)
+				{
+					start.Field.SetValue(null, start.Value);
+				}
+				start.Clear?.Invoke(start.Value, null);
+			}
+			MessageSystem.Reset(false);
+			// Subscriptions made without an owner belong to this object, which the engine reset destroyed.
+			MessageSystem.gameObject = new GameObject("MessageSystem GameObject");
 			string folder = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 			Application.SetDataFolder(folder);
 			return folder;
+		}
+
+		/// <summary>
+		/// The static fields of the game's and the stand-ins' types, with those of the generic bases
+		/// (the singletons) the types are built on.
+		/// </summary>
+		static IEnumerable<FieldInfo> Statics()
+		{
+			var types = new HashSet<Type>();
+			foreach (Assembly assembly in new[] { typeof(MonoSingleton<>).Assembly, typeof(EngineLoop).Assembly })
+			{
+				foreach (Type type in assembly.GetTypes())
+				{
+					for (Type t = type; t != null && !t.ContainsGenericParameters; t = t.BaseType)
+					{
+						types.Add(t);
+					}
+				}
+			}
+			return types.SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				.Where(field => !field.IsLiteral).ToList();
 		}
 	}
 }
