@@ -124,6 +124,9 @@ namespace UnityEngine
 			{
 				JsonProperty property = base.CreateProperty(member, memberSerialization);
 				property.Readable = property.Writable = true;
+				// A list in the file replaces the field's default one instead of adding to it, as the engine reads it.
+				if (typeof(System.Collections.IList).IsAssignableFrom(property.PropertyType))
+					property.ObjectCreationHandling = ObjectCreationHandling.Replace;
 				return property;
 			}
 		}
