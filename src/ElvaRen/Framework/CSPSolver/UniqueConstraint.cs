@@ -18,8 +18,9 @@ namespace ElvaRen.Framework.CSPSolver
         /// of the domains are empty, we've hit a dead-end in the solver, and need to backtrack in attempts to find a solution.
         /// </summary>
         /// <param name="solver">The solver whose variable domains should be reduced.</param>
-        /// <returns>True if the Solver is still solvable (a solution hasn't been narrowed out). False if a dead-end has been
-        /// reached.</returns>
+        /// <returns>For a complete assignment (no variable given), true when the variables hold their values. A single
+        /// variable is only narrowed: false lets the solver go on with the values left to it, and backtrack when none
+        /// are.</returns>
         public override bool Narrow(Solver solver, Variable variable)
         {
             bool result = false;
@@ -43,7 +44,7 @@ namespace ElvaRen.Framework.CSPSolver
                 // removal lasts until this variable is popped.
                 variable.Disallow(opponent.CurrentEnumerator.Current);
             }
-            return result;
+            return variable == null && result;
         }
     }
 }
