@@ -59,6 +59,8 @@ public static class Program
 			if (SceneLoadingHandler.IsLoaded && SceneLoadingHandler.Instance.LoadingLevelDone)
 			{
 				Debug.Log("Host: level scene " + Application.loadedLevelName + " loaded after " + frame + " frames");
+				// The player quits: the engine tells the game, then ends it.
+				EngineLoop.Quit();
 				return 0;
 			}
 		}
