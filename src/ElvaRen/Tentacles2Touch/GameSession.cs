@@ -1,5 +1,6 @@
 using System;
 using ElvaRen.Framework;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
@@ -59,6 +60,8 @@ namespace ElvaRen.Tentacles2Touch
             MessageSystem.Register<AwardEyes>( OnAwardEyes );
 
             MessageSystem.Register<ExitPitStop>( OnExitPitStop );
+
+            MessageSystem.Register<BeforePrePitStop>( OnBeforePrePitStop );
 
             MessageSystem.Register<LemmyInLimbo>( LemmyInLimbo );
         }
@@ -137,6 +140,27 @@ namespace ElvaRen.Tentacles2Touch
         private void OnExitPitStop( ExitPitStop obj )
         {
             PitstopsThisRunCounter++;
+        }
+
+        /// <summary>
+        /// A run that reaches a pit stop with the eyes its tier asks for completes the tier: the save
+        /// moves on to the next one, while the tier shown stays the completed one until the pit stop
+        /// has announced the new tier.
+        /// </summary>
+        private void OnBeforePrePitStop( BeforePrePitStop message )
+        {
+            SprintTier tier = SprintTier.CurrentTier;
+            SprintTier nextTier = tier.NextTier();
+            NewTierReached = nextTier != null && !tier.IsInfinite && RippedEyes >= tier.RequiredEyesToComplete;
+            if (NewTierReached)
+            {
+                SaveGame saveGame = SessionHandler.Instance.SaveGame;
+                FirstTimeNewTierReached = nextTier.TierIndex > saveGame.HighestTierReached;
+                SprintTier.FreezeShownTier();
+                saveGame.ActiveTier = nextTier.TierIndex;
+                saveGame.HighestTierReached = Mathf.Max(saveGame.HighestTierReached, nextTier.TierIndex);
+                MessageSystem.Send( new BeginLayer( nextTier.TierNumber ) );
+            }
         }
 
         private void LemmyInLimbo( LemmyInLimbo message )

@@ -1,5 +1,6 @@
 using ElvaRen.Framework;
 using ElvaRen.LevelSections;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using static ElvaRen.Messages.Tentacles2Touch.InputMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 using UnityEngine;
@@ -52,7 +53,8 @@ namespace ElvaRen.Tentacles2Touch
 
 		/// <summary>
 		/// A pit stop to be entered stops the run and blocks shooting until it is left; any other
-		/// (the intro's, where the tutorial starts) is passed straight through.
+		/// (the intro's, where the tutorial starts) is passed straight through. Reaching a pit stop
+		/// other than the one a run opens in ends a sprint.
 		/// </summary>
 		public void EnterPitStop()
 		{
@@ -62,6 +64,10 @@ namespace ElvaRen.Tentacles2Touch
 				return;
 			}
 			doEnterPitstop = false;
+			if (!IsOpeningPitstop)
+			{
+				MessageSystem.Send(new SprintEnded(SessionHandler.SprintSession.Gold, SessionHandler.GameSession.RippedEyes, SessionHandler.SprintSession.TimeInSprint));
+			}
 			MessageSystem.Send(new DisableShootingInput("PitStop"));
 			MessageSystem.Send(new EnterPitStop(this));
 		}
