@@ -155,6 +155,12 @@ public class Core : MonoSingleton<Core>
 			MonoSingleton<SessionHandler>.Instance.SaveGame.ActiveTier = tier.TierIndex;
 		}
 		MonoSingleton<SessionHandler>.Instance.ResetSession(tier);
+		// A layer of the campaign chosen in endless mode is played in the campaign's level.
+		if (!tier.IsEndless && MonoSingleton<SessionHandler>.Instance.GameMode == GameMode.EndlessRunner)
+		{
+			MessageSystem.Send(new SwitchGameMode(GameMode.Campaign));
+			return;
+		}
 		RestartSprint(tier);
 	}
 
@@ -175,6 +181,7 @@ public class Core : MonoSingleton<Core>
 		{
 			MessageSystem.Send(new StartSprintFlow());
 		}
+		MessageSystem.Send(new ResetSprintFlowDone());
 	}
 
 	private static IEnumerator LoadLemmySceneAsync(Action callback)

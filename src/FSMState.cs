@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One state of an FSMMonoBehaviour. A state with a duration of 0 or more and a next state hands
-/// over to that state once its time has run out; -1 means no fixed length.
+/// One state of an FSMMonoBehaviour. A state with a duration of 0 or more hands over to its next
+/// state once its time has run out, or ends when it has none; -1 means no fixed length.
 /// </summary>
 [Serializable]
 public class FSMState
@@ -139,9 +139,16 @@ public class FSMState
 			}
 		}
 
-		if (nextState != null && stateDuration >= 0f && _stateTime >= stateDuration && fsmObject.currentState == this)
+		if (stateDuration >= 0f && _stateTime >= stateDuration && fsmObject.currentState == this)
 		{
-			fsmObject.ChangeState(nextState);
+			if (nextState != null)
+			{
+				fsmObject.ChangeState(nextState);
+			}
+			else
+			{
+				fsmObject.ChangeToNoState();
+			}
 		}
 	}
 

@@ -10,4 +10,5 @@ public interface IFSMObject
 	FSMState currentState { get; }
 
 	void ChangeState(FSMState newState);
+	void ChangeToNoState();
 }

@@ -7,14 +7,17 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 	public class ResetSprintFlowAction : FsmStateAction
 	{
 		/// <summary>
-		/// Does nothing and never calls Finish, so the state stays in this action.
+		/// The state stays in this action until the sprint flow has been reset.
 		/// </summary>
 		public override void OnEnter()
 		{
+			MessageSystem.Register<ResetSprintFlowDone>(OnResetSprintFlowDone, Fsm.GameObject);
 		}
 
 		private void OnResetSprintFlowDone(ResetSprintFlowDone message)
 		{
+			MessageSystem.UnRegister<ResetSprintFlowDone>(OnResetSprintFlowDone);
+			Finish();
 		}
 	}
 }
