@@ -4,7 +4,8 @@ using static ElvaRen.Messages.Tentacles2Touch.CameraMessages;
 
 /// <summary>
 /// Hands the camera system a specific controller by message, so this action holds no camera state
-/// itself.
+/// itself. The controller keeps the camera, locked to this action, until the default controller is
+/// asked for again or the action is reset.
 /// </summary>
 public class ActionCameraSetController : BaseAction {
 
@@ -13,7 +14,12 @@ public class ActionCameraSetController : BaseAction {
 	protected override void DoOnActivate(){
 		base.DoOnActivate ();
 
-		MessageSystem.Send (new SetCamController (controller));
+		MessageSystem.Send (new LockCamController (this));
+		MessageSystem.Send (new SetCamController (controller, this));
+	}
+
+	protected override void DoOnReset(){
+		MessageSystem.Send (new UnlockCamController ());
 	}
 
 }

@@ -130,6 +130,8 @@ public class MainCamera : MonoBehaviour
         MessageSystem.Register<SetCamController>(OnSetCamController, this.gameObject);
         MessageSystem.Register<LockCamController>(LockSetController, this.gameObject);
         MessageSystem.Register<UnlockCamController>(UnlockCamController, this.gameObject);
+        MessageSystem.Register<DisableCamera>(message => isEnabled = false, this.gameObject);
+        MessageSystem.Register<EnableCamera>(message => isEnabled = true, this.gameObject);
 
         // The default holder stays in the list for the whole session; SetCamController swaps the
         // controller inside this same holder rather than adding a new one.

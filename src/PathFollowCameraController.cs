@@ -116,6 +116,7 @@ public class PathFollowCameraController : BaseCameraController
         
         CameraNode node = pathTraverserTarget.activeNode as CameraNode;
         Vector2 framingSize = node.FramingSizeFromLocalPathPosition(this.pathTraverserTarget.activeNodePosition);
+        distance = node.FollowDistanceFromLocalPathPosition(this.pathTraverserTarget.activeNodePosition);
 
         Vector2 lemmyPosition = this.pathTracker.InverseTransformPoint(followThis.position);
         Vector2 added = Vector2.zero;
