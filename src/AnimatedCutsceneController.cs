@@ -76,7 +76,7 @@ public class AnimatedCutsceneController : MonoBehaviour
 
         // Game time stays paused for removePauseTimeOffset seconds past the end, so the last frame
         // holds before gameplay resumes. removedStopTimeMod makes this run once per playback.
-        if (!removedStopTimeMod && animationPlayTime > totalDuration + removePauseTimeOffset)
+        if (!removedStopTimeMod && animationPlayTime >= totalDuration + removePauseTimeOffset)
         {
             MessageSystem.Send(new TimeResumed());
             TimeUtils.RemoveTimeScaleMod("CutscenePlaying");
