@@ -1,0 +1,405 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ElvaRen.Framework;
+using ElvaRen.LevelSections;
+using ElvaRen.Tentacles2Touch;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Xunit.Abstractions;
+using static ElvaRen.Messages.Tentacles2Touch.Analytics;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+
+namespace Game.Tests
+{
+	public class LevelTests : IDisposable
+	{
+		readonly ITestOutputHelper output;
+		readonly List<string> heard = new List<string>();
+
+		public LevelTests(ITestOutputHelper output)
+		{
+			this.output = output;
+			TestWorld.Reset();
+			var tweakables = ScriptableObject.CreateInstance<TweakableData>();
+			tweakables.SprintTiers = new[]
+			{
+				new SprintTier { RequiredEyesToComplete = 10, StartDifficulty = 10, MaxDifficulty = 1000, MinimumDurationBetweenPitstops = 100 },
+				new SprintTier { RequiredEyesToComplete = 30, StartDifficulty = 50, MaxDifficulty = 1000, MinimumDurationBetweenPitstops = 100 },
+			};
+			tweakables.EndlessTier = new SprintTier { RequiredEyesToComplete = -1, StartDifficulty = 10, MaxDifficulty = 1000 };
+			typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
+			SceneManager.sceneLoaded += BuildSection;
+			Console.SetOut(console);
+			Console.SetError(console);
+		}
+		readonly System.IO.StringWriter console = new System.IO.StringWriter();
+
+		public void Dispose()
+		{
+			SceneManager.sceneLoaded -= BuildSection;
+			output.WriteLine(console.ToString());
+			output.WriteLine(string.Join(", ", heard));
+		}
+
+		void Hear<T>() where T : struct, Message
+		{
+			MessageSystem.Register<T>(message => { heard.Add(typeof(T).Name); Console.WriteLine("MSG " + typeof(T).Name); });
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		static CameraNode Node(Transform parent, float z)
+		{
+			var node = new GameObject("Node").AddComponent<CameraNode>();
+			node.transform.parent = parent;
+			node.transform.localPosition = new Vector3(0f, 0f, z);
+			return node;
+		}
+
+		/// <summary>
+		/// A section's scene as the engine would load it: the section with its camera nodes, and a
+		/// pit stop with its checkpoint where the section is one.
+		/// </summary>
+		static void BuildSection(Scene scene, LoadSceneMode mode)
+		{
+			LevelSectionDatabase database = LevelSectionDatabase.Instance;
+			LevelSectionDatabaseEntry entry = database.activeSections.Concat(new[] { database.introPitstop, database.tutorialMovement, database.tutorialAttacking })
+				.FirstOrDefault(e => e.sectionID == scene.name);
+			if (scene.name == "IntroCutscene")
+			{
+				BuildCutscene(scene.name);
+			}
+			if (entry == null)
+			{
+				return;
+			}
+			var root = new GameObject(entry.sectionID);
+			root.SetActive(false);
+			LevelSection section = root.AddComponent<LevelSection>();
+			section.databaseReference = entry;
+			section.startNode = Node(root.transform, 0f);
+			section.endNode = Node(root.transform, 100f);
+			section.startNode.nextNode = section.endNode;
+			if (new[] { database.introPitstop, database.startRunPitstop, database.pitStopA, database.pitStopB }.Contains(entry))
+			{
+				var pitStop = new GameObject("PitStop");
+				pitStop.transform.parent = root.transform;
+				pitStop.AddComponent<PitStop>().enterSectionRenderSettings = pitStop.AddComponent<RenderAndEffectSettings>();
+				var checkPoint = new GameObject("CheckPoint");
+				checkPoint.transform.parent = root.transform;
+				checkPoint.AddComponent<CheckPoint>();
+			}
+			root.SetActive(true);
+		}
+
+		/// <summary>
+		/// A component on an inactive object of its own, its empty fields filled as a scene fills
+		/// them: a component field with a fresh object holding one (to the given depth), a
+		/// serializable class field with an instance of the class.
+		/// </summary>
+		static T Build<T>(string name, int depth = 0) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			T component = go.AddComponent<T>();
+			Fill(component, depth);
+			return component;
+		}
+
+		static void Fill(Component component, int depth)
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type fieldType = field.FieldType;
+					if (field.GetValue(component) != null || !(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsDefined(typeof(NonSerializedAttribute)))
+					{
+						continue;
+					}
+					if (depth > 0 && typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && fieldType != typeof(Transform))
+					{
+						var child = new GameObject(field.Name);
+						child.transform.parent = component.transform;
+						Component value = child.AddComponent(fieldType);
+						field.SetValue(component, value);
+						Fill(value, depth - 1);
+					}
+					else if (fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute)) && !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) && !fieldType.IsArray && !fieldType.IsGenericType && fieldType != typeof(string))
+					{
+						field.SetValue(component, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(fieldType));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// A cutscene of one second-long animation, as its scene holds it.
+		/// </summary>
+		static void BuildCutscene(string name)
+		{
+			AnimatedCutsceneController cutscene = Build<AnimatedCutsceneController>(name, 1);
+			ScrubbingAnimation scrubbing = Build<ScrubbingAnimation>("Animation", 1);
+			scrubbing.clip = new AnimationClip { name = name };
+			scrubbing.animation.AddClip(scrubbing.clip, name);
+			scrubbing.transform.parent = cutscene.transform;
+			var animation = new CutsceneAnimation { animation = scrubbing };
+			animation.clipStartAudioEvent = animation.clipEndAudioEvent = (FabricAudioEventTrigger)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger));
+			cutscene.animations = new[] { animation };
+			cutscene.cameras = new CutsceneCamera[0];
+			cutscene.bakedCameras = new CutsceneCamera[0];
+			cutscene.Subtitles = new CutsceneSubtitle[0];
+			cutscene.activeCameraCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
+			cutscene.gameObject.SetActive(true);
+		}
+
+		static void Frames(float seconds)
+		{
+			for (float time = 0f; time < seconds; time += 1f / 30f)
+			{
+				EngineLoop.Frame(1f / 30f);
+			}
+		}
+
+		/// <summary>
+		/// Lemmy's scene, the UI's pit stop parts and the level scene of a game mode, as the engine
+		/// loads them.
+		/// </summary>
+		static T BuildLevel<T>() where T : GameFlow
+		{
+			Lemmy lemmy = Build<Lemmy>("Lemmy");
+			lemmy.positionOnMainPath = lemmy.gameObject.AddComponent<PositionOnMainPath>();
+			lemmy.gameObject.AddComponent<Rigidbody>();
+			lemmy.gameObject.SetActive(true);
+
+			Build<PrePitstopInfoQueue>("PrePitstopInfoQueue", 2).gameObject.SetActive(true);
+			UICachedPanel pitStopPanel = Build<UICachedPanel>("PitStop");
+			PlayMakerFSM menu = pitStopPanel.gameObject.AddComponent<PlayMakerFSM>();
+			menu.AddState("Closed");
+			menu.AddState("Opened", new ElvaRen.Framework.PlayMaker.Actions.SendUIMessageAction { OnPitStopMenuFullyOpened = true });
+			menu.AddState("Left", new ElvaRen.Tentacles2Touch.PlayMaker.Actions.PitstopClosedAction());
+			menu.AddTransition("Closed", "OnOpenPanelEnd", "Opened");
+			menu.AddTransition("Opened", "OnPanelClosed", "Left");
+			menu.AddTransition("Left", "FINISHED", "Closed");
+			pitStopPanel.gameObject.SetActive(true);
+
+			var level = new GameObject("Level");
+			level.SetActive(false);
+			var path = new GameObject("DefaultPath").AddComponent<CurveNodePath>();
+			CameraNode first = Node(path.transform, 0f);
+			first.nextNode = Node(path.transform, 100f);
+			first.Init();
+			first.nextNode.Init();
+			path.Initialize(first);
+			Set(level.AddComponent<CameraPathHandler>(), "defaultPath", path);
+			level.AddComponent<LevelHandler>();
+			DeathToRestartFlow death = Build<DeathToRestartFlow>("DeathToRestartFlow", 2);
+			death.drowsyAwake = new AnimationClip { name = "DrowsyAwake" };
+			death.drowsyLoop = new AnimationClip { name = "DrowsyLoop" };
+			death.drowsyToSleep = new AnimationClip { name = "DrowsyToSleep" };
+			death.gameObject.SetActive(true);
+			T flow = level.AddComponent<T>();
+			Set(flow, "deathToRestartSequence", death);
+			level.SetActive(true);
+			return flow;
+		}
+
+		/// <summary>
+		/// The gameplay camera of Lemmy's scene, following its default controller.
+		/// </summary>
+		static MainCamera BuildCamera()
+		{
+			MainCamera camera = Build<MainCamera>("MainCamera", 1);
+			camera.gameObject.SetActive(true);
+			return camera;
+		}
+
+		/// <summary>
+		/// Lemmy's health, as Lemmy's scene holds it.
+		/// </summary>
+		static LemmyHealthLogic BuildHealth()
+		{
+			GameObject lemmy = Lemmy.Instance.gameObject;
+			lemmy.SetActive(false);
+			LemmyHealthLogic health = lemmy.AddComponent<LemmyHealthLogic>();
+			Fill(health, 1);
+			Lemmy.Instance.healthLogic = health;
+			lemmy.SetActive(true);
+			return health;
+		}
+
+		/// <summary>
+		/// A test's step in a PlayMaker graph: notes that its state was entered.
+		/// </summary>
+		class Reached : HutongGames.PlayMaker.FsmStateAction
+		{
+			public bool reached;
+
+			public override void OnEnter()
+			{
+				reached = true;
+				Finish();
+			}
+		}
+
+		static List<string> SectionsInScene()
+		{
+			return LevelSectionsLoader.Instance.GetSectionIDsInScene(new List<string>());
+		}
+
+		[Fact]
+		public void EndlessRunIsBuiltAndTheFirstPitStopFollowsTheTransition()
+		{
+			var begun = new List<int>();
+			MessageSystem.Register<BeginRun>(message => begun.Add(message.LayerIndex));
+			Hear<SprintIsReady>();
+			Hear<TransitionOut>();
+			PitStop entered = null;
+			MessageSystem.Register<EnterPitStop>(message => { entered = message.PitStop; heard.Add("EnterPitStop"); });
+
+			BuildLevel<EndlessFlow>();
+			Frames(3f);
+
+			Assert.Equal(new[] { 0 }, begun);
+			SprintData sprint = GameFlow.currentSprint;
+			Assert.NotEmpty(sprint.entries);
+			Assert.Equal(sprint.entries.Concat(new[] { "PitstopA", "PitstopB", "StartRunPitstop" }).OrderBy(id => id), SectionsInScene().OrderBy(id => id));
+			Assert.Equal("NewMainPath", CameraPathHandler.Instance.MainPath.name);
+			Assert.Contains("SprintIsReady", heard);
+			Assert.True(heard.IndexOf("TransitionOut") < heard.IndexOf("EnterPitStop"), string.Join(", ", heard));
+			Assert.Equal("StartRunPitstop", entered.connectedSection.name);
+		}
+
+		[Fact]
+		public void FirstCampaignRunPlaysTheIntroThenTheTutorialUpToTheFirstPitStop()
+		{
+			var begun = new List<int>();
+			MessageSystem.Register<BeginRun>(message => begun.Add(message.LayerIndex));
+			var entered = new List<string>();
+			MessageSystem.Register<EnterPitStop>(message => entered.Add(message.PitStop.connectedSection.name));
+			Hear<TransitionOut>();
+			Hear<TutorialStepStart>();
+			Hear<ExitFirstPitStop>();
+			Hear<IntroSequenceDone>();
+			Hear<TutorialStepEnd>();
+			var challenge = new GameObject("TutorialChallenge").AddComponent<ChallengeReachTier>();
+			challenge.challengeID = "Tutorial";
+			TweakableData.Instance.tutorialChallenge = challenge;
+			TweakableData.Instance.tutorialMessages = new ElvaRen.Framework.Localization.LocalizedString[0];
+
+			CampaignFlow flow = BuildLevel<CampaignFlow>();
+			flow.tutorialSprint = new SprintData { entries = { "TutorialMovement", "TutorialAttacking" } };
+			SessionHandler.Instance.SaveGame.completedChallenges.Add("Tutorial");
+			Frames(3f);
+
+			Assert.Equal(new[] { 1 }, begun);
+			Assert.True(CampaignFlow.IsInTutorial);
+			Assert.Equal(new[] { "IntroPitstop", "PitstopA", "PitstopB", "StartRunPitstop", "TutorialAttacking", "TutorialMovement" }, SectionsInScene().OrderBy(id => id));
+			// The intro plays once the transition is out; its pit stop is passed into the tutorial.
+			Assert.Equal(new[] { "TutorialStepStart", "TransitionOut", "IntroSequenceDone", "ExitFirstPitStop" }, heard);
+			Assert.Empty(entered);
+
+			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
+			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
+			Frames(0.5f);
+			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+			Assert.Equal(new[] { "PitstopA" }, entered);
+			Assert.Contains("TutorialStepEnd", heard);
+			new Lift.Infrastructure.SaveLoadObject(true).ReadJsonObject(SaveGameHelper.SAVESLOT, out SaveGame saved, out uint version);
+			Assert.True(saved.HasBeenInPitstop);
+		}
+
+		[Fact]
+		public void DeathOffersAReviveAndAForfeitedOneRestartsTheLayer()
+		{
+			var begun = new List<int>();
+			MessageSystem.Register<BeginRun>(message => begun.Add(message.LayerIndex));
+			Hear<LemmyDeath>();
+			SessionHandler.Instance.SaveGame.HasBeenInPitstop = true;
+			BuildCamera();
+			CampaignFlow flow = BuildLevel<CampaignFlow>();
+			LemmyHealthLogic health = BuildHealth();
+			DeathToRestartFlow death = flow.deathToRestartSequence;
+			death.useRealDeltaTime = true;
+			PlayMakerFSM reviveMenu = death.revivePanel.gameObject.AddComponent<PlayMakerFSM>();
+			reviveMenu.AddState("Offer");
+			reviveMenu.AddState("NoThanks", new ElvaRen.Framework.PlayMaker.ForfeitReviveMessageAction());
+			reviveMenu.AddTransition("Offer", "NoThanks", "NoThanks");
+			PlayMakerFSM deathMenu = death.deathPanel.gameObject.AddComponent<PlayMakerFSM>();
+			var restarted = new Reached();
+			deathMenu.AddState("Shown");
+			deathMenu.AddState("Restart", new ElvaRen.Framework.PlayMaker.Actions.ResetSprintFlowAction(), new ElvaRen.Framework.PlayMaker.Actions.RestartSprintAction());
+			deathMenu.AddState("Restarted", restarted);
+			deathMenu.AddTransition("Shown", "Restart", "Restart");
+			deathMenu.AddTransition("Restart", "FINISHED", "Restarted");
+			Frames(3f);
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+			Assert.Equal(new[] { 1 }, begun);
+
+			// Lemmy is killed (the whole of Lemmy's kill sequence is the run's): its health waits in
+			// limbo for the decision.
+			health.isDead = true;
+			MessageSystem.Send(new LemmyInLimbo());
+			Frames(1f);
+			Assert.True(death.revivePanel.IsOpen);
+			reviveMenu.SendEvent("NoThanks");
+			Frames(0.5f);
+			Assert.Contains("LemmyDeath", heard);
+			Assert.False(death.deathPanel.IsOpen);
+			Frames(3f);
+			Assert.True(death.deathPanel.IsOpen);
+
+			deathMenu.SendEvent("Restart");
+			Frames(0.5f);
+			Assert.True(restarted.reached);
+			Assert.Equal(new[] { 1, 1 }, begun);
+			Assert.Equal(0, SessionHandler.GameSession.PitstopsThisRunCounter);
+		}
+
+		[Fact]
+		public void PitStopIsLeftAndTheNextSprintLeadsToTheNextPitStop()
+		{
+			var entered = new List<string>();
+			MessageSystem.Register<EnterPitStop>(message => entered.Add(message.PitStop.connectedSection.name));
+			Hear<SprintLoadingInPitstopDone>();
+			Hear<ExitPitStop>();
+			Hear<SprintEnded>();
+			BuildLevel<EndlessFlow>();
+			Frames(3f);
+			Assert.Equal(new[] { "StartRunPitstop" }, entered);
+			Assert.Contains("SprintLoadingInPitstopDone", heard);
+			// The sprint from the start pit stop to pit stop A, of the endless mode's first length.
+			SprintData sprint = GameFlow.currentSprint;
+			Assert.True(sprint.totalDuration >= TweakableData.Instance.endlessModeMinSprintLength, sprint.ToString());
+			LevelSectionDatabase database = LevelSectionDatabase.Instance;
+			List<LevelSectionDatabaseEntry> sections = sprint.entries.Select(id => database.activeSections.Single(entry => entry.sectionID == id)).ToList();
+			sections.Insert(0, database.startRunPitstop);
+			sections.Add(database.pitStopA);
+			for (int i = 1; i < sections.Count; i++)
+			{
+				Assert.True(LevelSectionData.CheckConnectionAllowed(sections[i - 1], sections[i]), sprint.ToString());
+			}
+
+			// The player closes the pit stop menu, and Lemmy runs the sprint to the next pit stop.
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+			Assert.Equal(new[] { "ExitPitStop" }, heard.Where(name => name != "SprintLoadingInPitstopDone"));
+			Assert.Equal(1, GameFlow.PitstopExitCounter);
+			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
+			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
+			Frames(0.5f);
+			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+			Assert.Equal(new[] { "StartRunPitstop", "PitstopA" }, entered);
+			Assert.Contains("SprintEnded", heard);
+		}
+	}
+}
