@@ -33,6 +33,9 @@ namespace Game.Tests
 			};
 			tweakables.EndlessTier = new SprintTier { RequiredEyesToComplete = -1, StartDifficulty = 10, MaxDifficulty = 1000 };
 			typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
+			// The run's session listens to the message system it was made with: a new one for the new world.
+			typeof(SessionHandler).GetField("gameSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			SprintTier.ReleaseShownTier();
 			SceneManager.sceneLoaded += BuildSection;
 			Console.SetOut(console);
 			Console.SetError(console);
@@ -102,8 +105,8 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A component on an inactive object of its own, its empty fields filled as a scene fills
-		/// them: a component field with a fresh object holding one (to the given depth), a
-		/// serializable class field with an instance of the class.
+		/// them: a component or object field with a fresh object (to the given depth), an array
+		/// with an empty one, a serializable class field with an instance of the class.
 		/// </summary>
 		static T Build<T>(string name, int depth = 0) where T : Component
 		{
@@ -133,6 +136,16 @@ namespace Game.Tests
 						field.SetValue(component, value);
 						Fill(value, depth - 1);
 					}
+					else if (depth > 0 && fieldType == typeof(GameObject))
+					{
+						var child = new GameObject(field.Name);
+						child.transform.parent = component.transform;
+						field.SetValue(component, child);
+					}
+					else if (fieldType.IsArray)
+					{
+						field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+					}
 					else if (fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute)) && !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) && !fieldType.IsArray && !fieldType.IsGenericType && fieldType != typeof(string))
 					{
 						field.SetValue(component, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(fieldType));
@@ -154,9 +167,6 @@ namespace Game.Tests
 			var animation = new CutsceneAnimation { animation = scrubbing };
 			animation.clipStartAudioEvent = animation.clipEndAudioEvent = (FabricAudioEventTrigger)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger));
 			cutscene.animations = new[] { animation };
-			cutscene.cameras = new CutsceneCamera[0];
-			cutscene.bakedCameras = new CutsceneCamera[0];
-			cutscene.Subtitles = new CutsceneSubtitle[0];
 			cutscene.activeCameraCurve = AnimationCurve.Linear(0f, 0f, 1f, 0f);
 			cutscene.gameObject.SetActive(true);
 		}
@@ -363,6 +373,46 @@ namespace Game.Tests
 			Assert.True(restarted.reached);
 			Assert.Equal(new[] { 1, 1 }, begun);
 			Assert.Equal(0, SessionHandler.GameSession.PitstopsThisRunCounter);
+		}
+
+		[Fact]
+		public void ReachingThePitStopWithTheTiersEyesCompletesTheTier()
+		{
+			var reached = new List<int>();
+			MessageSystem.Register<NewTierReached>(message => reached.Add(message.Tier.TierIndex));
+			var layers = new List<int>();
+			MessageSystem.Register<BeginLayer>(message => layers.Add(message.LayerIndex));
+			SprintTier first = TweakableData.Instance.SprintTiers[0];
+			first.CompletionReward = ScriptableObject.CreateInstance<CoinReward>();
+			foreach (string text in new[] { "RewardName", "ShortDescription", "LongDescription" })
+			{
+				Set(first.CompletionReward, text, ElvaRen.Framework.Localization.LocalizedString.Empty);
+			}
+			SaveGame save = SessionHandler.Instance.SaveGame;
+			save.HasBeenInPitstop = true;
+			BuildLevel<CampaignFlow>();
+			Frames(3f);
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(4));
+			Assert.Equal(0.4f, SprintTier.CurrentTier.TierProgress, 3);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(8));
+			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
+			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
+			Frames(0.5f);
+			int coins = IdentityHandler.Vault.Coins;
+			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+
+			// The save has moved on; the completed tier is still shown until the pit stop announces the new one.
+			Assert.Equal(new[] { 2 }, layers);
+			Assert.Equal(1, save.ActiveTier);
+			Assert.Equal(1, save.HighestTierReached);
+			Assert.Same(first, SprintTier.CurrentTier);
+			Frames(2f);
+			Assert.Equal(new[] { 1 }, reached);
+			Assert.Same(TweakableData.Instance.SprintTiers[1], SprintTier.CurrentTier);
+			Assert.Equal(coins + 100, IdentityHandler.Vault.Coins);
 		}
 
 		[Fact]
