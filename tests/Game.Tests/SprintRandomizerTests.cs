@@ -55,5 +55,33 @@ namespace Game.Tests
 				Assert.DoesNotContain("OtherTier", sprint.entries);
 			}
 		}
+
+		[Fact]
+		public void SolverBacktracksOutOfADeadEndAndFitsNothingWhenNoSprintCan()
+		{
+			LevelSectionDatabaseEntry start = Section("PitstopA"), end = Section("PitstopB");
+			LevelSectionDatabaseEntry deadEnd = Section("DeadEnd"), plain = Section("Plain"), sideways = Section("Sideways");
+			// Nothing follows the dead end, and the sideways section can't lead into a pitstop.
+			deadEnd.data.endCategories.Add(ConnectionCategory.TopdownCam);
+			plain.data.startBlacklist.Add(ConnectionCategory.TopdownCam);
+			sideways.data.startBlacklist.Add(ConnectionCategory.TopdownCam);
+			sideways.data.endCategories.Add(ConnectionCategory.SidewaysCam);
+			end.data.startBlacklist.Add(ConnectionCategory.SidewaysCam);
+			LevelSectionDatabase database = LevelSectionDatabase.Instance;
+			database.pitStopA = start;
+			database.pitStopB = end;
+			database.activeSections = new List<LevelSectionDatabaseEntry> { start, end, deadEnd, plain, sideways };
+
+			for (int i = 0; i < 20; i++)
+			{
+				SprintData sprint = SprintRandomizer.CreateSceneSectionsORRandomLibrarySprint(SprintData.CreateStartSprint(), 15, start, end);
+
+				Assert.Equal(2, sprint.entries.Count);
+				Assert.NotEqual("DeadEnd", sprint.entries[0]);
+				Assert.NotEqual("Sideways", sprint.entries[1]);
+			}
+			// The whole library is shorter than the sprint asked for.
+			Assert.Empty(SprintRandomizer.CreateSceneSectionsORRandomLibrarySprint(SprintData.CreateStartSprint(), 100, start, end).entries);
+		}
 	}
 }
