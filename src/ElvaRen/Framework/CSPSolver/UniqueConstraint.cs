@@ -18,9 +18,8 @@ namespace ElvaRen.Framework.CSPSolver
         /// of the domains are empty, we've hit a dead-end in the solver, and need to backtrack in attempts to find a solution.
         /// </summary>
         /// <param name="solver">The solver whose variable domains should be reduced.</param>
-        /// <returns>For a complete assignment (no variable given), true when the variables hold their values. A single
-        /// variable is only narrowed: false lets the solver go on with the values left to it, and backtrack when none
-        /// are.</returns>
+        /// <returns>True if the Solver is still solvable (a solution hasn't been narrowed out). False if a dead-end has been
+        /// reached.</returns>
         public override bool Narrow(Solver solver, Variable variable)
         {
             bool result = false;
@@ -44,7 +43,7 @@ namespace ElvaRen.Framework.CSPSolver
                 // removal lasts until this variable is popped.
                 variable.Disallow(opponent.CurrentEnumerator.Current);
             }
-            return variable == null && result;
+            return result;
         }
     }
 }
