@@ -416,6 +416,76 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CameraFollowsLemmyAndGivesWayToAControllerSetByAnAction()
+		{
+			TweakableData.Instance.Backtracking = new TweakableData.BacktrackingSettings { DampenTime = 0.1f, ReductionSpeed = 1f };
+			Lemmy lemmy = Build<Lemmy>("Lemmy");
+			lemmy.positionOnMainPath = lemmy.gameObject.AddComponent<PositionOnMainPath>();
+			lemmy.gameObject.AddComponent<Rigidbody>();
+			lemmy.gameObject.transform.position = new Vector3(0f, 0f, 50f);
+			var level = new GameObject("Level");
+			level.SetActive(false);
+			var path = new GameObject("Path").AddComponent<CurveNodePath>();
+			CameraNode first = Node(path.transform, 0f), last = Node(path.transform, 200f);
+			first.nextNode = last;
+			first.followDistance = 20f;
+			last.followDistance = 40f;
+			first.Init();
+			last.Init();
+			path.Initialize(first);
+			Set(level.AddComponent<CameraPathHandler>(), "defaultPath", path);
+			level.AddComponent<LevelHandler>();
+			level.SetActive(true);
+			lemmy.gameObject.SetActive(true);
+			MainCamera camera = Build<MainCamera>("MainCamera", 1);
+			PathFollowCameraController follow = Build<PathFollowCameraController>("Follow");
+			follow.cameraAngle = follow.transform;
+			follow.rotateSmoothing = follow.positionSmoothing = 30f;
+			follow.gameObject.SetActive(true);
+			camera.defaultCamController = follow;
+			camera.gameObject.SetActive(true);
+
+			// Behind Lemmy by the follow distance its path point gives: a quarter of the way from 20 to 40.
+			Frames(0.5f);
+			Assert.Equal(new Vector3(0f, 0f, 25f), camera.transform.position);
+			Assert.Equal(Vector3.forward, camera.transform.forward);
+			// Out of the camera node's framing box, the shot turns.
+			Lemmy.Instance.transform.position = new Vector3(40f, 0f, 50f);
+			Frames(0.2f);
+			Assert.True(camera.transform.forward.x < -0.1f, camera.transform.forward.ToString());
+			Lemmy.Instance.transform.position = new Vector3(0f, 0f, 50f);
+			Frames(0.2f);
+			Assert.Equal(Vector3.forward, camera.transform.forward);
+
+			var fixedShot = new GameObject("FixedShot").AddComponent<FixedCamController>();
+			fixedShot.transform.position = new Vector3(0f, 30f, 60f);
+			fixedShot.rotateSmoothing = fixedShot.positionSmoothing = 30f;
+			var setShot = new GameObject("SetShot").AddComponent<ActionCameraSetController>();
+			setShot.controller = fixedShot;
+			var setDefault = new GameObject("SetDefault").AddComponent<ActionCameraSetDefault>();
+			Frames(0.1f);
+			setShot.Activate();
+			// A section entered meanwhile asks for its own controller; the locked shot stays.
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.CameraMessages.SetCamController(follow));
+			Frames(0.2f);
+			Assert.Equal(new Vector3(0f, 30f, 60f), camera.transform.position);
+			setDefault.Activate();
+			Frames(0.2f);
+			Assert.Equal(new Vector3(0f, 0f, 25f), camera.transform.position);
+
+			// A disabled camera holds still while Lemmy moves on.
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.CameraMessages.DisableCamera());
+			var further = new GameObject("Further");
+			further.transform.position = new Vector3(0f, 0f, 100f);
+			Lemmy.Instance.MoveTo(further.transform);
+			Frames(0.2f);
+			Assert.Equal(new Vector3(0f, 0f, 25f), camera.transform.position);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.CameraMessages.EnableCamera());
+			Frames(0.2f);
+			Assert.Equal(new Vector3(0f, 0f, 70f), camera.transform.position);
+		}
+
+		[Fact]
 		public void PitStopIsLeftAndTheNextSprintLeadsToTheNextPitStop()
 		{
 			var entered = new List<string>();
