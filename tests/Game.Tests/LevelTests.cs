@@ -323,8 +323,7 @@ namespace Game.Tests
 			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
 			Assert.Equal(new[] { "PitstopA" }, entered);
 			Assert.Contains("TutorialStepEnd", heard);
-			new Lift.Infrastructure.SaveLoadObject(true).ReadJsonObject(SaveGameHelper.SAVESLOT, out SaveGame saved, out uint version);
-			Assert.True(saved.HasBeenInPitstop);
+			Assert.True(SavedGame().HasBeenInPitstop);
 		}
 
 		[Fact]
@@ -483,6 +482,51 @@ namespace Game.Tests
 			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.CameraMessages.EnableCamera());
 			Frames(0.2f);
 			Assert.Equal(new Vector3(0f, 0f, 70f), camera.transform.position);
+		}
+
+		/// <summary>
+		/// A selector entry of the pit stop menu, with the button that picks it.
+		/// </summary>
+		static UIButton BuildSelector<T>(int tierIndex) where T : MonoBehaviour
+		{
+			T selector = Build<T>(typeof(T).Name, 1);
+			Set(selector, "_tierIndex", tierIndex);
+			selector.transform.parent = new GameObject("PitStopMenu").AddComponent<MessageEntity>().transform;
+			var button = new GameObject("Button");
+			button.transform.parent = selector.transform;
+			UIButton click = button.AddComponent<UIButton>();
+			selector.gameObject.SetActive(true);
+			return click;
+		}
+
+		static SaveGame SavedGame()
+		{
+			new Lift.Infrastructure.SaveLoadObject(true).ReadJsonObject(SaveGameHelper.SAVESLOT, out SaveGame saved, out uint version);
+			return saved;
+		}
+
+		[Fact]
+		public void PitStopSelectorsSwitchTheGameModeForThisAndTheNextStart()
+		{
+			// The choice dialog, kept across levels: the player accepts every warning.
+			var dialog = new GameObject("ChoiceDialog");
+			UnityEngine.Object.DontDestroyOnLoad(dialog);
+			MessageSystem.Register<ShowChoiceDialouge>(message => message.ChoiceBCallback(), dialog);
+			TweakableData.Instance.EndlessTier.tierName = ElvaRen.Framework.Localization.LocalizedString.Empty;
+			TweakableData.Instance.SprintTiers[0].tierName = ElvaRen.Framework.Localization.LocalizedString.Empty;
+			SessionHandler.Instance.SaveGame.HasBeenInPitstop = true;
+			BuildLevel<CampaignFlow>();
+			Frames(3f);
+			BuildSelector<EndlessSelectorEntry>(-1).SendMessage("OnClick");
+			Assert.Equal(GameMode.EndlessRunner, SavedGame().LastPlayedGameMode);
+			Frames(3f);
+			Assert.Equal("Endless", Application.loadedLevelName);
+
+			// From endless mode, a layer of the campaign leads back to the campaign.
+			BuildSelector<LayerSelectorEntry>(0).SendMessage("OnClick");
+			Assert.Equal(GameMode.Campaign, SavedGame().LastPlayedGameMode);
+			Frames(3f);
+			Assert.Equal("Campaign", Application.loadedLevelName);
 		}
 
 		[Fact]
