@@ -8,7 +8,6 @@ using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 using static ElvaRen.Messages.Tentacles2Touch.Analytics;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
@@ -16,14 +15,16 @@ using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace Game.Tests
 {
+	/// <summary>
+	/// The course of a game on the level sections the game ships; the scenes are built as the engine
+	/// would load them, and the sprint tiers are the test's own.
+	/// </summary>
 	public class LevelTests : IDisposable
 	{
-		readonly ITestOutputHelper output;
 		readonly List<string> heard = new List<string>();
 
-		public LevelTests(ITestOutputHelper output)
+		public LevelTests()
 		{
-			this.output = output;
 			TestWorld.Reset();
 			var tweakables = ScriptableObject.CreateInstance<TweakableData>();
 			tweakables.SprintTiers = new[]
@@ -33,25 +34,24 @@ namespace Game.Tests
 			};
 			tweakables.EndlessTier = new SprintTier { RequiredEyesToComplete = -1, StartDifficulty = 10, MaxDifficulty = 1000 };
 			typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
-			// The run's session listens to the message system it was made with: a new one for the new world.
+			// A new start: Core creates its components again, and the run's session listens to the new
+			// message system.
+			typeof(Core).GetField("loaders", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(Core).GetField("nextLoader", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+			typeof(Core).GetField("loadAllComponents", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			typeof(SessionHandler).GetField("gameSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			SprintTier.ReleaseShownTier();
 			SceneManager.sceneLoaded += BuildSection;
-			Console.SetOut(console);
-			Console.SetError(console);
 		}
-		readonly System.IO.StringWriter console = new System.IO.StringWriter();
 
 		public void Dispose()
 		{
 			SceneManager.sceneLoaded -= BuildSection;
-			output.WriteLine(console.ToString());
-			output.WriteLine(string.Join(", ", heard));
 		}
 
 		void Hear<T>() where T : struct, Message
 		{
-			MessageSystem.Register<T>(message => { heard.Add(typeof(T).Name); Console.WriteLine("MSG " + typeof(T).Name); });
+			MessageSystem.Register<T>(message => heard.Add(typeof(T).Name));
 		}
 
 		static void Set(object target, string field, object value)
@@ -180,15 +180,35 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// Lemmy, as far as the course of a game needs him: his place on the path.
+		/// </summary>
+		static Lemmy BuildLemmy()
+		{
+			Lemmy lemmy = Build<Lemmy>("Lemmy");
+			lemmy.positionOnMainPath = lemmy.gameObject.AddComponent<PositionOnMainPath>();
+			lemmy.gameObject.AddComponent<Rigidbody>();
+			return lemmy;
+		}
+
+		/// <summary>
+		/// Lemmy is put at the start of the pit stop's section and runs into its trigger (physics
+		/// raises no events).
+		/// </summary>
+		static void RunIntoPitStop(string sectionID)
+		{
+			LevelSection section = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(found => found.name == sectionID);
+			Lemmy.Instance.MoveTo(section.startNode.transform);
+			Frames(0.5f);
+			section.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+		}
+
+		/// <summary>
 		/// Lemmy's scene, the UI's pit stop parts and the level scene of a game mode, as the engine
 		/// loads them.
 		/// </summary>
 		static T BuildLevel<T>() where T : GameFlow
 		{
-			Lemmy lemmy = Build<Lemmy>("Lemmy");
-			lemmy.positionOnMainPath = lemmy.gameObject.AddComponent<PositionOnMainPath>();
-			lemmy.gameObject.AddComponent<Rigidbody>();
-			lemmy.gameObject.SetActive(true);
+			BuildLemmy().gameObject.SetActive(true);
 
 			Build<PrePitstopInfoQueue>("PrePitstopInfoQueue", 2).gameObject.SetActive(true);
 			UICachedPanel pitStopPanel = Build<UICachedPanel>("PitStop");
@@ -317,10 +337,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "TutorialStepStart", "TransitionOut", "IntroSequenceDone", "ExitFirstPitStop" }, heard);
 			Assert.Empty(entered);
 
-			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
-			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
-			Frames(0.5f);
-			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+			RunIntoPitStop("PitstopA");
 			Assert.Equal(new[] { "PitstopA" }, entered);
 			Assert.Contains("TutorialStepEnd", heard);
 			Assert.True(SavedGame().HasBeenInPitstop);
@@ -375,6 +392,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DeathInTheTutorialGoesBackToTheTutorial()
+		{
+			Hear<LemmyDeath>();
+			Hear<ElvaRen.Messages.Tentacles2Touch.SprintFlow.ResetSprintFlow>();
+			Hear<ElvaRen.Messages.Tentacles2Touch.SprintFlow.StartSprintFlow>();
+			SessionHandler.Instance.GameMode = GameMode.Campaign;
+			BuildLemmy().gameObject.SetActive(true);
+			BuildHealth().isDead = true;
+			DeathToRestartFlow death = Build<DeathToRestartFlow>("DeathToRestartFlow", 2);
+			death.gameObject.SetActive(true);
+			Frames(0.1f);
+
+			MessageSystem.Send(new StartFinishLevelSequence());
+			Frames(0.5f);
+			Assert.Equal(new[] { "LemmyDeath" }, heard);
+			// The restart waits for the transition to cover the screen.
+			Frames(2f);
+			Assert.Equal(new[] { "LemmyDeath", "ResetSprintFlow", "StartSprintFlow" }, heard);
+		}
+
+		[Fact]
 		public void ReachingThePitStopWithTheTiersEyesCompletesTheTier()
 		{
 			var reached = new List<int>();
@@ -397,11 +435,8 @@ namespace Game.Tests
 			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(4));
 			Assert.Equal(0.4f, SprintTier.CurrentTier.TierProgress, 3);
 			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(8));
-			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
-			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
-			Frames(0.5f);
 			int coins = IdentityHandler.Vault.Coins;
-			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+			RunIntoPitStop("PitstopA");
 
 			// The save has moved on; the completed tier is still shown until the pit stop announces the new one.
 			Assert.Equal(new[] { 2 }, layers);
@@ -418,9 +453,7 @@ namespace Game.Tests
 		public void CameraFollowsLemmyAndGivesWayToAControllerSetByAnAction()
 		{
 			TweakableData.Instance.Backtracking = new TweakableData.BacktrackingSettings { DampenTime = 0.1f, ReductionSpeed = 1f };
-			Lemmy lemmy = Build<Lemmy>("Lemmy");
-			lemmy.positionOnMainPath = lemmy.gameObject.AddComponent<PositionOnMainPath>();
-			lemmy.gameObject.AddComponent<Rigidbody>();
+			Lemmy lemmy = BuildLemmy();
 			lemmy.gameObject.transform.position = new Vector3(0f, 0f, 50f);
 			var level = new GameObject("Level");
 			level.SetActive(false);
@@ -558,10 +591,7 @@ namespace Game.Tests
 			Frames(0.5f);
 			Assert.Equal(new[] { "ExitPitStop" }, heard.Where(name => name != "SprintLoadingInPitstopDone"));
 			Assert.Equal(1, GameFlow.PitstopExitCounter);
-			LevelSection pitStopA = UnityEngine.Object.FindObjectsOfType(typeof(LevelSection)).Cast<LevelSection>().Single(section => section.name == "PitstopA");
-			Lemmy.Instance.MoveTo(pitStopA.startNode.transform);
-			Frames(0.5f);
-			pitStopA.GetComponentInChildren<PitStop>().SendMessage("TriggeredByLemmyEnter", (Collider)null);
+			RunIntoPitStop("PitstopA");
 			Assert.Equal(new[] { "StartRunPitstop", "PitstopA" }, entered);
 			Assert.Contains("SprintEnded", heard);
 		}
