@@ -591,9 +591,14 @@ namespace Game.Tests
 			Frames(0.5f);
 			Assert.Equal(new[] { "ExitPitStop" }, heard.Where(name => name != "SprintLoadingInPitstopDone"));
 			Assert.Equal(1, GameFlow.PitstopExitCounter);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(5));
 			RunIntoPitStop("PitstopA");
 			Assert.Equal(new[] { "StartRunPitstop", "PitstopA" }, entered);
 			Assert.Contains("SprintEnded", heard);
+
+			// The player quits in the pit stop: the game is saved for the next start.
+			EngineLoop.Quit();
+			Assert.Equal(5, SavedGame().Highscore);
 		}
 	}
 }
