@@ -118,7 +118,6 @@ public class SessionHandler : MonoSingleton<SessionHandler>
 	public void BeforePrePitstop()
 	{
 		SaveGame.TotalGoldEarned += sprintSession.CashIn();
-		MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.Analytics.SprintEnded(sprintSession.GoldAtLastCashIn, GameSession.RippedEyes, sprintSession.TimeInSprint));
 	}
 
 	/// <summary>

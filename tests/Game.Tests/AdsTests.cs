@@ -158,6 +158,9 @@ namespace Game.Tests
 			menu.AddState("open", new SendAnalyticsMessageAction { SendOpenWindow = true, MenuType = MenuShown.MenuType.GoldShop });
 			EngineLoop.Frame(0.1f);
 			SessionHandler.SprintSession.Gold = 30;
+			var pitStop = new GameObject("PitStop").AddComponent<ElvaRen.Tentacles2Touch.PitStop>();
+			pitStop.doEnterPitstop = true;
+			pitStop.EnterPitStop();
 			SessionHandler.Instance.BeforePrePitstop();
 			IdentityHandler.Vault.Buy(ItemLibrary.Item<ItemTypeTemporary>("Doubler"));
 
