@@ -53,6 +53,7 @@ namespace Game.Tests
 			MessageSystem.Reset(false);
 			// Subscriptions made without an owner belong to this object, which the engine reset destroyed.
 			MessageSystem.gameObject = new GameObject("MessageSystem GameObject");
+			UnityEngine.Object.DontDestroyOnLoad(MessageSystem.gameObject);
 			string folder = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 			Application.SetDataFolder(folder);
 			return folder;
