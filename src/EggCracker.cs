@@ -1,13 +1,15 @@
 using System;
 using ElvaRen.Framework;
 
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 using UnityEngine;
 
 /// <summary>
 /// Egg cracking screen: three taps play the three crack stages of the egg picked by the
-/// "CrackEggLvl" global, then one EggCracked message carries the reward.
+/// "CrackEggLvl" global; then the egg's hammer is used up, the reward is given, and CrackEgg and
+/// one EggCracked message carrying the reward are sent.
 /// </summary>
 public class EggCracker : MonoBehaviour
 {
@@ -63,6 +65,9 @@ public class EggCracker : MonoBehaviour
         if (crackCount == 3 && !cracked)
         {
             cracked = true;
+            IdentityHandler.Vault.Consume(eggToCrack.HammerKey, 1, true);
+            finalItemReward.ApplyReward(eggToCrack.BrainCloudKey);
+            MessageSystem.Send(new CrackEgg(eggToCrack.BrainCloudKey));
             MessageSystem.Send(new EggCracked(eggToCrack, finalItemReward));
         }
     }

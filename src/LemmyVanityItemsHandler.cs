@@ -64,12 +64,21 @@ public class LemmyVanityItemsHandler : MonoBehaviour
 
 	public void ApplyActiveItems()
 	{
-		ActivateSaveItems();
+		ResetToEquippedItems();
 	}
 
+	/// <summary>
+	/// Takes off what is previewed: a slot that shows other gear than the equipped gets it back.
+	/// </summary>
 	public void ResetToEquippedItems()
 	{
-		ActivateSaveItems();
+		foreach (VanityType vanityType in Enum.GetValues(typeof(VanityType)))
+		{
+			if (!Equals(GetGear(vanityType), EquippedGear(vanityType)))
+			{
+				ApplyItem(EquippedGear(vanityType));
+			}
+		}
 	}
 
 	/// <summary>

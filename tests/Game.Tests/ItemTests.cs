@@ -7,9 +7,6 @@ using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// The item catalogue is the test's own, under Resources/Items and Resources/Effects.
-	/// </summary>
 	public class ItemTests
 	{
 		public ItemTests()
@@ -22,17 +19,17 @@ namespace Game.Tests
 		public void BoughtItemsChangeTheSettingsTheGameReads()
 		{
 			UpgradeTree tree = ItemLibrary.Instance.upgradeTrees[ItemCategory.BombUpgrade];
-			HealthSettings health = EffectSetting<HealthSettings, HealthEffect>.Get();
+			PowerBombSettings bomb = EffectSetting<PowerBombSettings, BombEffect>.Get();
 			ScoreSettings score = ItemEffectManager.Instance.GetSettings<ScoreSettings>();
-			IdentityHandler.Vault.Credit("test", 200);
+			IdentityHandler.Vault.Credit("test", 1000);
 
 			IdentityHandler.Vault.Buy(tree.GetItem(0, true));
 			Assert.True(tree.HasItem(0, true));
 			Assert.False(tree.HasItem(0, false));
-			Assert.Equal(1, health.MaxLife);
-			Assert.Equal(0f, EffectSetting<PowerBombSettings, BombEffect>.Get().killRange);
+			Assert.Equal(50f, bomb.killRange);
+			Assert.Equal(60f, bomb.clearRange);
 
-			ItemTypeTemporary doubler = ItemLibrary.Item<ItemTypeTemporary>("Doubler");
+			ItemTypeTemporary doubler = ItemLibrary.Item<ItemTypeTemporary>("Temp_Doubler");
 			IdentityHandler.Vault.Buy(doubler);
 			Assert.True(score.DoubleCoins);
 			Assert.False(doubler.CanBuy());
@@ -43,7 +40,7 @@ namespace Game.Tests
 		[Fact]
 		public void HatchedEggOffersItsHammer()
 		{
-			ItemTypeEgg egg = ItemLibrary.Item<ItemTypeEgg>("EggA");
+			ItemTypeEgg egg = ItemLibrary.Item<ItemTypeEgg>("Egg_1");
 			EggsAndHammers eggs = MonoSingleton<EggsAndHammers>.Instance;
 			Assert.InRange(eggs.GetEggTimerLeft(egg).TotalHours, 23.9, 24);
 			ShowEggHatchHammerBonus? bonus = null;
@@ -53,7 +50,7 @@ namespace Game.Tests
 			Assert.Null(bonus);
 			eggs.CheckEggTimerAndAward(egg, DateTime.UtcNow.AddDays(1));
 			new GameObject().AddComponent<EggHatchHammerPanel>().GiveHammerReward(bonus.Value.Hammer);
-			Assert.True(IdentityHandler.Vault.Has("HammerA"));
+			Assert.True(IdentityHandler.Vault.Has("Hammer_1"));
 			Assert.InRange(eggs.GetEggTimerLeft(egg).TotalHours, 47.9, 48);
 		}
 	}

@@ -23,10 +23,9 @@ namespace ElvaRen.Tentacles2Touch
 		public string leaderboardPanel = "Leaderboard";
 
 		/// <summary>
-		/// The offers: the library's items that pass every filter, of which each rule makes one.
+		/// The offers are drawn by those of these rule sets that may be used.
 		/// </summary>
-		public ItemFilter[] shopFilters = new ItemFilter[0];
-		public OfferRule[] shopRules = new OfferRule[0];
+		public ShopOfferRuleSet[] shopRuleSets = new ShopOfferRuleSet[0];
 
 		public ItemType[] ItemsForSaleThisSprint { get; private set; } = new ItemType[0];
 		public List<ItemType> ItemsBoughtThisSprint { get; private set; } = new List<ItemType>();
@@ -104,24 +103,7 @@ namespace ElvaRen.Tentacles2Touch
 
 		private void CreateShopSelection()
 		{
-			ShopItemSelector selector = new ShopItemSelector();
-			IEnumerable<ItemType> items = ItemLibrary.AllItems.Select(pair => pair.Value);
-			for (int i = 0; i < shopFilters.Length; i++)
-			{
-				items = shopFilters[i].FilterItems(items, selector);
-			}
-			List<ItemType> pool = items.ToList();
-			List<ItemType> offers = new List<ItemType>();
-			for (int i = 0; i < shopRules.Length; i++)
-			{
-				shopRules[i].SetOptions(selector);
-				ItemType offer = shopRules[i].CreateItem(pool.Except(offers));
-				if (offer != null)
-				{
-					offers.Add(offer);
-				}
-			}
-			ItemsForSaleThisSprint = offers.ToArray();
+			ItemsForSaleThisSprint = new ShopItemSelector().CreateSelection(shopRuleSets, ItemLibrary.AllItems.Select(pair => pair.Value));
 		}
 	}
 }
