@@ -1,0 +1,272 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using ElvaRen.Framework;
+using ElvaRen.Framework.PlayMaker;
+using ElvaRen.Framework.PlayMaker.Actions;
+using ElvaRen.Tentacles2Shared;
+using ElvaRen.Tentacles2Shared.PlayMaker.Actions;
+using ElvaRen.Tentacles2Touch;
+using HutongGames.PlayMaker;
+using Tentacles2Shared.PlayMaker;
+using Tentacles2Shared.PlayMaker.Actions;
+using UnityEngine;
+using Xunit;
+using static ElvaRen.Messages.CommerceMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
+using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The shop, gear, powers, eggs and rewards, on the shipped item catalogue. PlayMaker actions run
+	/// as the one state of an FSM, as a graph's state would run them.
+	/// </summary>
+	public class EconomyTests
+	{
+		readonly Vault vault = IdentityHandler.Vault;
+
+		public EconomyTests()
+		{
+			TestWorld.Reset();
+			IdentityHandler.Vault.Reset();
+		}
+
+		static void Run(params FsmStateAction[] actions)
+		{
+			Fsm fsm = new Fsm();
+			fsm.AddState("state", actions);
+			fsm.Start();
+		}
+
+		static FsmObject Object(UnityEngine.Object value)
+		{
+			return new FsmObject { Value = value };
+		}
+
+		/// <summary>
+		/// Sets a field as the scene sets it; the engine's serializer leaves no audio trigger null.
+		/// </summary>
+		static T Scene<T>(T component, params (string field, object value)[] fields) where T : Component
+		{
+			for (Type type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+			{
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.FieldType == typeof(FabricAudioEventTrigger) && field.GetValue(component) == null)
+					{
+						field.SetValue(component, RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger)));
+					}
+					foreach (var (name, value) in fields)
+					{
+						if (field.Name == name)
+						{
+							field.SetValue(component, value);
+						}
+					}
+				}
+			}
+			return component;
+		}
+
+		static T Widget<T>(string name) where T : Component
+		{
+			return new GameObject(name).AddComponent<T>();
+		}
+
+		[Fact]
+		public void ShopPurchaseDebitsTheCoinsAndOpensThePurchasePanel()
+		{
+			MonoSingleton<Core>.Create();
+			MessageSystem.Send(new EnterPitStop(null));
+			GameObject panelObject = new GameObject("PurchaseDone");
+			panelObject.AddComponent<UIPanel>();
+			AnimatedPanel panel = Scene(panelObject.AddComponent<AnimatedPanel>());
+			PurchaseDonePanel purchaseDone = panelObject.AddComponent<PurchaseDonePanel>();
+			purchaseDone.ItemName = Widget<UILabel>("Name").gameObject.AddComponent<UILocalizeLabel>();
+			purchaseDone.ItemShortDescription = Widget<UILabel>("Short").gameObject.AddComponent<UILocalizeLabel>();
+			purchaseDone.ItemLongDescription = Widget<UILabel>("Long").gameObject.AddComponent<UILocalizeLabel>();
+			int vaultChanges = 0;
+			ItemPurchased? purchased = null;
+			MessageSystem.Register<VaultChanged>(message => vaultChanges++, new GameObject());
+			MessageSystem.Register<ItemPurchased>(message => purchased = message, new GameObject());
+			vault.Credit("test", 500);
+			vaultChanges = 0;
+
+			ItemType gear = ItemLibrary.Item<ItemTypeGear>("Body_01");
+			bool? paid = null;
+			vault.Buy(gear, done => paid = done);
+			Assert.True(paid);
+			Assert.Equal(100, vault.Coins);
+			Assert.True(vault.Has(gear));
+			Assert.Equal(1, vaultChanges);
+			Assert.Equal(gear, purchased.Value.itemType);
+			Assert.Equal(400, purchased.Value.FreeGoldSpend);
+			Assert.True(panel.IsOpen);
+			Assert.True(panelObject.activeSelf);
+
+			purchased = null;
+			ItemType dearer = ItemLibrary.Item<ItemTypeGear>("Body_02");
+			vault.Buy(dearer, done => paid = done);
+			Assert.False(paid);
+			Assert.Equal(100, vault.Coins);
+			Assert.False(vault.Has(dearer));
+			Assert.Equal(1, vaultChanges);
+			Assert.Null(purchased);
+		}
+
+		[Fact]
+		public void GearIsBoughtInLineEquippedPreviewedAndReset()
+		{
+			SessionHandler.Instance.CheckVanityDefaults();
+			LemmyVanityItemsHandler lemmy = new GameObject("Lemmy").AddComponent<LemmyVanityItemsHandler>();
+			EquippedGearChanged? changed = null;
+			MessageSystem.Register<EquippedGearChanged>(message => changed = message, new GameObject());
+			vault.Credit("test", 1000);
+			ItemTypeGear first = ItemLibrary.Item<ItemTypeGear>("Body_00"), second = ItemLibrary.Item<ItemTypeGear>("Body_01"), third = ItemLibrary.Item<ItemTypeGear>("Body_02");
+
+			var next = new GetNextPurchasableItemAction { EquipmentType = VanityType.Body };
+			var forSale = new IsItemForSale { Item = Object(third) };
+			Run(next, forSale);
+			Assert.Equal(first, next.storeItem.Value);
+			Assert.False(forSale.storeResult.Value);
+			vault.Buy((ItemType)next.storeItem.Value);
+			Run(next, forSale);
+			Assert.Equal(second, next.storeItem.Value);
+			Assert.False(forSale.storeResult.Value);
+			vault.Buy(second);
+			Run(next, forSale);
+			Assert.Equal(third, next.storeItem.Value);
+			Assert.True(forSale.storeResult.Value);
+			Assert.Equal(600, vault.Coins);
+
+			Run(new SetActiveVanityItemAction { item = Object(second) });
+			Assert.Equal("Body_01", SessionHandler.Instance.SaveGame.activeVanityItems[VanityType.Body]);
+			Assert.True(second.IsEquipped());
+			Assert.Equal(first, changed.Value.OldItem);
+			Assert.Equal(second, changed.Value.NewItem);
+
+			var preview = new PreviewVanityItemAction { Item = Object(first) };
+			Run(preview);
+			Assert.Equal(first, preview.storeCurrentItem.Value);
+			Assert.True(first.IsShown());
+			Assert.True(second.IsEquipped());
+			Run(new PreviewVanityItemAction { Item = Object(third) });
+			Assert.Equal(first, lemmy.GearAccessory);
+
+			Run(new ResetToActiveVanityItemsAction());
+			Assert.Equal(second, lemmy.GearAccessory);
+			Assert.True(second.IsShown());
+		}
+
+		[Fact]
+		public void PowerIsUnlockedStockedAndUpgraded()
+		{
+			SaveGame save = SessionHandler.Instance.SaveGame;
+			ItemTypePowerResource bomb = ItemLibrary.Instance.bombResource;
+			UIController.AllPanelsLoaded = true;
+			GameObject buttonObject = new GameObject("Button");
+			buttonObject.AddComponent<UIButton>();
+			UIButtonDelegate button = buttonObject.AddComponent<UIButtonDelegate>();
+			GameObject locked = new GameObject("Locked"), unlocked = new GameObject("Unlocked");
+			GameObject shopEntry = new GameObject("BuyBomb");
+			shopEntry.SetActive(false);
+			Scene(shopEntry.AddComponent<BuyPowerup>(), ("button", buttonObject.GetComponent<UIButton>()), ("powerResource", bomb),
+				("countLabel", Widget<UILabel>("Count")), ("priceLabel", Widget<UILabel>("Price")), ("unlockLabel", Widget<UILabel>("Unlock")),
+				("locked", locked), ("unlocked", unlocked));
+			vault.Credit("test", 1000);
+			save.CurrentRunEyes = bomb.RequiresEyes;
+			SessionHandler.GameSession.LoadSavegame(save);
+
+			// The unlock animation's graph sets the save's flag and tells of it.
+			MessageSystem.Register<UnlockPower>(message =>
+			{
+				save.BombsUnlocked = true;
+				MessageSystem.Send(new PowerUnlocked(message.Power));
+			}, new GameObject());
+			shopEntry.SetActive(true);
+			Assert.False(locked.activeSelf);
+			Assert.True(unlocked.activeSelf);
+			Assert.True(bomb.IsUnlocked());
+
+			button.onClick(button);
+			Assert.Equal(1, vault.Count(bomb.BrainCloudKey));
+			Assert.Equal(850, vault.Coins);
+
+			var unlockedLevel = new IsPowerLevelUnlocked { PowerResource = Object(bomb), PowerLevel = new FsmInt { Value = 1 } };
+			var upgrade = new GetItemType { power = new PowerSelector { type = new FsmInt { Value = (int)PowerSelector.PowerType.Bomb }, level = new FsmInt(), side = PowerSelector.PowerSide.Left } };
+			var cost = new GetPowerCostAction();
+			Run(unlockedLevel, upgrade);
+			cost.ItemType = upgrade.storePower;
+			Run(cost);
+			Assert.False(unlockedLevel.storeResult.Value);
+			Assert.Equal("Upgrade_Bomb_1A", upgrade.storePower.Value.name);
+			Assert.Equal(500, cost.storeCost.Value);
+			vault.Buy((ItemType)upgrade.storePower.Value);
+			Assert.Equal(350, vault.Coins);
+
+			var level = new GetCurrentPowerLevel { PowerResource = Object(bomb) };
+			Run(unlockedLevel, level);
+			Assert.True(unlockedLevel.storeResult.Value);
+			Assert.Equal(0, level.storePowerLevel.Value);
+			LemmyPowers.Instance = Widget<LemmyPowers>("Powers");
+			LemmyPowers.Instance.bomb = Widget<LemmyPowerBomb>("Power_Bomb");
+			var stats = new GetPowerBombStats();
+			Run(stats);
+			Assert.Equal(50, stats.storeKillRange.Value);
+			Assert.Equal("60", stats.storeClearRangeString.Value);
+		}
+
+		[Fact]
+		public void EggIsCrackedWithItsHammerAndItsTimerCountsDown()
+		{
+			ItemTypeEgg egg = ItemLibrary.Item<ItemTypeEgg>("Egg_1");
+			vault.Give("Egg_1", 1, false);
+			vault.Give("Hammer_1", 1, false);
+			string crackedKey = null;
+			EggCracked? cracked = null;
+			MessageSystem.Register<CrackEgg>(message => crackedKey = message.EggItemKey, new GameObject());
+			MessageSystem.Register<EggCracked>(message => cracked = message, new GameObject());
+
+			// The cracking screen as its scene holds it: an egg per library egg, each with its three stages.
+			GameObject screen = new GameObject("EggCracker");
+			screen.SetActive(false);
+			var eggs = new Animation[2];
+			for (int i = 0; i < eggs.Length; i++)
+			{
+				eggs[i] = Widget<Animation>("Egg" + i);
+				for (int stage = 1; stage <= 3; stage++)
+				{
+					Widget<Animation>("Stage" + stage).transform.parent = eggs[i].transform;
+				}
+			}
+			Scene(screen.AddComponent<EggCracker>(), ("eggs", eggs), ("animations", new[] { new AnimationClip { name = "PreIdle" }, new AnimationClip { name = "Jump" }, new AnimationClip { name = "Reset" } }),
+				("TapToCrackLabel", Widget<UILabel>("Tap")), ("TapToOpenLabel", Widget<UILabel>("Open")), ("TapAgain", Widget<UILabel>("Again")));
+			PlayMakerGlobals.Instance.Variables.GetFsmObject("CrackEggLvl").Value = egg;
+			screen.SetActive(true);
+			for (int tap = 0; tap < 3; tap++)
+			{
+				screen.SendMessage("OnPress", true);
+			}
+			EngineLoop.Frame(0.02f);
+			Assert.Equal("Egg_1", crackedKey);
+			Assert.Equal(egg, cracked.Value.Egg);
+			Assert.IsType<CoinReward>(cracked.Value.Reward);
+			Assert.Equal(500, vault.Coins);
+			Assert.False(vault.Has("Hammer_1"));
+			Assert.True(vault.Has("Egg_1"));
+
+			MonoSingleton<Core>.Create();
+			MessageSystem.Send(new EnterPitStop(null));
+			SessionHandler.Instance.SaveGame.SetSaveGameEggTime(egg, DateTime.UtcNow.AddHours(-1));
+			EggTimerWidget timer = Widget<EggTimerWidget>("Timer");
+			timer.egg = egg;
+			timer.TimerLabel = Widget<UILabel>("TimeLeft");
+			EngineLoop.Frame(0.02f);
+			Assert.InRange(TimeSpan.Parse(timer.TimerLabel.text), TimeSpan.FromHours(22.9), TimeSpan.FromHours(23));
+		}
+	}
+}
