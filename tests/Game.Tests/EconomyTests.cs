@@ -119,6 +119,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PitStopOffersAreDrawnByTheRuleSetsWithDiscountsAndNewItemMarks()
+		{
+			foreach (VanityType slot in Enum.GetValues(typeof(VanityType)))
+			{
+				vault.Give(ItemLibrary.Instance.GetDefaultItem(slot).BrainCloudKey, 1, false);
+			}
+			vault.Credit("test", 1000);
+			// The cash-in's message queue as the UI scene holds it.
+			GameObject speechBubble = new GameObject("SpeechBubble");
+			speechBubble.AddComponent<UIPanel>();
+			GameObject queue = new GameObject("PrePitstopInfoQueue");
+			queue.SetActive(false);
+			PrePitstopInfoQueue.instance = Scene(queue.AddComponent<PrePitstopInfoQueue>(), ("_speechBubblePanel", Scene(speechBubble.AddComponent<AnimatedPanel>())));
+
+			PitStopFlow.StartCashInToPitStopFlow(() => { });
+			ItemType[] offers = PitStopFlow.Instance.ItemsForSaleThisSprint;
+			Assert.Equal(2, offers.Length);
+			Assert.NotEqual(offers[0], offers[1]);
+			Assert.All(offers, offer => Assert.Equal(1, ((ItemTypeGear)offer).GearLevel));
+			Assert.Equal(0.25f, offers[0].Discount);
+			Assert.Equal(300, offers[0].Price);
+			Assert.Equal(400, offers[1].Price);
+			var discounted = new GetDiscountedItem();
+			Run(discounted);
+			Assert.Equal(offers[0], discounted.outDiscountedItem.Value);
+			Assert.Equal("25", discounted.outDiscountAmountString.Value);
+
+			vault.Buy(offers[0]);
+			Assert.Equal(700, vault.Coins);
+			var isNew = new HasNewItemAction { ItemCategory = (int)offers[0].Category };
+			var bought = new HasItemBeenBoughtAction { ItemType = Object(offers[0]) };
+			Run(new SetItemBeenBoughtAction { ItemType = Object(offers[0]) }, isNew, bought);
+			Assert.Equal(offers[0], isNew.outItemType.Value);
+			Assert.True(bought.outResult.Value);
+			isNew.outItemType.Value = null;
+			Run(new RemoveNewItemAction { ItemType = Object(offers[0]) }, isNew);
+			Assert.Null(isNew.outItemType.Value);
+
+			// From the second tier on, the consumables' rule set offers the one-sprint item too.
+			SessionHandler.Instance.SaveGame.ActiveTier = 1;
+			PitStopFlow.StartCashInToPitStopFlow(() => { });
+			Assert.Contains(ItemLibrary.Item<ItemType>("Temp_Doubler"), PitStopFlow.Instance.ItemsForSaleThisSprint);
+		}
+
+		[Fact]
 		public void GearIsBoughtInLineEquippedPreviewedAndReset()
 		{
 			SessionHandler.Instance.CheckVanityDefaults();
@@ -218,6 +263,87 @@ namespace Game.Tests
 			Run(stats);
 			Assert.Equal(50, stats.storeKillRange.Value);
 			Assert.Equal("60", stats.storeClearRangeString.Value);
+		}
+
+		[Fact]
+		public void HeartReviveTokenAndDailyReturnBonus()
+		{
+			// What the pit stop's heart needs from the scenes: the pool scene's pool, the UI camera,
+			// the hearts' bling target, and Lemmy a heart and a half short (its animator and the rest
+			// of the Lemmy scene are not there, so only its Awake runs).
+			SpawnPool pool = Widget<SpawnPool>("Pool");
+			typeof(PoolManager).GetMethod("Init", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { pool });
+			GameObject uiCamera = new GameObject("UICamera");
+			uiCamera.tag = "UIInputCamera";
+			uiCamera.AddComponent<Camera>();
+			uiCamera.AddComponent<UICamera>();
+			MonoRSCSingleton<UIController, UIController.Creator>.Create();
+			GameObject heartTarget = new GameObject("LastHeart");
+			heartTarget.SetActive(false);
+			heartTarget.AddComponent<UIBlingPosition>().blingPositionID = UIBlingPosition.BlingPositionID.HealthHUDLastHeart;
+			heartTarget.SetActive(true);
+			UIBling bling = Widget<UIBling>("HeartBling");
+			bling.gfx = new GameObject("Gfx");
+			bling.explodeCurve = bling.toEndCurveCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			GameObject lemmyObject = new GameObject("Lemmy");
+			lemmyObject.SetActive(false);
+			Lemmy lemmy = lemmyObject.AddComponent<Lemmy>();
+			lemmy.healthLogic = Scene(lemmyObject.AddComponent<LemmyHealthLogic>(), ("deathRippleEffect", Widget<BombRippleEffect>("Ripple")),
+				("fullHeartUIBling", new UIBlingData { startPositionReference = Widget<UIBlingPosition>("Heart"), endPositionID = UIBlingPosition.BlingPositionID.HealthHUDLastHeart, blingPrefab = bling }));
+			lemmyObject.SetActive(true);
+			lemmyObject.SetActive(false);
+			SessionHandler.GameSession.LemmyDamage = 1.5f;
+			GameObject heartButton = new GameObject("Heart");
+			heartButton.AddComponent<UIButton>();
+			heartButton.AddComponent<BoxCollider>();
+			RestoreHealth heart = heartButton.AddComponent<RestoreHealth>();
+			heart.priceLabel = Widget<UILabel>("HeartPrice");
+			heart.Highlight = Scene(Widget<HighlightUIElement>("Highlight"));
+			int openBuyGold = 0;
+			MessageSystem.Register<OpenBuyGold>(message => openBuyGold++, new GameObject());
+			vault.Credit("test", 2000);
+
+			EngineLoop.Frame(0.02f);
+			Assert.Equal("1500", heart.priceLabel.text);
+			heartButton.SendMessage("OnClick");
+			Assert.Equal(500, vault.Coins);
+			Assert.Equal(2.5f, lemmy.healthLogic.Health);
+			Assert.True(SessionHandler.Instance.SaveGame.HasHealedInShop);
+
+			var buyToken = new PurchaseReviveTokenAction { CanAffordEvent = new FsmEvent("Bought"), CantAffordEvent = new FsmEvent("TooDear") };
+			var tokens = new GetReviveTokensAction();
+			Run(buyToken, tokens);
+			Assert.Equal(1, tokens.outReviveTokenCount.Value);
+			Assert.Equal(0, vault.Coins);
+			Run(buyToken, tokens);
+			Assert.Equal(1, tokens.outReviveTokenCount.Value);
+
+			EngineLoop.Frame(0.02f);
+			heartButton.SendMessage("OnClick");
+			Assert.Equal(1, openBuyGold);
+			Assert.Equal(2.5f, lemmy.healthLogic.Health);
+
+			// The third day back: the first two days show as done, the third pays its bonus.
+			GameObject bonusPanel = new GameObject("DailyReturnBonus");
+			bonusPanel.SetActive(false);
+			var days = new DailyReturnBonusEntry[3];
+			for (int i = 0; i < days.Length; i++)
+			{
+				days[i] = Scene(Widget<DailyReturnBonusEntry>("Day" + i), ("CheckMark", new GameObject("Check")), ("CheckedBackground", new GameObject("Checked")),
+					("Panel", Widget<UIPanel>("Panel")), ("bonusAmountLabel", Widget<UILabel>("Amount")), ("dayLabel", Widget<UILocalizeLabel>("Day")),
+					("BonusDayScale", AnimationCurve.Linear(0, 1, 1, 1)), ("coinBling", new UIBlingData { blingPrefab = bling }));
+			}
+			Scene(bonusPanel.AddComponent<DailyReturnBonusPanel>(), ("Entries", days));
+			bonusPanel.SetActive(true);
+			Assert.Equal("300", days[2].bonusAmountLabel.text);
+			bonusPanel.GetComponent<DailyReturnBonusPanel>().StartBonusFlow(3);
+			for (int frame = 0; frame < 60; frame++)
+			{
+				EngineLoop.Frame(0.02f);
+			}
+			Assert.Equal(300, vault.Coins);
+			Assert.True(days[1].CheckMark.activeSelf);
+			Assert.Same(days[2].BonusDay, days[2].currentState);
 		}
 
 		[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElvaRen.Framework;
 using UnityEngine;
 using Xunit;
@@ -46,6 +47,18 @@ namespace Game.Tests
 			Assert.False(vault.ConsumeIfAvailable("bomb", 2));
 			Assert.True(vault.ConsumeIfAvailable("bomb", 1));
 			Assert.False(vault.Has(bombs));
+
+			// Offline they wait to be applied, and each start counts them once.
+			bool? applied = null;
+			vault.ApplyOfflineTransactions(true, done => applied = done);
+			Assert.False(applied);
+			session.Save(true);
+			SaveGameHelper again = new SaveGameHelper(session);
+			again.LoadLocal();
+			vault.Load(again.Game);
+			Assert.Equal(5, vault.PaidCoins);
+			Assert.Equal(0, vault.Count("bomb"));
+			Assert.Equal(4, vault.OfflineTransactions.Count());
 		}
 	}
 }
