@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
@@ -360,7 +361,7 @@ namespace Game.Tests
 			// The cracking screen as its scene holds it: an egg per library egg, each with its three stages.
 			GameObject screen = new GameObject("EggCracker");
 			screen.SetActive(false);
-			var eggs = new Animation[2];
+			var eggs = new Animation[ItemLibrary.Instance.Eggs.Count()];
 			for (int i = 0; i < eggs.Length; i++)
 			{
 				eggs[i] = Widget<Animation>("Egg" + i);
