@@ -212,58 +212,58 @@ namespace Game.Tests
 		public void PowerIsUnlockedStockedAndUpgraded()
 		{
 			SaveGame save = SessionHandler.Instance.SaveGame;
-			ItemTypePowerResource bomb = ItemLibrary.Instance.bombResource;
+			ItemTypePowerResource bezerk = ItemLibrary.Instance.bezerkResource;
 			UIController.AllPanelsLoaded = true;
 			GameObject buttonObject = new GameObject("Button");
 			buttonObject.AddComponent<UIButton>();
 			UIButtonDelegate button = buttonObject.AddComponent<UIButtonDelegate>();
 			GameObject locked = new GameObject("Locked"), unlocked = new GameObject("Unlocked");
-			GameObject shopEntry = new GameObject("BuyBomb");
+			GameObject shopEntry = new GameObject("BuyBezerk");
 			shopEntry.SetActive(false);
-			Scene(shopEntry.AddComponent<BuyPowerup>(), ("button", buttonObject.GetComponent<UIButton>()), ("powerResource", bomb),
+			Scene(shopEntry.AddComponent<BuyPowerup>(), ("button", buttonObject.GetComponent<UIButton>()), ("powerResource", bezerk),
 				("countLabel", Widget<UILabel>("Count")), ("priceLabel", Widget<UILabel>("Price")), ("unlockLabel", Widget<UILabel>("Unlock")),
 				("locked", locked), ("unlocked", unlocked));
 			vault.Credit("test", 1000);
-			save.CurrentRunEyes = bomb.RequiresEyes;
+			save.CurrentRunEyes = bezerk.RequiresEyes;
 			SessionHandler.GameSession.LoadSavegame(save);
 
 			// The unlock animation's graph sets the save's flag and tells of it.
 			MessageSystem.Register<UnlockPower>(message =>
 			{
-				save.BombsUnlocked = true;
+				save.BezerkUnlocked = true;
 				MessageSystem.Send(new PowerUnlocked(message.Power));
 			}, new GameObject());
 			shopEntry.SetActive(true);
 			Assert.False(locked.activeSelf);
 			Assert.True(unlocked.activeSelf);
-			Assert.True(bomb.IsUnlocked());
+			Assert.True(bezerk.IsUnlocked());
 
 			button.onClick(button);
-			Assert.Equal(1, vault.Count(bomb.BrainCloudKey));
+			Assert.Equal(1, vault.Count(bezerk.BrainCloudKey));
 			Assert.Equal(850, vault.Coins);
 
-			var unlockedLevel = new IsPowerLevelUnlocked { PowerResource = Object(bomb), PowerLevel = new FsmInt { Value = 1 } };
-			var upgrade = new GetItemType { power = new PowerSelector { type = new FsmInt { Value = (int)PowerSelector.PowerType.Bomb }, level = new FsmInt(), side = PowerSelector.PowerSide.Left } };
+			var unlockedLevel = new IsPowerLevelUnlocked { PowerResource = Object(bezerk), PowerLevel = new FsmInt { Value = 1 } };
+			var upgrade = new GetItemType { power = new PowerSelector { type = new FsmInt { Value = (int)PowerSelector.PowerType.Claw }, level = new FsmInt(), side = PowerSelector.PowerSide.Left } };
 			var cost = new GetPowerCostAction();
 			Run(unlockedLevel, upgrade);
 			cost.ItemType = upgrade.storePower;
 			Run(cost);
 			Assert.False(unlockedLevel.storeResult.Value);
-			Assert.Equal("Upgrade_Bomb_1A", upgrade.storePower.Value.name);
+			Assert.Equal("Upgrade_Bezerk_1A", upgrade.storePower.Value.name);
 			Assert.Equal(500, cost.storeCost.Value);
 			vault.Buy((ItemType)upgrade.storePower.Value);
 			Assert.Equal(350, vault.Coins);
 
-			var level = new GetCurrentPowerLevel { PowerResource = Object(bomb) };
+			var level = new GetCurrentPowerLevel { PowerResource = Object(bezerk) };
 			Run(unlockedLevel, level);
 			Assert.True(unlockedLevel.storeResult.Value);
 			Assert.Equal(0, level.storePowerLevel.Value);
 			LemmyPowers.Instance = Widget<LemmyPowers>("Powers");
-			LemmyPowers.Instance.bomb = Widget<LemmyPowerBomb>("Power_Bomb");
-			var stats = new GetPowerBombStats();
+			LemmyPowers.Instance.autoClaw = Widget<LemmyPowerAutoClaw>("Power_AutoClaw");
+			var stats = new GetPowerClawStats();
 			Run(stats);
-			Assert.Equal(50, stats.storeKillRange.Value);
-			Assert.Equal("60", stats.storeClearRangeString.Value);
+			Assert.Equal(8, stats.storeDuraition.Value);
+			Assert.Equal("2", stats.storeAttacksString.Value);
 		}
 
 		[Fact]
@@ -330,8 +330,10 @@ namespace Game.Tests
 			var days = new DailyReturnBonusEntry[3];
 			for (int i = 0; i < days.Length; i++)
 			{
-				days[i] = Scene(Widget<DailyReturnBonusEntry>("Day" + i), ("CheckMark", new GameObject("Check")), ("CheckedBackground", new GameObject("Checked")),
-					("Panel", Widget<UIPanel>("Panel")), ("bonusAmountLabel", Widget<UILabel>("Amount")), ("dayLabel", Widget<UILocalizeLabel>("Day")),
+				GameObject day = new GameObject("Day" + i);
+				day.transform.parent = bonusPanel.transform;
+				days[i] = Scene(day.AddComponent<DailyReturnBonusEntry>(), ("CheckMark", new GameObject("Check")), ("CheckedBackground", new GameObject("Checked")),
+					("Panel", Widget<UIPanel>("Panel")), ("bonusAmountLabel", Widget<UILabel>("Amount")), ("dayLabel", Widget<UILabel>("Day").gameObject.AddComponent<UILocalizeLabel>()),
 					("BonusDayScale", AnimationCurve.Linear(0, 1, 1, 1)), ("coinBling", new UIBlingData { blingPrefab = bling }));
 			}
 			Scene(bonusPanel.AddComponent<DailyReturnBonusPanel>(), ("Entries", days));
