@@ -397,5 +397,16 @@ namespace Game.Tests
 			EngineLoop.Frame(0.02f);
 			Assert.InRange(TimeSpan.Parse(timer.TimerLabel.text), TimeSpan.FromHours(22.9), TimeSpan.FromHours(23));
 		}
+
+		[Fact]
+		public void AmmoOfALockedPowerIsPaidInCoins()
+		{
+			AmmoReward reward = Resources.Load<AmmoReward>("Items/Rewards/Ammo_3");
+			reward.GenerateReward();
+			Assert.Equal("450 coins", reward.RewardNameL);
+			reward.ApplyReward("Egg_2");
+			Assert.Equal(450, vault.Coins);
+			Assert.False(vault.Has("Power_Bomb") || vault.Has("Power_Shield") || vault.Has("Power_Bezerk"));
+		}
 	}
 }
