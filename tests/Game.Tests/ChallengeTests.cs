@@ -87,13 +87,6 @@ namespace Game.Tests
 		[Fact]
 		public void CompletedChallengesPayWhenTheNextIsShownWhichIsSaved()
 		{
-			if (TweakableData.Instance == null)
-			{
-				// The session starts on the first tier of the tweakables.
-				var tweakables = ScriptableObject.CreateInstance<TweakableData>();
-				tweakables.SprintTiers = new[] { new SprintTier() };
-				typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
-			}
 			SessionHandler session = MonoSingleton<SessionHandler>.Instance;
 			MonoSingleton<IdentityHandler>.Create();
 			IdentityHandler.Vault.LoadTransactions(null);

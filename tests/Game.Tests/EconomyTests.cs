@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using ElvaRen.Framework;
 using ElvaRen.Framework.PlayMaker;
 using ElvaRen.Framework.PlayMaker.Actions;
@@ -49,7 +48,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Sets a field as the scene sets it; the engine's serializer leaves no audio trigger null.
+		/// Sets a field as the scene sets it.
 		/// </summary>
 		static T Scene<T>(T component, params (string field, object value)[] fields) where T : Component
 		{
@@ -57,10 +56,6 @@ namespace Game.Tests
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.FieldType == typeof(FabricAudioEventTrigger) && field.GetValue(component) == null)
-					{
-						field.SetValue(component, RuntimeHelpers.GetUninitializedObject(typeof(FabricAudioEventTrigger)));
-					}
 					foreach (var (name, value) in fields)
 					{
 						if (field.Name == name)

@@ -34,12 +34,6 @@ namespace Game.Tests
 			};
 			tweakables.EndlessTier = new SprintTier { RequiredEyesToComplete = -1, StartDifficulty = 10, MaxDifficulty = 1000 };
 			typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
-			// A new start: Core creates its components again, and the run's session listens to the new
-			// message system.
-			typeof(Core).GetField("loaders", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(Core).GetField("nextLoader", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-			typeof(Core).GetField("loadAllComponents", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-			typeof(SessionHandler).GetField("gameSession", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			SprintTier.ReleaseShownTier();
 			SceneManager.sceneLoaded += BuildSection;
 		}
@@ -105,8 +99,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A component on an inactive object of its own, its empty fields filled as a scene fills
-		/// them: a component or object field with a fresh object (to the given depth), an array
-		/// with an empty one, a serializable class field with an instance of the class.
+		/// them: a component or object field with a fresh object (to the given depth).
 		/// </summary>
 		static T Build<T>(string name, int depth = 0) where T : Component
 		{
@@ -141,14 +134,6 @@ namespace Game.Tests
 						var child = new GameObject(field.Name);
 						child.transform.parent = component.transform;
 						field.SetValue(component, child);
-					}
-					else if (fieldType.IsArray)
-					{
-						field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
-					}
-					else if (fieldType.IsClass && fieldType.IsDefined(typeof(SerializableAttribute)) && !typeof(UnityEngine.Object).IsAssignableFrom(fieldType) && !fieldType.IsArray && !fieldType.IsGenericType && fieldType != typeof(string))
-					{
-						field.SetValue(component, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(fieldType));
 					}
 				}
 			}

@@ -268,8 +268,6 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal("00:00:00", widget.TimerLabel.text);
 			Assert.False(hatched);
-			// The game's state is static: the next test starts where a start does.
-			typeof(Core).GetProperty("GlobalState").SetValue(null, Core.State.StartupFlow);
 		}
 
 		[Fact]
