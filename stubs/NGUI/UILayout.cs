@@ -152,6 +152,7 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
