@@ -40,11 +40,11 @@ public class SprintSession
 	public int CashIn()
 	{
 		GoldAtLastCashIn = Gold;
-		if (Gold > 0)
-		{
-			IdentityHandler.Vault.Credit("SprintGold", (uint)Gold);
-		}
 		Gold = 0;
+		if (GoldAtLastCashIn > 0)
+		{
+			IdentityHandler.Vault.Credit("SprintGold", (uint)GoldAtLastCashIn);
+		}
 		for (int i = 0; i < consumables.Count; i++)
 		{
 			IdentityHandler.Vault.Give(consumables[i], 1, true);
