@@ -208,7 +208,6 @@ public class AnimatedPanel : MonoBehaviour
 		if(IsClosing && !IsPlayingAnimation) 
 		{
 			DoClose();
-			State = PanelState.Closed;
 		}
 
 		if(IsOpening && !IsPlayingAnimation)
@@ -271,15 +270,14 @@ public class AnimatedPanel : MonoBehaviour
 
         SendToFsm("OnPanelClosed");
         // SetActive(false) triggers OnDisable, which posts the closed sound and sets Closed before
-        // onCloseEnd runs.
+        // onCloseEnd runs, so a listener may open the panel again.
         gameObject.SetActive(false);
+        State = PanelState.Closed;
 
         if (onCloseEnd != null)
         {
             onCloseEnd();
         }
-
-        State = PanelState.Closed;
     }
 
     public void Open() {
