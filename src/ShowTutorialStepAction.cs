@@ -95,6 +95,7 @@ public class ShowTutorialStepAction : BaseAction {
 		}
 
 		ElvaRen.Framework.MessageSystem.Send (new ShowTutorial (Message));
+		ElvaRen.Framework.MessageSystem.Send (new ElvaRen.Messages.Tentacles2Touch.LevelMessages.StartTutorial ());
 
        
         // An empty array skips the hints; the message still shows.
@@ -138,6 +139,7 @@ public class ShowTutorialStepAction : BaseAction {
      
 
         ElvaRen.Framework.MessageSystem.Send(new CloseTutorial(Message));
+        ElvaRen.Framework.MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.LevelMessages.EndTutorial());
 		m_isShowingMessage = false;
 
     }
