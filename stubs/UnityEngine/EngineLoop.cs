@@ -451,6 +451,33 @@ namespace UnityEngine
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType);
 		}
 
+		/// <summary>What the engine's serializer gives a new component or asset: a serialized field left null holds an
+		/// empty array or list, or a new instance of its [Serializable] class or curve (made without a constructor where
+		/// the class has no parameterless one), filled the same way to a depth of 7.</summary>
+		internal static void Fill(object target, int depth = 0)
+		{
+			for (Type t = target.GetType(); depth < 7 && t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (f.GetValue(target) == null && Serialized(f) && Create(f.FieldType) is object value)
+					{
+						f.SetValue(target, value);
+						if (!(value is IList))
+							Fill(value, depth + 1);
+					}
+		}
+
+		static object Create(Type type)
+		{
+			if (type.IsArray)
+				return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+				return Activator.CreateInstance(type);
+			if (type == typeof(AnimationCurve) || type.IsClass && !type.IsAbstract && type.Assembly != typeof(object).Assembly
+				&& !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
+				return type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			return null;
+		}
+
 		/// <summary>References into the cloned tree point at the clones; arrays and lists are copied.</summary>
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources. Reads what the game ships under src/Resources (copied to Resources/ next to the
 // program): a .json file whose top level has a "$type" naming a ScriptableObject or component type is that asset, its
-// fields set from the file (a string where an engine object is expected is loaded as a resource path). What isn't
+// fields set from the file (a string where an engine object is expected is loaded as a resource path); a prefab's
+// "$components" lists further components of its GameObject the same way. What isn't
 // shipped: a texture, an animation clip or a prefab (a GameObject outside the scene holding a fresh component of the
 // requested type) is a blank placeholder; anything else is null.
 using System;
@@ -54,10 +55,19 @@ namespace UnityEngine
 			if (type == null)
 				return null;
 			json.Remove("$type");
+			JArray parts = json["$components"] as JArray;
+			json.Remove("$components");
 			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Prefab(name, type);
 			asset.name = name;
-			JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new ResourceReference() } })
-				.Populate(json.CreateReader(), asset is GameObject go ? go.GetComponent(type) : asset);
+			var serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new ResourceReference() } });
+			serializer.Populate(json.CreateReader(), asset is GameObject go ? go.GetComponent(type) : asset);
+			// A prefab's further components, each an object with its own "$type" and fields.
+			foreach (JObject part in parts ?? new JArray())
+			{
+				Component component = ((GameObject)asset).AddComponent(FindType((string)part["$type"]));
+				part.Remove("$type");
+				serializer.Populate(part.CreateReader(), component);
+			}
 			return asset;
 		}
 
