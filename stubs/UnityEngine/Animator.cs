@@ -22,7 +22,8 @@ namespace UnityEngine
 		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		readonly Dictionary<int, AnimatorStateInfo> current = new Dictionary<int, AnimatorStateInfo>();
 
-		public Avatar avatar { get; set; }
+		/// <summary>A blank placeholder avatar, as on a rigged model; valid.</summary>
+		public Avatar avatar { get; set; } = new Avatar();
 		public int layerCount { get { return 1; } }
 
 		/// <summary>A fixed 32-bit FNV-1a hash of the name.</summary>

@@ -42,6 +42,9 @@ namespace UnityEngine
 			var tris = new List<int>();
 			foreach (CombineInstance c in combine)
 			{
+				// A blank placeholder's renderer holds no mesh, so it adds nothing.
+				if (c.mesh == null)
+					continue;
 				foreach (int i in c.mesh.triangles)
 					tris.Add(i + verts.Count);
 				foreach (Vector3 v in c.mesh.vertices)

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources. Reads what the game ships under src/Resources (copied to Resources/ next to the
 // program): a .json file whose top level has a "$type" naming a ScriptableObject or component type is that asset, its
-// fields set from the file (a string where an engine object is expected is loaded as a resource path); a prefab's
-// "$components" lists further components of its GameObject the same way. What isn't
+// fields set from the file (a string where an engine object is expected is loaded as a resource path, or is a part of
+// the prefab itself when it starts with "./"); a prefab's "$components" and "$children" give further components and
+// child objects. What isn't
 // shipped: a texture, an animation clip or a prefab (a GameObject outside the scene holding a fresh component of the
 // requested type) is a blank placeholder; anything else is null.
 using System;
@@ -54,21 +55,53 @@ namespace UnityEngine
 			Type type = FindType((string)json?["$type"]);
 			if (type == null)
 				return null;
-			json.Remove("$type");
-			JArray parts = json["$components"] as JArray;
-			json.Remove("$components");
-			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Prefab(name, type);
-			asset.name = name;
 			var serializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new FieldResolver(), Converters = { new ResourceReference() } });
-			serializer.Populate(json.CreateReader(), asset is GameObject go ? go.GetComponent(type) : asset);
-			// A prefab's further components, each an object with its own "$type" and fields.
-			foreach (JObject part in parts ?? new JArray())
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
 			{
-				Component component = ((GameObject)asset).AddComponent(FindType((string)part["$type"]));
-				part.Remove("$type");
-				serializer.Populate(part.CreateReader(), component);
+				ScriptableObject asset = ScriptableObject.CreateInstance(type);
+				asset.name = name;
+				serializer.Populate(Fields(json).CreateReader(), asset);
+				return asset;
 			}
-			return asset;
+			var parts = new List<(JObject, Component)>();
+			GameObject prefab = Part(name, json, null, parts);
+			GameObject outer = building;
+			building = prefab;
+			try
+			{
+				foreach (var (fields, component) in parts)
+					serializer.Populate(Fields(fields).CreateReader(), component);
+			}
+			finally
+			{
+				building = outer;
+			}
+			return prefab;
+		}
+
+		/// <summary>The prefab whose fields are being read: "./a/b" names its descendant a/b.</summary>
+		static GameObject building;
+
+		/// <summary>A GameObject of a prefab: the component its "$type" names, the further "$components" (each with its
+		/// own "$type" and fields) and the "$children" (each named by "$name" and built the same way).</summary>
+		static GameObject Part(string name, JObject json, Transform parent, List<(JObject, Component)> parts)
+		{
+			GameObject go = Prefab(name, null);
+			go.transform.SetParent(parent, false);
+			foreach (JObject part in new[] { json }.Concat(((json["$components"] as JArray) ?? new JArray()).Cast<JObject>()))
+				if (FindType((string)part["$type"]) is Type type)
+					parts.Add((part, type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type)));
+			foreach (JObject child in (json["$children"] as JArray) ?? new JArray())
+				Part((string)child["$name"], child, go.transform, parts);
+			return go;
+		}
+
+		static JObject Fields(JObject json)
+		{
+			var fields = new JObject(json);
+			foreach (string key in new[] { "$type", "$name", "$components", "$children" })
+				fields.Remove(key);
+			return fields;
 		}
 
 		/// <summary>A ScriptableObject or component type by full or plain name, from any loaded assembly.</summary>
@@ -146,7 +179,13 @@ namespace UnityEngine
 
 			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 			{
-				return reader.TokenType == JsonToken.String ? Load((string)reader.Value, objectType) : null;
+				if (reader.TokenType != JsonToken.String)
+					return null;
+				string path = (string)reader.Value;
+				if (!path.StartsWith("./"))
+					return Load(path, objectType);
+				Transform part = building.transform.Find(path.Substring(2));
+				return objectType == typeof(GameObject) ? part.gameObject : (object)part.GetComponent(objectType);
 			}
 
 			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { }

@@ -14,14 +14,28 @@ namespace Game.Tests
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+		static System.IO.StringWriter errors;
+
 		/// <summary>
-		/// A fresh world; the run session is a static the game creates on first use.
+		/// A fresh world; the run session is a static the game creates on first use. The error
+		/// log is kept for Exceptions.
 		/// </summary>
 		public static void Reset()
 		{
+			System.Console.SetError(errors = new System.IO.StringWriter());
 			TestWorld.Reset();
 			typeof(SessionHandler).GetField("gameSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			LemmyTouchInput.FlushDisableInputs();
+		}
+
+		/// <summary>
+		/// The exceptions the engine caught in the game's code since Reset.
+		/// </summary>
+		public static string Exceptions()
+		{
+			string log = errors.ToString();
+			int at = log.IndexOf("Exception: ");
+			return at < 0 ? "" : log.Substring(at);
 		}
 
 		/// <summary>
@@ -52,6 +66,27 @@ namespace Game.Tests
 				}
 			}
 			throw new System.MissingFieldException(target.GetType().Name, field);
+		}
+
+		/// <summary>
+		/// The item effect prefab's base values of one kind (field _health, _bomb ...), handed
+		/// out as the game reads them once the test has set them.
+		/// </summary>
+		public static T Settings<T>(string field, System.Action<T> values)
+		{
+			values(ItemEffectManager.Instance.Get<T>(field));
+			typeof(ItemEffectManager).GetMethod("UpdateSettings", Fields).Invoke(ItemEffectManager.Instance, null);
+			return ItemEffectManager.Instance.GetSettings<T>();
+		}
+
+		/// <summary>
+		/// Every message of the type sent from now on.
+		/// </summary>
+		public static System.Collections.Generic.List<T> Record<T>() where T : struct, Message
+		{
+			var sent = new System.Collections.Generic.List<T>();
+			MessageSystem.Register<T>(sent.Add);
+			return sent;
 		}
 
 		static GameObject Child(GameObject parent, string name)
@@ -87,8 +122,9 @@ namespace Game.Tests
 			CurveNode[] nodes = new CurveNode[3];
 			for (int i = 0; i < nodes.Length; i++)
 			{
-				nodes[i] = Child(pathObject, "Node" + i).AddComponent<CurveNode>();
-				nodes[i].transform.position = new Vector3(0f, 0f, -100f + 100f * i);
+				GameObject node = Child(pathObject, "Node" + i);
+				node.transform.position = new Vector3(0f, 0f, -100f + 100f * i);
+				nodes[i] = node.AddComponent<CurveNode>();
 				if (i > 0)
 				{
 					nodes[i - 1].nextNode = nodes[i];
@@ -110,6 +146,72 @@ namespace Game.Tests
 			camera.defaultCamController = rig.AddComponent<BaseCameraController>();
 			rig.SetActive(true);
 			return camera;
+		}
+
+		/// <summary>
+		/// The HUD's part of the run: the UI camera and the places blings fly to.
+		/// </summary>
+		public static void Hud()
+		{
+			var uiCamera = new GameObject("UIInputCamera") { tag = "UIInputCamera" };
+			uiCamera.AddComponent<Camera>();
+			UIController.Instance.Set("uiInputCamera", uiCamera.AddComponent<UICamera>());
+			foreach (UIBlingPosition.BlingPositionID id in new[] { UIBlingPosition.BlingPositionID.HealthHUDLastHeart, UIBlingPosition.BlingPositionID.HUDCoinPosition })
+			{
+				var position = new GameObject(id.ToString());
+				position.SetActive(false);
+				position.AddComponent<UIBlingPosition>().blingPositionID = id;
+				position.SetActive(true);
+			}
+		}
+
+		static UIBlingData Bling(UIBlingPosition.BlingPositionID from, UIBlingPosition.BlingPositionID to)
+		{
+			return new UIBlingData { blingPrefab = Resources.Load<UIBling>("Run/Bling"), startPositionID = from, endPositionID = to };
+		}
+
+		/// <summary>
+		/// The Lemmy scene: Lemmy with his tentacles, health, powers and input, on the level's
+		/// path; the pool, the level and the HUD come first.
+		/// </summary>
+		public static Lemmy Lemmy()
+		{
+			var lemmy = new GameObject("Lemmy");
+			lemmy.SetActive(false);
+			lemmy.AddComponent<Rigidbody>();
+			lemmy.AddComponent<SphereCollider>();
+			Lemmy component = lemmy.AddComponent<Lemmy>();
+			component.positionOnMainPath = lemmy.AddComponent<PositionOnMainPath>();
+			UIBlingPosition body = Child(lemmy, "BlingPosition").AddComponent<UIBlingPosition>();
+			body.blingPositionID = UIBlingPosition.BlingPositionID.LemmyBody;
+			body.ScreenSpaceCamera = UIBlingPosition.ScreenSpaceCameras.GameplayCam;
+			lemmy.AddComponent<LemmyVanityItemsHandler>();
+
+			LemmyTentacleLogic tentacles = lemmy.AddComponent<LemmyTentacleLogic>();
+			tentacles.body = Child(lemmy, "Body");
+			tentacles.clawRoot = Child(lemmy, "ClawRoot");
+			tentacles.eyeEndLocation = Child(lemmy, "EyeEnd").transform;
+			tentacles.eyeEndLocation.localPosition = Vector3.forward;
+			tentacles.chewLocation = Child(lemmy, "Chew").transform;
+			tentacles.clawTentaclePrefab = Resources.Load<Tentacle>("Vanity/Tentacle_00_Prefab");
+			component.Set("m_tentacleLogic", tentacles);
+
+			LemmyHealthLogic health = lemmy.AddComponent<LemmyHealthLogic>();
+			component.healthLogic = health;
+			health.lemmyDamageSequence = lemmy.AddComponent<LemmyDamageSequence>();
+			health.deathRippleEffect = Child(lemmy, "DeathRipple").AddComponent<BombRippleEffect>();
+			health.heartUIBling = Bling(UIBlingPosition.BlingPositionID.LemmyBody, UIBlingPosition.BlingPositionID.HealthHUDLastHeart);
+			health.fullHeartUIBling = Bling(UIBlingPosition.BlingPositionID.LemmyBody, UIBlingPosition.BlingPositionID.HealthHUDLastHeart);
+
+			LemmyPowers powers = lemmy.AddComponent<LemmyPowers>();
+			powers.Set("bombPrefab", Resources.Load<LemmyPowerBomb>("Run/PowerBomb"));
+			powers.Set("shieldPrefab", Resources.Load<LemmyPowerShield>("Run/PowerShield"));
+			powers.Set("autoClawPrefab", Resources.Load<LemmyPowerAutoClaw>("Run/PowerAutoClaw"));
+			lemmy.AddComponent<LemmyTouchInput>().Set("tentacleLogic", tentacles);
+			Child(lemmy, "Model").AddComponent<Animator>();
+			lemmy.AddComponent<LemmyAnimator>();
+			lemmy.SetActive(true);
+			return component;
 		}
 	}
 }
