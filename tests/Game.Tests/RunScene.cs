@@ -153,9 +153,15 @@ namespace Game.Tests
 		/// </summary>
 		public static void Hud()
 		{
-			var uiCamera = new GameObject("UIInputCamera") { tag = "UIInputCamera" };
-			uiCamera.AddComponent<Camera>();
-			UIController.Instance.Set("uiInputCamera", uiCamera.AddComponent<UICamera>());
+			foreach (string camera in new[] { "UIInputCamera", "UIRenderCamera", "UIRenderCameraFront" })
+			{
+				var uiCamera = new GameObject(camera) { tag = camera };
+				uiCamera.AddComponent<Camera>();
+				uiCamera.AddComponent<UICamera>();
+			}
+			// The controller finds them by their tags on its next frame.
+			MonoRSCSingleton<UIController, UIController.Creator>.Create();
+			EngineLoop.Frame(0.02f);
 			foreach (UIBlingPosition.BlingPositionID id in new[] { UIBlingPosition.BlingPositionID.HealthHUDLastHeart, UIBlingPosition.BlingPositionID.HUDCoinPosition })
 			{
 				var position = new GameObject(id.ToString());

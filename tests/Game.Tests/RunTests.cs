@@ -1,7 +1,9 @@
+using System.Reflection;
 using ElvaRen.Framework;
 using UnityEngine;
 using Xunit;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 namespace Game.Tests
 {
@@ -29,6 +31,52 @@ namespace Game.Tests
 			Lemmy lemmy = RunScene.Lemmy();
 			EngineLoop.Frame(0.02f);
 			return lemmy;
+		}
+
+		/// <summary>
+		/// Tells whatever a tentacle let go of.
+		/// </summary>
+		class Wall : MonoBehaviour
+		{
+			public int Releases;
+
+			void OnTentacleDisconnect(TentacleTip tip)
+			{
+				Releases++;
+			}
+		}
+
+		[Fact]
+		public void AClickShootsATentacleThatConnectsPullsLemmyAndLetsGo()
+		{
+			Lemmy lemmy = StartRun();
+			var shots = RunScene.Record<OnLemmyShoot>();
+			var connections = RunScene.Record<TentacleConnected>();
+			MessageSystem.Send(new SprintIsReady());
+			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
+			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
+			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
+				.Invoke(lemmy.GetComponent<LemmyTouchInput>(), new object[] { new MouseTouchWrapper(0) });
+			TentacleTip tip = System.Array.Find((TentacleTip[])Object.FindObjectsOfType(typeof(TentacleTip)), t => t.isShooting);
+			Assert.Single(shots);
+			Vector3 flight = tip.GetComponent<Rigidbody>().velocity;
+			Assert.True(flight.x < 0 && flight.y < 0 && flight.z > 0, flight.ToString());
+
+			// Its line cast meets a wall ahead.
+			var wall = new GameObject("Wall").AddComponent<Wall>();
+			wall.transform.position = flight.normalized * 30f;
+			tip.Connect(wall.gameObject, wall.transform.position, -flight.normalized);
+			Assert.True(tip.isConnected);
+			Assert.Single(connections);
+			EngineLoop.Frame(0.02f);
+			Vector3 pull = lemmy.GetComponent<Rigidbody>().velocity;
+			Assert.True(Vector3.Angle(pull, flight) < 1f, pull.ToString());
+
+			// Carried off beyond the tentacle's reach, it lets go.
+			lemmy.transform.position = wall.transform.position - flight.normalized * 150f;
+			EngineLoop.Frame(0.02f);
+			Assert.True(tip.isAvailable);
+			Assert.Equal(1, wall.Releases);
 		}
 
 		[Fact]
