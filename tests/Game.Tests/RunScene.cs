@@ -215,9 +215,30 @@ namespace Game.Tests
 			powers.Set("autoClawPrefab", Resources.Load<LemmyPowerAutoClaw>("Run/PowerAutoClaw"));
 			lemmy.AddComponent<LemmyTouchInput>().Set("tentacleLogic", tentacles);
 			Child(lemmy, "Model").AddComponent<Animator>();
-			lemmy.AddComponent<LemmyAnimator>();
+			LemmyRespawnSequence respawn = lemmy.AddComponent<LemmyRespawnSequence>();
+			respawn.tentacleLogic = tentacles;
+			respawn.healthLogic = health;
+			respawn.animator = lemmy.AddComponent<LemmyAnimator>();
+			respawn.spawnTrailsPrefab = Resources.Load<Transform>("Run/SpawnTrails");
 			lemmy.SetActive(true);
 			return component;
+		}
+
+		/// <summary>
+		/// The level flow's start of a sprint: Lemmy spawns at a checkpoint at the origin, seen
+		/// from 50 units behind, and input is let through once his claw is out.
+		/// </summary>
+		public static void Spawn()
+		{
+			CheckPoint checkPoint = new GameObject("CheckPoint").AddComponent<CheckPoint>();
+			checkPoint.SpawnCamera = Child(checkPoint.gameObject, "SpawnCamera").AddComponent<Camera>();
+			checkPoint.SpawnCamera.transform.localPosition = new Vector3(0f, 0f, -50f);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.LemmyMessages.SpawnLemmyImmediate(checkPoint));
+			for (int i = 0; i < 150; i++)
+			{
+				EngineLoop.Frame(0.02f);
+			}
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.LevelMessages.SprintIsReady());
 		}
 	}
 }

@@ -30,6 +30,7 @@ namespace Game.Tests
 			RunScene.Hud();
 			Lemmy lemmy = RunScene.Lemmy();
 			EngineLoop.Frame(0.02f);
+			RunScene.Spawn();
 			return lemmy;
 		}
 
@@ -52,7 +53,6 @@ namespace Game.Tests
 			Lemmy lemmy = StartRun();
 			var shots = RunScene.Record<OnLemmyShoot>();
 			var connections = RunScene.Record<TentacleConnected>();
-			MessageSystem.Send(new SprintIsReady());
 			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
 			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
 			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
