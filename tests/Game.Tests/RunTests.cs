@@ -3,6 +3,7 @@ using ElvaRen.Framework;
 using UnityEngine;
 using Xunit;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
+using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
 
 namespace Game.Tests
@@ -25,7 +26,6 @@ namespace Game.Tests
 
 		static Lemmy StartRun()
 		{
-			RunScene.Pool();
 			RunScene.Level();
 			RunScene.Hud();
 			Lemmy lemmy = RunScene.Lemmy();
@@ -50,13 +50,11 @@ namespace Game.Tests
 		[Fact]
 		public void AClickShootsATentacleThatConnectsPullsLemmyAndLetsGo()
 		{
+			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			var shots = RunScene.Record<OnLemmyShoot>();
 			var connections = RunScene.Record<TentacleConnected>();
-			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
-			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
-			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
-				.Invoke(lemmy.GetComponent<LemmyTouchInput>(), new object[] { new MouseTouchWrapper(0) });
+			Click(lemmy);
 			TentacleTip tip = System.Array.Find((TentacleTip[])Object.FindObjectsOfType(typeof(TentacleTip)), t => t.isShooting);
 			Assert.Single(shots);
 			Vector3 flight = tip.GetComponent<Rigidbody>().velocity;
@@ -79,10 +77,58 @@ namespace Game.Tests
 			Assert.Equal(1, wall.Releases);
 		}
 
+		static void Click(Lemmy lemmy)
+		{
+			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
+			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
+			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
+				.Invoke(lemmy.GetComponent<LemmyTouchInput>(), new object[] { new MouseTouchWrapper(0) });
+		}
+
+		static void Run(float seconds)
+		{
+			for (float time = 0f; time < seconds; time += 0.02f)
+			{
+				EngineLoop.Frame(0.02f);
+			}
+		}
+
+		[Fact]
+		public void AFlyBurstShootsLemmyAndDiesOfItsRippedEye()
+		{
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
+			RunScene.Settings<ClawSettings>("_claw", claw => claw.extraRange = 10f);
+			SpawnPool pool = RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			var deaths = RunScene.Record<EnemyDeath>();
+			// Where a click at the screen's corner lands, 21 units in front of the camera.
+			Vector3 corner = MainCamera.Instance.InputCam.ScreenToWorldPoint(new Vector3(0f, 0f, 21f));
+			var enemy = (GameObject)Object.Instantiate(Resources.Load("Run/FlyBurst"), corner, Quaternion.LookRotation(-corner));
+			enemy.transform.Find("Eyes/Eye").localPosition = Vector3.zero;
+
+			// Its cannon's bullet flies to Lemmy, hurts him and goes back to the pool.
+			Run(2f);
+			Assert.Equal(2f, lemmy.healthLogic.Health);
+			Assert.Empty(BaseBullet.ActiveBullets);
+			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Bullet" && p.despawned.Count == 1);
+
+			// A click on its eye sends the claw, which rips it out: the enemy dies and explodes.
+			Click(lemmy);
+			Run(0.5f);
+			Assert.Single(deaths);
+			Assert.Equal(BaseEnemy.EnemyDeathReason.eyeRip, deaths[0].Enemy.DeathReason);
+			Assert.Equal(1, SessionHandler.GameSession.RippedEyes);
+			Run(1f);
+			Assert.False(enemy);
+			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Explosion");
+			Assert.True(lemmy.healthLogic.Health > 2f);
+		}
+
 		[Fact]
 		public void LemmyIsHurtThroughHisFiltersHealsAndDiesAtZeroHealth()
 		{
 			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 2);
+			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			LemmyHealthLogic health = lemmy.healthLogic;
 			var damages = RunScene.Record<LemmyDamage>();
