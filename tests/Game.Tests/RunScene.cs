@@ -26,6 +26,7 @@ namespace Game.Tests
 			TestWorld.Reset();
 			typeof(SessionHandler).GetField("gameSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			LemmyTouchInput.FlushDisableInputs();
+			IdentityHandler.Vault.Reset();
 		}
 
 		/// <summary>

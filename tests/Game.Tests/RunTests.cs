@@ -5,6 +5,7 @@ using Xunit;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.EnemyMessages;
 using static ElvaRen.Messages.Tentacles2Touch.LevelMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 
 namespace Game.Tests
 {
@@ -103,7 +104,7 @@ namespace Game.Tests
 			var deaths = RunScene.Record<EnemyDeath>();
 			// Where a click at the screen's corner lands, 21 units in front of the camera.
 			Vector3 corner = MainCamera.Instance.InputCam.ScreenToWorldPoint(new Vector3(0f, 0f, 21f));
-			var enemy = (GameObject)Object.Instantiate(Resources.Load("Run/FlyBurst"), corner, Quaternion.LookRotation(-corner));
+			GameObject enemy = FlyBurst(corner);
 			enemy.transform.Find("Eyes/Eye").localPosition = Vector3.zero;
 
 			// Its cannon's bullet flies to Lemmy, hurts him and goes back to the pool.
@@ -122,6 +123,65 @@ namespace Game.Tests
 			Assert.False(enemy);
 			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Explosion");
 			Assert.True(lemmy.healthLogic.Health > 2f);
+		}
+
+		static GameObject FlyBurst(Vector3 position)
+		{
+			return (GameObject)Object.Instantiate(Resources.Load("Run/FlyBurst"), position, Quaternion.LookRotation(-position));
+		}
+
+		[Fact]
+		public void EachPowerSpendsItsAmmoActsAndEnds()
+		{
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
+			RunScene.Settings<PowerShieldSettings>("_shield", shield => { shield.hits = 2; shield.duration = 3f; shield.cooldownDuration = 5f; });
+			RunScene.Settings<PowerBombSettings>("_bomb", bomb => { bomb.killRange = 50f; bomb.clearRange = 50f; bomb.cooldownDuration = 5f; });
+			RunScene.Settings<BezerkSettings>("_bezerk", bezerk => { bezerk.range = 60f; bezerk.ripsPerSecond = 2f; bezerk.duration = 2f; bezerk.cooldownDuration = 5f; });
+			RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			SaveGame save = SessionHandler.Instance.SaveGame;
+			save.ShieldTutorialShown = save.BombTutorialShown = save.BezerkTutorialShown = true;
+			foreach (string power in new[] { "Power_Shield", "Power_Bomb", "Power_Bezerk" })
+			{
+				IdentityHandler.Vault.Give(power, 1, true);
+			}
+			var shieldEnds = RunScene.Record<ShieldDeactivated>();
+			var blasts = RunScene.Record<BombRoundoff>();
+			var bezerkEnds = RunScene.Record<BezerkDeactivated>();
+			var deaths = RunScene.Record<EnemyDeath>();
+			GameObject shooter = FlyBurst(new Vector3(0f, 0f, 40f));
+
+			// The shield swallows the shooter's bullet, then runs out.
+			Assert.True(LemmyPowers.UseShield());
+			Assert.False(LemmyPowers.UseBomb());
+			Run(2f);
+			Assert.Equal(3f, lemmy.healthLogic.Health);
+			Assert.Equal(1, LemmyPowers.Instance.shield.HitsLeft);
+			Run(1.5f);
+			Assert.Single(shieldEnds);
+			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Shield"));
+
+			// Once the others' cooldown is over, the bomb blows up the shooter and time runs again.
+			Run(5f);
+			Assert.True(LemmyPowers.UseBomb());
+			Assert.False(LemmyPowers.UseBomb());
+			Run(0.5f);
+			Assert.Equal(1, blasts[0].DeathCount);
+			Assert.Equal(BaseEnemy.EnemyDeathReason.powerBomb, deaths[0].Enemy.DeathReason);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Bomb"));
+
+			// Bezerk's claws rip the eye of an enemy in range on their own, until its time is up.
+			Run(5f);
+			FlyBurst(new Vector3(0f, 0f, 30f));
+			Assert.True(LemmyPowers.UseBezerk());
+			Run(1f);
+			Assert.Equal(2, deaths.Count);
+			Assert.Equal(BaseEnemy.EnemyDeathReason.eyeRip, deaths[1].Enemy.DeathReason);
+			Run(1.5f);
+			Assert.Single(bezerkEnds);
+			Assert.False(LemmyPowers.Instance.autoClaw.IsActive);
+			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Bezerk"));
 		}
 
 		[Fact]
