@@ -15,7 +15,11 @@ public class FSMMecanimState : FSMStateGO
 	
 	public int nameHash { get; private set; }
 	private bool firstFrame = true;
+	private bool wasInState;
 
+	/// <summary>
+	/// Called once the Animator has played this state out: it was in the state and has left it.
+	/// </summary>
 	public Action OnStateEnded;
 
 	public FSMMecanimState() {}
@@ -40,6 +44,7 @@ public class FSMMecanimState : FSMStateGO
 			
 		}
 		firstFrame = true;
+		wasInState = false;
 		base.EnterState();
 	}
 
@@ -57,6 +62,13 @@ public class FSMMecanimState : FSMStateGO
 
 		firstFrame = false;
 		base.UpdateState(deltaTime);
+
+		bool inState = IsInState;
+		if (wasInState && !inState && OnStateEnded != null)
+		{
+			OnStateEnded();
+		}
+		wasInState = inState;
 	}
 
 	public override void ExitState()

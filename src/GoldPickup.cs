@@ -60,6 +60,8 @@ public class GoldPickup : BatchedBehavior<GoldPickupBatcher, GoldPickup>
 	private void OnPickup()
 	{
 		MessageSystem.Send(new SessionMessages.CoinsChanged());
+		// Every coin grabbed feeds the score multiplier.
+		MessageSystem.Send(new SessionMessages.IncreaseMultiplier(TweakableData.Instance.MuliplierAmountPerCoin));
 		// Gold is only added when the bling effect calls back; wasPickedup is what keeps the
 		// despawn path from adding it a second time.
 		CoinBling.FireBling(AddCoins, 0f);

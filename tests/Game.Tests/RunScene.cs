@@ -2,6 +2,7 @@ using System.Reflection;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
+using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 
 namespace Game.Tests
 {
@@ -27,6 +28,11 @@ namespace Game.Tests
 			typeof(SessionHandler).GetField("gameSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			LemmyTouchInput.FlushDisableInputs();
 			IdentityHandler.Vault.Reset();
+			// The sprint session is made once, with the program; it hears the gold picked up.
+			var addGold = (System.Action<AddGold>)System.Delegate.CreateDelegate(typeof(System.Action<AddGold>), SessionHandler.SprintSession, "OnAddGold");
+			MessageSystem.UnRegister(addGold);
+			MessageSystem.Register(addGold);
+			SessionHandler.SprintSession.Reset();
 		}
 
 		/// <summary>
@@ -174,7 +180,7 @@ namespace Game.Tests
 
 		static UIBlingData Bling(UIBlingPosition.BlingPositionID from, UIBlingPosition.BlingPositionID to)
 		{
-			return new UIBlingData { blingPrefab = Resources.Load<UIBling>("Run/Bling"), startPositionID = from, endPositionID = to };
+			return new UIBlingData { blingPrefab = Resources.Load<UIBling>("Gameplay/RSC_CoinBling"), startPositionID = from, endPositionID = to };
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System.Reflection;
 using ElvaRen.Framework;
+using ElvaRen.Tentacles2Touch;
 using UnityEngine;
 using Xunit;
 using static ElvaRen.Messages.Tentacles2Touch.LemmyMessages;
@@ -182,6 +183,46 @@ namespace Game.Tests
 			Assert.Single(bezerkEnds);
 			Assert.False(LemmyPowers.Instance.autoClaw.IsActive);
 			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Bezerk"));
+		}
+
+		[Fact]
+		public void CoinsAndPickupsAreCollectedAndTheMultiplierRisesAndDrops()
+		{
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
+			RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			ScoreMultiplierHandler multiplier = ScoreMultiplierHandler.Instance;
+			Assert.Equal(1f, multiplier.scoreMultiplier);
+
+			// Twelve coins burst out near Lemmy and fly to him; an egg lies in his way.
+			for (int i = 0; i < 12; i++)
+			{
+				PickupSpawningHandler.SpawnFlyToLemmyScorePickup(lemmy.transform.position + Vector3.up * 20f, Quaternion.identity);
+			}
+			Object.Instantiate(Resources.Load("Run/EggPickup"), lemmy.transform.position + Vector3.forward * 5f, Quaternion.identity);
+			Run(2f);
+			Assert.Equal(12, SessionHandler.SprintSession.Gold);
+			Assert.Equal(2f, multiplier.scoreMultiplier);
+
+			// Without coins the multiplier runs down after its safe time.
+			Run(2f);
+			Assert.Equal(1f, multiplier.scoreMultiplier);
+
+			// A hit drops it at once.
+			for (int i = 0; i < 12; i++)
+			{
+				PickupSpawningHandler.SpawnFlyToLemmyScorePickup(lemmy.transform.position + Vector3.up * 20f, Quaternion.identity);
+			}
+			Run(1.5f);
+			Assert.Equal(2f, multiplier.scoreMultiplier);
+			new GameObject("Spikes").AddComponent<DamageArea>().SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.Equal(1f, multiplier.scoreMultiplier);
+
+			// Before the pit stop, what was picked up goes to the vault.
+			Run(1f);
+			SessionHandler.Instance.BeforePrePitstop();
+			Assert.Equal(24, IdentityHandler.Vault.Coins);
+			Assert.Equal(1, IdentityHandler.Vault.Count("Egg_1"));
 		}
 
 		[Fact]
