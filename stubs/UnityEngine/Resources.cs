@@ -89,8 +89,8 @@ namespace UnityEngine
 			GameObject go = Prefab(name, null);
 			go.transform.SetParent(parent, false);
 			foreach (JObject part in new[] { json }.Concat(((json["$components"] as JArray) ?? new JArray()).Cast<JObject>()))
-				if (FindType((string)part["$type"]) is Type type)
-					parts.Add((part, type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type)));
+				if (FindType((string)part["$type"]) is Type type && type != typeof(Transform))
+					parts.Add((part, go.GetComponent(type) ?? go.AddComponent(type)));
 			foreach (JObject child in (json["$children"] as JArray) ?? new JArray())
 				Part((string)child["$name"], child, go.transform, parts);
 			return go;

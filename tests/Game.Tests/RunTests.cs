@@ -185,6 +185,78 @@ namespace Game.Tests
 			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Bezerk"));
 		}
 
+		/// <summary>
+		/// The claw is sent at the eye, as a click on it would.
+		/// </summary>
+		static void Rip(Lemmy lemmy, Transform eye)
+		{
+			Assert.True(lemmy.TentacleLogic.GetAvailableClaw().ShootForTarget(eye.GetComponent<InputTarget>(), TweakableData.Instance.shootAtTargetDuration));
+			Run(0.5f);
+		}
+
+		/// <summary>
+		/// The boss's animator plays the state out and moves on (the animator stand-in runs no
+		/// controller).
+		/// </summary>
+		static void Animate(TankBoss boss, string state)
+		{
+			boss.animator.Play(Animator.StringToHash(state));
+			EngineLoop.Frame(0.02f);
+		}
+
+		[Fact]
+		public void TheTankBossGoesThroughItsStages()
+		{
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 20);
+			RunScene.Settings<ClawSettings>("_claw", claw => claw.extraRange = 100f);
+			RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			var deaths = RunScene.Record<EnemyDeath>();
+			var section = (GameObject)Object.Instantiate(Resources.Load("Run/BossSection"), new Vector3(0f, 0f, 100f), Quaternion.identity);
+			TankBoss boss = section.GetComponentInChildren<TankBoss>();
+			EngineLoop.Frame(0.02f);
+			Assert.Equal("jump", boss.currentState.name);
+
+			// It lands, and its pushback wave shoves Lemmy away.
+			Animate(boss, "Base Layer.land");
+			Assert.Equal("pushback", boss.currentState.name);
+			Run(1f);
+			Assert.True(lemmy.GetComponent<Rigidbody>().velocity.z < 0f);
+			Run(2f);
+			Assert.Equal("chargeup", boss.currentState.name);
+			Run(2f);
+			Assert.Equal("beam", boss.currentState.name);
+
+			// An eye lost in the beam hurts it; after the next jump it fires its spiral.
+			Rip(lemmy, boss.transform.Find("Eye1/Eye"));
+			Assert.Equal("hurt", boss.currentState.name);
+			Animate(boss, "hurt");
+			Animate(boss, "Base Layer.jump");
+			Assert.Equal("jump", boss.currentState.name);
+			Animate(boss, "Base Layer.land");
+			Run(3f);
+			Assert.Equal("spiral", boss.currentState.name);
+			Run(1f);
+			Assert.NotEmpty(BaseBullet.ActiveBullets);
+
+			// An eye lost in the spiral takes it to its next stage; its bullets turn into score.
+			Rip(lemmy, boss.transform.Find("Eye2/Eye"));
+			Assert.Equal(TankBoss.BossStage.Stage2, boss.Get<TankBoss.BossStage>("currentBossStage"));
+			Assert.Empty(BaseBullet.ActiveBullets);
+			Assert.NotEmpty(Object.FindObjectsOfType(typeof(PoppingPickup)));
+			Animate(boss, "hurt");
+			Animate(boss, "Base Layer.jump");
+			Animate(boss, "Base Layer.land");
+			Run(5.5f);
+			Assert.Equal("beam", boss.currentState.name);
+
+			// The last eye kills it.
+			Rip(lemmy, boss.transform.Find("Eye3/Eye"));
+			Assert.Equal("death", boss.currentState.name);
+			Assert.False(boss.TankBossCollider.enabled);
+			Assert.Same(boss.GetComponent<BaseEnemy>(), Assert.Single(deaths).Enemy);
+		}
+
 		[Fact]
 		public void CoinsAndPickupsAreCollectedAndTheMultiplierRisesAndDrops()
 		{
