@@ -355,9 +355,7 @@ public class CurveNode : MonoBehaviour {
 		// now calc the distance (using the smooth path)
 		var smoothLocal = ToSmoothLineLocal(worldPosition);
 		
-		smoothLocal = new Vector3(smoothLocal.x, smoothLocal.y, 0);
-		
-		if(smoothLocal.magnitude < new Vector3(toNode.x, toNode.y, 0).magnitude) {
+		if(new Vector3(smoothLocal.x, smoothLocal.y, 0).magnitude < new Vector3(toNode.x, toNode.y, 0).magnitude) {
 			// return position in this node that is closest to the position
 			return distanceFromFirst + smoothLocal.z;
 		} else {

@@ -96,7 +96,7 @@ namespace Game.Tests
 			return sent;
 		}
 
-		static GameObject Child(GameObject parent, string name)
+		public static GameObject Child(GameObject parent, string name)
 		{
 			var child = new GameObject(name);
 			child.transform.parent = parent.transform;
@@ -115,22 +115,18 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The level's main camera, looking along +z from 50 units behind the origin, and its path
-		/// along +z.
+		/// A straight path of three nodes, from one point to another, as a level section holds it.
 		/// </summary>
-		public static MainCamera Level()
+		public static CurveNodePath Path(string name, Vector3 from, Vector3 to)
 		{
-			var pathObject = new GameObject("MainPath");
+			var pathObject = new GameObject(name);
 			pathObject.SetActive(false);
 			CurveNodePath path = pathObject.AddComponent<CurveNodePath>();
-			var handler = new GameObject("CameraPathHandler");
-			handler.SetActive(false);
-			handler.AddComponent<CameraPathHandler>().Set("defaultPath", path);
 			CurveNode[] nodes = new CurveNode[3];
 			for (int i = 0; i < nodes.Length; i++)
 			{
 				GameObject node = Child(pathObject, "Node" + i);
-				node.transform.position = new Vector3(0f, 0f, -100f + 100f * i);
+				node.transform.position = Vector3.Lerp(from, to, i / 2f);
 				nodes[i] = node.AddComponent<CurveNode>();
 				if (i > 0)
 				{
@@ -139,6 +135,18 @@ namespace Game.Tests
 			}
 			pathObject.SetActive(true);
 			path.Initialize(nodes[0]);
+			return path;
+		}
+
+		/// <summary>
+		/// The level's main camera, looking along +z from 50 units behind the origin, and its path
+		/// along +z.
+		/// </summary>
+		public static MainCamera Level()
+		{
+			var handler = new GameObject("CameraPathHandler");
+			handler.SetActive(false);
+			handler.AddComponent<CameraPathHandler>().Set("defaultPath", Path("MainPath", new Vector3(0f, 0f, -100f), new Vector3(0f, 0f, 100f)));
 			handler.SetActive(true);
 
 			var rig = new GameObject("MainCamera");

@@ -257,6 +257,71 @@ namespace Game.Tests
 			Assert.Same(boss.GetComponent<BaseEnemy>(), Assert.Single(deaths).Enemy);
 		}
 
+		/// <summary>
+		/// An action beside the condition that shows a hidden object.
+		/// </summary>
+		static GameObject Reward(BaseCondition condition)
+		{
+			var shown = new GameObject("Reward");
+			shown.SetActive(false);
+			condition.gameObject.AddComponent<EnableGameObjectAction>().gameObjects = new[] { shown };
+			return shown;
+		}
+
+		[Fact]
+		public void LevelConditionsFireTheirActions()
+		{
+			RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			var gate = new GameObject("Gate");
+			gate.AddComponent<BoxCollider>();
+			GameObject passed = Reward(gate.AddComponent<LemmyEnterTriggerCondition>());
+			GameObject enemy = FlyBurst(new Vector3(0f, 0f, 30f));
+			GameObject killed = Reward(enemy.AddComponent<OnCreatureKilledCondition>());
+			var section = new GameObject("Section");
+			GameObject entered = Reward(RunScene.Child(section, "Script").AddComponent<OnSectionEnterCondition>());
+			EngineLoop.Frame(0.02f);
+			Assert.False(passed.activeSelf || killed.activeSelf || entered.activeSelf);
+
+			// The engine tells Lemmy he entered the gate's trigger.
+			lemmy.SendMessage("OnTriggerEnter", gate.GetComponent<Collider>());
+			EngineLoop.Frame(0.02f);
+			Assert.True(passed.activeSelf);
+			Rip(lemmy, enemy.transform.Find("Eyes/Eye"));
+			Assert.True(killed.activeSelf);
+			// What a level section tells its objects when Lemmy reaches it.
+			section.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
+			EngineLoop.Frame(0.02f);
+			Assert.True(entered.activeSelf);
+		}
+
+		[Fact]
+		public void AForceFieldSwitchedOnPushesLemmyAlongItsPath()
+		{
+			RunScene.Pool();
+			Lemmy lemmy = StartRun();
+			Rigidbody body = lemmy.GetComponent<Rigidbody>();
+			CurveForceField field = new GameObject("Current").AddComponent<CurveForceField>();
+			field.path = RunScene.Path("CurrentPath", new Vector3(-40f, 5f, 0f), new Vector3(60f, 5f, 0f));
+			var script = new GameObject("Script");
+			script.AddComponent<OnSectionEnterCondition>();
+			ControlForceFieldAction start = script.AddComponent<ControlForceFieldAction>();
+			start.startOrStop = ControlForceFieldAction.StartOrStop.Start;
+			start.curveForceFields = new[] { field };
+			Run(0.1f);
+			Assert.Equal(Vector3.zero, body.velocity);
+
+			script.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
+			Run(0.1f);
+			Assert.True(body.velocity.x > 0f && Vector3.Angle(body.velocity, Vector3.right) < 1f, body.velocity.ToString());
+
+			// Out of its reach, nothing pushes him.
+			body.velocity = Vector3.zero;
+			lemmy.transform.position = new Vector3(0f, 50f, 0f);
+			Run(0.1f);
+			Assert.Equal(Vector3.zero, body.velocity);
+		}
+
 		[Fact]
 		public void CoinsAndPickupsAreCollectedAndTheMultiplierRisesAndDrops()
 		{
