@@ -85,6 +85,7 @@ public class ItemEffectManager : MonoRSCSingleton<ItemEffectManager, ItemEffectM
 	/// <summary>
 	/// Sets every settings object back to its base values, then applies the effects of the owned
 	/// items and of the temporary item; a temporary item counts only while it is the active one.
+	/// Then StatsChanged tells those who read the settings once.
 	/// </summary>
 	private void UpdateSettings()
 	{
@@ -108,6 +109,7 @@ public class ItemEffectManager : MonoRSCSingleton<ItemEffectManager, ItemEffectM
 		{
 			ApplyEffects(TemporaryItem);
 		}
+		MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.StatsChanged());
 	}
 
 	private void ApplyEffects(ItemTypeWithEffects item)

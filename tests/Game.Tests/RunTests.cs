@@ -140,12 +140,18 @@ namespace Game.Tests
 			RunScene.Settings<BezerkSettings>("_bezerk", bezerk => { bezerk.range = 60f; bezerk.ripsPerSecond = 2f; bezerk.duration = 2f; bezerk.cooldownDuration = 5f; });
 			RunScene.Pool();
 			Lemmy lemmy = StartRun();
+			// The shop unlocks each power (BuyPowerup sends UnlockPower) and one of each is bought;
+			// their swipe tutorials have been shown.
+			var unlocks = RunScene.Record<PowerUnlocked>();
+			foreach (ItemTypePowerResource power in new[] { ItemLibrary.Instance.shieldResource, ItemLibrary.Instance.bombResource, ItemLibrary.Instance.bezerkResource })
+			{
+				MessageSystem.Send(new UnlockPower(power));
+				Assert.True(power.IsUnlocked());
+				IdentityHandler.Vault.Give(power.BrainCloudKey, 1, true);
+			}
+			Assert.Equal(3, unlocks.Count);
 			SaveGame save = SessionHandler.Instance.SaveGame;
 			save.ShieldTutorialShown = save.BombTutorialShown = save.BezerkTutorialShown = true;
-			foreach (string power in new[] { "Power_Shield", "Power_Bomb", "Power_Bezerk" })
-			{
-				IdentityHandler.Vault.Give(power, 1, true);
-			}
 			var shieldEnds = RunScene.Record<ShieldDeactivated>();
 			var blasts = RunScene.Record<BombRoundoff>();
 			var bezerkEnds = RunScene.Record<BezerkDeactivated>();
