@@ -1,7 +1,9 @@
 // Stand-in for the engine's UnityEngine.AnimationCurve: keys in time order, evaluated linearly between them and
 // held at the first and last key outside them (the engine's default clamp). The engine's tangents are not modelled.
+// Serializable, as the engine serializes it: a curve field of a component or asset is never null.
 namespace UnityEngine
 {
+	[System.Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys = new Keyframe[0];

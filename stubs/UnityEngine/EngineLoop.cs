@@ -443,39 +443,38 @@ namespace UnityEngine
 				((Behaviour)to).enabled = b.enabled;
 		}
 
+		/// <summary>The engine's serializer leaves no serialized field of a [Serializable] class, an array or a list
+		/// null: a component added or an asset created gets them new and empty, as a scene or prefab holds them.</summary>
+		internal static void FillSerialized(object target, int depth = 0)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly && depth < 7; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(all))
+				{
+					Type type = f.FieldType;
+					if (!Serialized(f) || f.GetValue(target) != null)
+						continue;
+					if (type.IsArray && type.GetArrayRank() == 1)
+						f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(target, Activator.CreateInstance(type));
+					else if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
+						&& type.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(type))
+					{
+						object value = type.GetConstructor(all, null, Type.EmptyTypes, null) != null
+							? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+						FillSerialized(value, depth + 1);
+						f.SetValue(target, value);
+					}
+				}
+		}
+
 		/// <summary>The fields the engine's serializer would copy: public or [SerializeField], not readonly or
 		/// [NonSerialized], not delegates or dictionaries.</summary>
 		static bool Serialized(FieldInfo f)
 		{
 			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType);
-		}
-
-		/// <summary>What the engine's serializer gives a new component or asset: a serialized field left null holds an
-		/// empty array or list, or a new instance of its [Serializable] class or curve (made without a constructor where
-		/// the class has no parameterless one), filled the same way to a depth of 7.</summary>
-		internal static void Fill(object target, int depth = 0)
-		{
-			for (Type t = target.GetType(); depth < 7 && t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (f.GetValue(target) == null && Serialized(f) && Create(f.FieldType) is object value)
-					{
-						f.SetValue(target, value);
-						if (!(value is IList))
-							Fill(value, depth + 1);
-					}
-		}
-
-		static object Create(Type type)
-		{
-			if (type.IsArray)
-				return Array.CreateInstance(type.GetElementType(), 0);
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-				return Activator.CreateInstance(type);
-			if (type == typeof(AnimationCurve) || type.IsClass && !type.IsAbstract && type.Assembly != typeof(object).Assembly
-				&& !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false))
-				return type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-			return null;
 		}
 
 		/// <summary>References into the cloned tree point at the clones; arrays and lists are copied.</summary>

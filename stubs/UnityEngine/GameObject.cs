@@ -58,7 +58,7 @@ namespace UnityEngine
 						AddComponent(req);
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.owner = this;
-			EngineLoop.Fill(c);
+			EngineLoop.FillSerialized(c);
 			components.Add(c);
 			EngineLoop.Added(c);
 			return c;

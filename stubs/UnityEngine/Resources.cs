@@ -83,7 +83,8 @@ namespace UnityEngine
 		static GameObject building;
 
 		/// <summary>A GameObject of a prefab: the component its "$type" names, the further "$components" (each with its
-		/// own "$type" and fields) and the "$children" (each named by "$name" and built the same way).</summary>
+		/// own "$type" and fields) and the "$children" (each named by "$name", or else its "$type", and built the same
+		/// way).</summary>
 		static GameObject Part(string name, JObject json, Transform parent, List<(JObject, Component)> parts)
 		{
 			GameObject go = Prefab(name, null);
@@ -92,7 +93,7 @@ namespace UnityEngine
 				if (FindType((string)part["$type"]) is Type type && type != typeof(Transform))
 					parts.Add((part, go.GetComponent(type) ?? go.AddComponent(type)));
 			foreach (JObject child in (json["$children"] as JArray) ?? new JArray())
-				Part((string)child["$name"], child, go.transform, parts);
+				Part((string)child["$name"] ?? (string)child["$type"], child, go.transform, parts);
 			return go;
 		}
 
@@ -167,6 +168,9 @@ namespace UnityEngine
 			{
 				JsonProperty property = base.CreateProperty(member, memberSerialization);
 				property.Readable = property.Writable = true;
+				// A list in the file replaces the field's default one instead of adding to it, as the engine reads it.
+				if (typeof(System.Collections.IList).IsAssignableFrom(property.PropertyType))
+					property.ObjectCreationHandling = ObjectCreationHandling.Replace;
 				return property;
 			}
 		}

@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(System.Type type)
 		{
 			var so = (ScriptableObject)System.Activator.CreateInstance(type, true);
-			EngineLoop.Fill(so);
+			EngineLoop.FillSerialized(so);
 			EngineLoop.Created(so);
 			return so;
 		}
