@@ -56,28 +56,6 @@ public class LemmyPowers : MonoBehaviour
         powersSettings = MonoRSCSingleton<ItemEffectManager, ItemEffectManager.Creator>.Instance.GetSettings<PowersSettings>();
         MessageSystem.Register<StartPitStopApproach>(OnApproachPitstop);
         MessageSystem.Register<LemmySpawned>(OnLemmySpawned);
-        MessageSystem.Register<UnlockPower>(OnUnlockPower);
-    }
-
-    /// <summary>
-    /// The shop found enough ripped eyes for the power: the save game keeps it unlocked.
-    /// </summary>
-    private void OnUnlockPower(UnlockPower message)
-    {
-        SaveGame saveGame = MonoSingleton<SessionHandler>.Instance.SaveGame;
-        if (message.Power == ItemLibrary.Instance.bombResource)
-        {
-            saveGame.BombsUnlocked = true;
-        }
-        else if (message.Power == ItemLibrary.Instance.shieldResource)
-        {
-            saveGame.ShieldUnlocked = true;
-        }
-        else if (message.Power == ItemLibrary.Instance.bezerkResource)
-        {
-            saveGame.BezerkUnlocked = true;
-        }
-        MessageSystem.Send(new PowerUnlocked(message.Power));
     }
 
     private void OnApproachPitstop(StartPitStopApproach message)

@@ -140,16 +140,11 @@ namespace Game.Tests
 			RunScene.Settings<BezerkSettings>("_bezerk", bezerk => { bezerk.range = 60f; bezerk.ripsPerSecond = 2f; bezerk.duration = 2f; bezerk.cooldownDuration = 5f; });
 			RunScene.Pool();
 			Lemmy lemmy = StartRun();
-			// The shop unlocks each power (BuyPowerup sends UnlockPower) and one of each is bought;
-			// their swipe tutorials have been shown.
-			var unlocks = RunScene.Record<PowerUnlocked>();
+			// One of each is bought, and their swipe tutorials have been shown.
 			foreach (ItemTypePowerResource power in new[] { ItemLibrary.Instance.shieldResource, ItemLibrary.Instance.bombResource, ItemLibrary.Instance.bezerkResource })
 			{
-				MessageSystem.Send(new UnlockPower(power));
-				Assert.True(power.IsUnlocked());
 				IdentityHandler.Vault.Give(power.BrainCloudKey, 1, true);
 			}
-			Assert.Equal(3, unlocks.Count);
 			SaveGame save = SessionHandler.Instance.SaveGame;
 			save.ShieldTutorialShown = save.BombTutorialShown = save.BezerkTutorialShown = true;
 			var shieldEnds = RunScene.Record<ShieldDeactivated>();
@@ -380,14 +375,12 @@ namespace Game.Tests
 			var deaths = RunScene.Record<LemmyDeath>();
 			DamageArea spikes = new GameObject("Spikes").AddComponent<DamageArea>();
 
-			MessageSystem.Send(new MakeLemmyInvincible(0.5f));
+			// On the way into a pit stop he can't be hurt; leaving it he can.
+			MessageSystem.Send(new StartPitStopApproach());
 			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
 			Assert.Equal(2f, health.Health);
 			Assert.Equal(0f, damages[0].Damage.damage);
-			for (int i = 0; i < 30; i++)
-			{
-				EngineLoop.Frame(0.02f);
-			}
+			MessageSystem.Send(new ExitPitStop());
 			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
 			Assert.Equal(1f, health.Health);
 
