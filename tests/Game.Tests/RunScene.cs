@@ -76,14 +76,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The item effect prefab's base values of one kind (field _health, _bomb ...), handed
-		/// out as the game reads them once the test has set them.
+		/// Sets the item effect prefab's base values of one kind (field _health, _bomb ...); the
+		/// game reads them with the owned items' effects applied.
 		/// </summary>
-		public static T Settings<T>(string field, System.Action<T> values)
+		public static void Settings<T>(string field, System.Action<T> values)
 		{
 			values(ItemEffectManager.Instance.Get<T>(field));
 			typeof(ItemEffectManager).GetMethod("UpdateSettings", Fields).Invoke(ItemEffectManager.Instance, null);
-			return ItemEffectManager.Instance.GetSettings<T>();
 		}
 
 		/// <summary>
@@ -107,11 +106,10 @@ namespace Game.Tests
 		/// <summary>
 		/// The PoolManager scene: one pool named "Pool", which starts the game's pooling.
 		/// </summary>
-		public static SpawnPool Pool()
+		public static void Pool()
 		{
 			var pool = new GameObject("Pool").AddComponent<SpawnPool>();
 			typeof(PoolManager).GetMethod("Init", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { pool });
-			return pool;
 		}
 
 		/// <summary>
@@ -142,7 +140,7 @@ namespace Game.Tests
 		/// The level's main camera, looking along +z from 50 units behind the origin, and its path
 		/// along +z.
 		/// </summary>
-		public static MainCamera Level()
+		public static void Level()
 		{
 			var handler = new GameObject("CameraPathHandler");
 			handler.SetActive(false);
@@ -160,7 +158,6 @@ namespace Game.Tests
 			camera.camShake = rig.AddComponent<ShakeObject>();
 			camera.defaultCamController = rig.AddComponent<BaseCameraController>();
 			rig.SetActive(true);
-			return camera;
 		}
 
 		/// <summary>

@@ -28,12 +28,64 @@ namespace Game.Tests
 
 		static Lemmy StartRun()
 		{
+			RunScene.Pool();
 			RunScene.Level();
 			RunScene.Hud();
 			Lemmy lemmy = RunScene.Lemmy();
 			EngineLoop.Frame(0.02f);
 			RunScene.Spawn();
 			return lemmy;
+		}
+
+		static void Run(float seconds)
+		{
+			for (float time = 0f; time < seconds; time += 0.02f)
+			{
+				EngineLoop.Frame(0.02f);
+			}
+		}
+
+		static void Click(Lemmy lemmy)
+		{
+			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
+			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
+			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
+				.Invoke(lemmy.GetComponent<LemmyTouchInput>(), new object[] { new MouseTouchWrapper(0) });
+		}
+
+		/// <summary>
+		/// The claw is sent at the eye, as a click on it would.
+		/// </summary>
+		static void Rip(Lemmy lemmy, Transform eye)
+		{
+			Assert.True(lemmy.TentacleLogic.GetAvailableClaw().ShootForTarget(eye.GetComponent<InputTarget>(), TweakableData.Instance.shootAtTargetDuration));
+			Run(0.5f);
+		}
+
+		static GameObject FlyBurst(Vector3 position)
+		{
+			return (GameObject)Object.Instantiate(Resources.Load("Run/FlyBurst"), position, Quaternion.LookRotation(-position));
+		}
+
+		/// <summary>
+		/// The boss's animator plays the state out and moves on (the animator stand-in runs no
+		/// controller).
+		/// </summary>
+		static void Animate(TankBoss boss, string state)
+		{
+			boss.animator.Play(Animator.StringToHash(state));
+			EngineLoop.Frame(0.02f);
+		}
+
+		/// <summary>
+		/// An action beside the condition that shows a hidden object.
+		/// </summary>
+		static GameObject Reward(BaseCondition condition)
+		{
+			var shown = new GameObject("Reward");
+			shown.SetActive(false);
+			condition.gameObject.AddComponent<EnableGameObjectAction>().gameObjects = new[] { shown };
+			return shown;
 		}
 
 		/// <summary>
@@ -52,7 +104,6 @@ namespace Game.Tests
 		[Fact]
 		public void AClickShootsATentacleThatConnectsPullsLemmyAndLetsGo()
 		{
-			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			var shots = RunScene.Record<OnLemmyShoot>();
 			var connections = RunScene.Record<TentacleConnected>();
@@ -79,56 +130,44 @@ namespace Game.Tests
 			Assert.Equal(1, wall.Releases);
 		}
 
-		static void Click(Lemmy lemmy)
-		{
-			// The engine reports the click to LemmyTouchInput's handler (the input stand-in holds
-			// no clicks): the pointer at the screen's corner, down and left of Lemmy.
-			typeof(LemmyTouchInput).GetMethod("AnalyzeTouchForShootInput", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(MouseTouchWrapper) })
-				.Invoke(lemmy.GetComponent<LemmyTouchInput>(), new object[] { new MouseTouchWrapper(0) });
-		}
-
-		static void Run(float seconds)
-		{
-			for (float time = 0f; time < seconds; time += 0.02f)
-			{
-				EngineLoop.Frame(0.02f);
-			}
-		}
-
 		[Fact]
-		public void AFlyBurstShootsLemmyAndDiesOfItsRippedEye()
+		public void LemmyIsHurtThroughHisFiltersHealsAndDiesAtZeroHealth()
 		{
-			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
-			RunScene.Settings<ClawSettings>("_claw", claw => claw.extraRange = 10f);
-			SpawnPool pool = RunScene.Pool();
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 2);
 			Lemmy lemmy = StartRun();
-			var deaths = RunScene.Record<EnemyDeath>();
-			// Where a click at the screen's corner lands, 21 units in front of the camera.
-			Vector3 corner = MainCamera.Instance.InputCam.ScreenToWorldPoint(new Vector3(0f, 0f, 21f));
-			GameObject enemy = FlyBurst(corner);
-			enemy.transform.Find("Eyes/Eye").localPosition = Vector3.zero;
+			LemmyHealthLogic health = lemmy.healthLogic;
+			var damages = RunScene.Record<LemmyDamage>();
+			var limbo = RunScene.Record<LemmyInLimbo>();
+			var deaths = RunScene.Record<LemmyDeath>();
+			DamageArea spikes = new GameObject("Spikes").AddComponent<DamageArea>();
 
-			// Its cannon's bullet flies to Lemmy, hurts him and goes back to the pool.
-			Run(2f);
-			Assert.Equal(2f, lemmy.healthLogic.Health);
-			Assert.Empty(BaseBullet.ActiveBullets);
-			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Bullet" && p.despawned.Count == 1);
+			// On the way into a pit stop he can't be hurt; leaving it he can.
+			MessageSystem.Send(new StartPitStopApproach());
+			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.Equal(2f, health.Health);
+			Assert.Equal(0f, damages[0].Damage.damage);
+			MessageSystem.Send(new ExitPitStop());
+			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.Equal(1f, health.Health);
 
-			// A click on its eye sends the claw, which rips it out: the enemy dies and explodes.
-			Click(lemmy);
-			Run(0.5f);
+			// The shield's filter swallows one whole hit.
+			MessageSystem.Send(new AddLemmyDamageFilter(new SoakFilter(1, 10f)));
+			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.Equal(1f, health.Health);
+
+			HealthPickup heart = new GameObject("Heart").AddComponent<HealthPickup>();
+			heart.HealingAmount = 0.5f;
+			heart.SendMessage("OnPickup");
+			Assert.Equal(1.5f, health.Health);
+
+			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.Empty(limbo);
+			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
+			Assert.True(health.isDead);
+			Assert.Single(limbo);
+			Assert.Empty(deaths);
+			health.DeathIsFinal();
 			Assert.Single(deaths);
-			Assert.Equal(BaseEnemy.EnemyDeathReason.eyeRip, deaths[0].Enemy.DeathReason);
-			Assert.Equal(1, SessionHandler.GameSession.RippedEyes);
-			Run(1f);
-			Assert.False(enemy);
-			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Explosion");
-			Assert.True(lemmy.healthLogic.Health > 2f);
-		}
-
-		static GameObject FlyBurst(Vector3 position)
-		{
-			return (GameObject)Object.Instantiate(Resources.Load("Run/FlyBurst"), position, Quaternion.LookRotation(-position));
 		}
 
 		[Fact]
@@ -138,7 +177,6 @@ namespace Game.Tests
 			RunScene.Settings<PowerShieldSettings>("_shield", shield => { shield.hits = 2; shield.duration = 3f; shield.cooldownDuration = 5f; });
 			RunScene.Settings<PowerBombSettings>("_bomb", bomb => { bomb.killRange = 50f; bomb.clearRange = 50f; bomb.cooldownDuration = 5f; });
 			RunScene.Settings<BezerkSettings>("_bezerk", bezerk => { bezerk.range = 60f; bezerk.ripsPerSecond = 2f; bezerk.duration = 2f; bezerk.cooldownDuration = 5f; });
-			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			// One of each is bought, and their swipe tutorials have been shown.
 			foreach (ItemTypePowerResource power in new[] { ItemLibrary.Instance.shieldResource, ItemLibrary.Instance.bombResource, ItemLibrary.Instance.bezerkResource })
@@ -151,7 +189,7 @@ namespace Game.Tests
 			var blasts = RunScene.Record<BombRoundoff>();
 			var bezerkEnds = RunScene.Record<BezerkDeactivated>();
 			var deaths = RunScene.Record<EnemyDeath>();
-			GameObject shooter = FlyBurst(new Vector3(0f, 0f, 40f));
+			FlyBurst(new Vector3(0f, 0f, 40f));
 
 			// The shield swallows the shooter's bullet, then runs out.
 			Assert.True(LemmyPowers.UseShield());
@@ -186,23 +224,35 @@ namespace Game.Tests
 			Assert.Equal(0, IdentityHandler.Vault.Count("Power_Bezerk"));
 		}
 
-		/// <summary>
-		/// The claw is sent at the eye, as a click on it would.
-		/// </summary>
-		static void Rip(Lemmy lemmy, Transform eye)
+		[Fact]
+		public void AFlyBurstShootsLemmyAndDiesOfItsRippedEye()
 		{
-			Assert.True(lemmy.TentacleLogic.GetAvailableClaw().ShootForTarget(eye.GetComponent<InputTarget>(), TweakableData.Instance.shootAtTargetDuration));
-			Run(0.5f);
-		}
+			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
+			RunScene.Settings<ClawSettings>("_claw", claw => claw.extraRange = 10f);
+			Lemmy lemmy = StartRun();
+			SpawnPool pool = PoolManager.generalPool;
+			var deaths = RunScene.Record<EnemyDeath>();
+			// Where a click at the screen's corner lands, 21 units in front of the camera.
+			Vector3 corner = MainCamera.Instance.InputCam.ScreenToWorldPoint(new Vector3(0f, 0f, 21f));
+			GameObject enemy = FlyBurst(corner);
+			enemy.transform.Find("Eyes/Eye").localPosition = Vector3.zero;
 
-		/// <summary>
-		/// The boss's animator plays the state out and moves on (the animator stand-in runs no
-		/// controller).
-		/// </summary>
-		static void Animate(TankBoss boss, string state)
-		{
-			boss.animator.Play(Animator.StringToHash(state));
-			EngineLoop.Frame(0.02f);
+			// Its cannon's bullet flies to Lemmy, hurts him and goes back to the pool.
+			Run(2f);
+			Assert.Equal(2f, lemmy.healthLogic.Health);
+			Assert.Empty(BaseBullet.ActiveBullets);
+			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Bullet" && p.despawned.Count == 1);
+
+			// A click on its eye sends the claw, which rips it out: the enemy dies and explodes.
+			Click(lemmy);
+			Run(0.5f);
+			Assert.Single(deaths);
+			Assert.Equal(BaseEnemy.EnemyDeathReason.eyeRip, deaths[0].Enemy.DeathReason);
+			Assert.Equal(1, SessionHandler.GameSession.RippedEyes);
+			Run(1f);
+			Assert.False(enemy);
+			Assert.Contains(pool.prefabPools, p => p.prefab.name == "Explosion");
+			Assert.True(lemmy.healthLogic.Health > 2f);
 		}
 
 		[Fact]
@@ -210,7 +260,6 @@ namespace Game.Tests
 		{
 			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 20);
 			RunScene.Settings<ClawSettings>("_claw", claw => claw.extraRange = 100f);
-			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			var deaths = RunScene.Record<EnemyDeath>();
 			var section = (GameObject)Object.Instantiate(Resources.Load("Run/BossSection"), new Vector3(0f, 0f, 100f), Quaternion.identity);
@@ -258,76 +307,10 @@ namespace Game.Tests
 			Assert.Same(boss.GetComponent<BaseEnemy>(), Assert.Single(deaths).Enemy);
 		}
 
-		/// <summary>
-		/// An action beside the condition that shows a hidden object.
-		/// </summary>
-		static GameObject Reward(BaseCondition condition)
-		{
-			var shown = new GameObject("Reward");
-			shown.SetActive(false);
-			condition.gameObject.AddComponent<EnableGameObjectAction>().gameObjects = new[] { shown };
-			return shown;
-		}
-
-		[Fact]
-		public void LevelConditionsFireTheirActions()
-		{
-			RunScene.Pool();
-			Lemmy lemmy = StartRun();
-			var gate = new GameObject("Gate");
-			gate.AddComponent<BoxCollider>();
-			GameObject passed = Reward(gate.AddComponent<LemmyEnterTriggerCondition>());
-			GameObject enemy = FlyBurst(new Vector3(0f, 0f, 30f));
-			GameObject killed = Reward(enemy.AddComponent<OnCreatureKilledCondition>());
-			var section = new GameObject("Section");
-			GameObject entered = Reward(RunScene.Child(section, "Script").AddComponent<OnSectionEnterCondition>());
-			EngineLoop.Frame(0.02f);
-			Assert.False(passed.activeSelf || killed.activeSelf || entered.activeSelf);
-
-			// The engine tells Lemmy he entered the gate's trigger.
-			lemmy.SendMessage("OnTriggerEnter", gate.GetComponent<Collider>());
-			EngineLoop.Frame(0.02f);
-			Assert.True(passed.activeSelf);
-			Rip(lemmy, enemy.transform.Find("Eyes/Eye"));
-			Assert.True(killed.activeSelf);
-			// What a level section tells its objects when Lemmy reaches it.
-			section.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
-			EngineLoop.Frame(0.02f);
-			Assert.True(entered.activeSelf);
-		}
-
-		[Fact]
-		public void AForceFieldSwitchedOnPushesLemmyAlongItsPath()
-		{
-			RunScene.Pool();
-			Lemmy lemmy = StartRun();
-			Rigidbody body = lemmy.GetComponent<Rigidbody>();
-			CurveForceField field = new GameObject("Current").AddComponent<CurveForceField>();
-			field.path = RunScene.Path("CurrentPath", new Vector3(-40f, 5f, 0f), new Vector3(60f, 5f, 0f));
-			var script = new GameObject("Script");
-			script.AddComponent<OnSectionEnterCondition>();
-			ControlForceFieldAction start = script.AddComponent<ControlForceFieldAction>();
-			start.startOrStop = ControlForceFieldAction.StartOrStop.Start;
-			start.curveForceFields = new[] { field };
-			Run(0.1f);
-			Assert.Equal(Vector3.zero, body.velocity);
-
-			script.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
-			Run(0.1f);
-			Assert.True(body.velocity.x > 0f && Vector3.Angle(body.velocity, Vector3.right) < 1f, body.velocity.ToString());
-
-			// Out of its reach, nothing pushes him.
-			body.velocity = Vector3.zero;
-			lemmy.transform.position = new Vector3(0f, 50f, 0f);
-			Run(0.1f);
-			Assert.Equal(Vector3.zero, body.velocity);
-		}
-
 		[Fact]
 		public void CoinsAndPickupsAreCollectedAndTheMultiplierRisesAndDrops()
 		{
 			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 3);
-			RunScene.Pool();
 			Lemmy lemmy = StartRun();
 			ScoreMultiplierHandler multiplier = ScoreMultiplierHandler.Instance;
 			Assert.Equal(1f, multiplier.scoreMultiplier);
@@ -364,43 +347,55 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LemmyIsHurtThroughHisFiltersHealsAndDiesAtZeroHealth()
+		public void LevelConditionsFireTheirActions()
 		{
-			RunScene.Settings<HealthSettings>("_health", health => health.MaxLife = 2);
-			RunScene.Pool();
 			Lemmy lemmy = StartRun();
-			LemmyHealthLogic health = lemmy.healthLogic;
-			var damages = RunScene.Record<LemmyDamage>();
-			var limbo = RunScene.Record<LemmyInLimbo>();
-			var deaths = RunScene.Record<LemmyDeath>();
-			DamageArea spikes = new GameObject("Spikes").AddComponent<DamageArea>();
+			var gate = new GameObject("Gate");
+			gate.AddComponent<BoxCollider>();
+			GameObject passed = Reward(gate.AddComponent<LemmyEnterTriggerCondition>());
+			GameObject enemy = FlyBurst(new Vector3(0f, 0f, 30f));
+			GameObject killed = Reward(enemy.AddComponent<OnCreatureKilledCondition>());
+			var section = new GameObject("Section");
+			GameObject entered = Reward(RunScene.Child(section, "Script").AddComponent<OnSectionEnterCondition>());
+			EngineLoop.Frame(0.02f);
+			Assert.False(passed.activeSelf || killed.activeSelf || entered.activeSelf);
 
-			// On the way into a pit stop he can't be hurt; leaving it he can.
-			MessageSystem.Send(new StartPitStopApproach());
-			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
-			Assert.Equal(2f, health.Health);
-			Assert.Equal(0f, damages[0].Damage.damage);
-			MessageSystem.Send(new ExitPitStop());
-			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
-			Assert.Equal(1f, health.Health);
+			// The engine tells Lemmy he entered the gate's trigger.
+			lemmy.SendMessage("OnTriggerEnter", gate.GetComponent<Collider>());
+			EngineLoop.Frame(0.02f);
+			Assert.True(passed.activeSelf);
+			Rip(lemmy, enemy.transform.Find("Eyes/Eye"));
+			Assert.True(killed.activeSelf);
+			// What a level section tells its objects when Lemmy reaches it.
+			section.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
+			EngineLoop.Frame(0.02f);
+			Assert.True(entered.activeSelf);
+		}
 
-			// The shield's filter swallows one whole hit.
-			MessageSystem.Send(new AddLemmyDamageFilter(new SoakFilter(1, 10f)));
-			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
-			Assert.Equal(1f, health.Health);
+		[Fact]
+		public void AForceFieldSwitchedOnPushesLemmyAlongItsPath()
+		{
+			Lemmy lemmy = StartRun();
+			Rigidbody body = lemmy.GetComponent<Rigidbody>();
+			CurveForceField field = new GameObject("Current").AddComponent<CurveForceField>();
+			field.path = RunScene.Path("CurrentPath", new Vector3(-40f, 5f, 0f), new Vector3(60f, 5f, 0f));
+			var script = new GameObject("Script");
+			script.AddComponent<OnSectionEnterCondition>();
+			ControlForceFieldAction start = script.AddComponent<ControlForceFieldAction>();
+			start.startOrStop = ControlForceFieldAction.StartOrStop.Start;
+			start.curveForceFields = new[] { field };
+			Run(0.1f);
+			Assert.Equal(Vector3.zero, body.velocity);
 
-			new GameObject("Heart").AddComponent<HealthPickup>().HealingAmount = 0.5f;
-			GameObject.Find("Heart").SendMessage("OnPickup");
-			Assert.Equal(1.5f, health.Health);
+			script.BroadcastMessage("OnSectionEnter", SendMessageOptions.DontRequireReceiver);
+			Run(0.1f);
+			Assert.True(body.velocity.x > 0f && Vector3.Angle(body.velocity, Vector3.right) < 1f, body.velocity.ToString());
 
-			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
-			Assert.Empty(limbo);
-			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
-			Assert.True(health.isDead);
-			Assert.Single(limbo);
-			Assert.Empty(deaths);
-			health.DeathIsFinal();
-			Assert.Single(deaths);
+			// Out of its reach, nothing pushes him.
+			body.velocity = Vector3.zero;
+			lemmy.transform.position = new Vector3(0f, 50f, 0f);
+			Run(0.1f);
+			Assert.Equal(Vector3.zero, body.velocity);
 		}
 	}
 }
