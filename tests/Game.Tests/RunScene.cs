@@ -18,20 +18,14 @@ namespace Game.Tests
 		static System.IO.StringWriter errors;
 
 		/// <summary>
-		/// A fresh world; the run session is a static the game creates on first use. The error
-		/// log is kept for Exceptions.
+		/// A fresh world; the error log is kept for Exceptions.
 		/// </summary>
 		public static void Reset()
 		{
 			System.Console.SetError(errors = new System.IO.StringWriter());
 			TestWorld.Reset();
-			typeof(SessionHandler).GetField("gameSession", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			LemmyTouchInput.FlushDisableInputs();
 			IdentityHandler.Vault.Reset();
-			// The sprint session is made once, with the program; it hears the gold picked up.
-			var addGold = (System.Action<AddGold>)System.Delegate.CreateDelegate(typeof(System.Action<AddGold>), SessionHandler.SprintSession, "OnAddGold");
-			MessageSystem.UnRegister(addGold);
-			MessageSystem.Register(addGold);
 			SessionHandler.SprintSession.Reset();
 		}
 

@@ -54,6 +54,9 @@ namespace Game.Tests
 			// Subscriptions made without an owner belong to this object, which the engine reset destroyed.
 			MessageSystem.gameObject = new GameObject("MessageSystem GameObject");
 			UnityEngine.Object.DontDestroyOnLoad(MessageSystem.gameObject);
+			// The sprint session is made once, with the program (a readonly static): it hears the gold picked up again.
+			MessageSystem.Register((Action<ElvaRen.Messages.Tentacles2Touch.SessionMessages.AddGold>)Delegate.CreateDelegate(
+				typeof(Action<ElvaRen.Messages.Tentacles2Touch.SessionMessages.AddGold>), SessionHandler.SprintSession, "OnAddGold"));
 			string folder = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 			Application.SetDataFolder(folder);
 			return folder;
