@@ -3,6 +3,7 @@ using UnityEngine;
 using ElvaRen.Framework;
 using ElvaRen.Tentacles2Touch;
 using static ElvaRen.Messages.Tentacles2Touch.IdentityMessages;
+using static ElvaRen.Messages.Tentacles2Touch.PowerMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 using static ElvaRen.Messages.Tentacles2Touch.SocialMessages;
 
@@ -67,10 +68,26 @@ public class SessionHandler : MonoSingleton<SessionHandler>
 		MessageSystem.Register<CloudSaveResult>(message => WasLastCloudSaveSuccessfull = message.Success, this);
 		MessageSystem.Register<IdentityInitDone>(message => saveGameHelper.LoadCloud(false, false), this);
 		MessageSystem.Register<ReplyOverwriteSaveGame>(message => { if (message.Overwrite) saveGameHelper.LoadCloud(true, true); }, this);
+		MessageSystem.Register<UnlockPower>(OnUnlockPower, this);
 
 		saveGameHelper = new SaveGameHelper(this);
 		saveGameHelper.LoadLocal();
 		Debug.Log("SessionHandler: save game loaded, last played " + SaveGame.LastPlayedGameMode);
+	}
+
+	/// <summary>
+	/// The shop found enough ripped eyes for the power: the save game keeps it unlocked.
+	/// </summary>
+	private void OnUnlockPower(UnlockPower message)
+	{
+		ItemLibrary library = ItemLibrary.Instance;
+		if (message.Power == library.bombResource)
+			SaveGame.BombsUnlocked = true;
+		else if (message.Power == library.shieldResource)
+			SaveGame.ShieldUnlocked = true;
+		else if (message.Power == library.bezerkResource)
+			SaveGame.BezerkUnlocked = true;
+		MessageSystem.Send(new PowerUnlocked(message.Power));
 	}
 
 	private void Update()

@@ -222,12 +222,6 @@ namespace Game.Tests
 			save.CurrentRunEyes = bezerk.RequiresEyes;
 			SessionHandler.GameSession.LoadSavegame(save);
 
-			// The unlock animation's graph sets the save's flag and tells of it.
-			MessageSystem.Register<UnlockPower>(message =>
-			{
-				save.BezerkUnlocked = true;
-				MessageSystem.Send(new PowerUnlocked(message.Power));
-			}, new GameObject());
 			shopEntry.SetActive(true);
 			Assert.False(locked.activeSelf);
 			Assert.True(unlocked.activeSelf);
