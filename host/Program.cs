@@ -9,7 +9,8 @@ using static ElvaRen.Messages.Tentacles2Touch.SessionMessages;
 /// <summary>
 /// The program's start. It does the engine's part for the first scene, which holds the Preloader
 /// with the values the scene gives it, then steps the engine's frame loop until the level scene
-/// is loaded, printing the log and the start's messages as it goes.
+/// is loaded and Core has created all its components, printing the log and the start's messages as
+/// it goes.
 /// </summary>
 public static class Program
 {
@@ -56,15 +57,15 @@ public static class Program
 		for (int frame = 1; frame <= MaxFrames; frame++)
 		{
 			EngineLoop.Frame(FrameTime);
-			if (SceneLoadingHandler.IsLoaded && SceneLoadingHandler.Instance.LoadingLevelDone)
+			if (SceneLoadingHandler.IsLoaded && SceneLoadingHandler.Instance.LoadingLevelDone && Core.GetComponentsLoadedFraction() >= 1f)
 			{
-				Debug.Log("Host: level scene " + Application.loadedLevelName + " loaded after " + frame + " frames");
+				Debug.Log("Host: level scene " + Application.loadedLevelName + " loaded and Core's components created after " + frame + " frames");
 				// The player quits: the engine tells the game, then ends it.
 				EngineLoop.Quit();
 				return 0;
 			}
 		}
-		Debug.LogError("Host: no level scene loaded after " + MaxFrames + " frames");
+		Debug.LogError("Host: no level scene loaded, or Core's components not all created, after " + MaxFrames + " frames");
 		return 1;
 	}
 

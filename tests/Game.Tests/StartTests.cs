@@ -41,7 +41,7 @@ namespace Game.Tests
 			{
 				"Preloader state firstFramePreload", "Core: loading SessionHandler", "SavegameLoadDone", "Core: loading IdentityHandler",
 				"Preloader state changeSplash", "Core: loading level Campaign", "TransitionInStarted", "LoadingStarted",
-				"scene loaded: LoadScreen", "scene loaded: Campaign", "level scene Campaign loaded"
+				"scene loaded: LoadScreen", "scene loaded: Campaign", "Core: loading AchievementsHandler", "level scene Campaign loaded"
 			};
 			int at = 0;
 			foreach (string step in steps)
