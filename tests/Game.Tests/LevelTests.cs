@@ -16,8 +16,8 @@ using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The course of a game on the level sections the game ships; the scenes are built as the engine
-	/// would load them, and the sprint tiers are the test's own.
+	/// The course of a game on the level sections and the tweakable data the game ships; the scenes
+	/// are built as the engine would load them.
 	/// </summary>
 	public class LevelTests : IDisposable
 	{
@@ -26,15 +26,6 @@ namespace Game.Tests
 		public LevelTests()
 		{
 			TestWorld.Reset();
-			var tweakables = ScriptableObject.CreateInstance<TweakableData>();
-			tweakables.SprintTiers = new[]
-			{
-				new SprintTier { RequiredEyesToComplete = 10, StartDifficulty = 10, MaxDifficulty = 1000, MinimumDurationBetweenPitstops = 100 },
-				new SprintTier { RequiredEyesToComplete = 30, StartDifficulty = 50, MaxDifficulty = 1000, MinimumDurationBetweenPitstops = 100 },
-			};
-			tweakables.EndlessTier = new SprintTier { RequiredEyesToComplete = -1, StartDifficulty = 10, MaxDifficulty = 1000 };
-			typeof(TweakableData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tweakables);
-			SprintTier.ReleaseShownTier();
 			SceneManager.sceneLoaded += BuildSection;
 		}
 
@@ -305,14 +296,9 @@ namespace Game.Tests
 			Hear<ExitFirstPitStop>();
 			Hear<IntroSequenceDone>();
 			Hear<TutorialStepEnd>();
-			var challenge = new GameObject("TutorialChallenge").AddComponent<ChallengeReachTier>();
-			challenge.challengeID = "Tutorial";
-			TweakableData.Instance.tutorialChallenge = challenge;
-			TweakableData.Instance.tutorialMessages = new ElvaRen.Framework.Localization.LocalizedString[0];
 
 			CampaignFlow flow = BuildLevel<CampaignFlow>();
 			flow.tutorialSprint = new SprintData { entries = { "TutorialMovement", "TutorialAttacking" } };
-			SessionHandler.Instance.SaveGame.completedChallenges.Add("Tutorial");
 			Frames(3f);
 
 			Assert.Equal(new[] { 1 }, begun);
@@ -326,6 +312,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { "PitstopA" }, entered);
 			Assert.Contains("TutorialStepEnd", heard);
 			Assert.True(SavedGame().HasBeenInPitstop);
+			// The tutorial's challenge is announced, then the pit stop menu opens.
+			Frames(1f);
+			Assert.Equal(TweakableData.Instance.tutorialChallenge.challengeID, ChallengeHandler.Instance.activeChallenge.challengeID);
+			Assert.True(GameObject.Find("PitStop").GetComponent<UICachedPanel>().IsOpen);
 		}
 
 		[Fact]
@@ -334,6 +324,7 @@ namespace Game.Tests
 			var begun = new List<int>();
 			MessageSystem.Register<BeginRun>(message => begun.Add(message.LayerIndex));
 			Hear<LemmyDeath>();
+			Hear<EnterPitStop>();
 			SessionHandler.Instance.SaveGame.HasBeenInPitstop = true;
 			BuildCamera();
 			CampaignFlow flow = BuildLevel<CampaignFlow>();
@@ -373,6 +364,8 @@ namespace Game.Tests
 			Frames(0.5f);
 			Assert.True(restarted.reached);
 			Assert.Equal(new[] { 1, 1 }, begun);
+			// The restart enters its start pit stop once.
+			Assert.Equal(2, heard.Count(name => name == "EnterPitStop"));
 			Assert.Equal(0, SessionHandler.GameSession.PitstopsThisRunCounter);
 		}
 
@@ -405,11 +398,6 @@ namespace Game.Tests
 			var layers = new List<int>();
 			MessageSystem.Register<BeginLayer>(message => layers.Add(message.LayerIndex));
 			SprintTier first = TweakableData.Instance.SprintTiers[0];
-			first.CompletionReward = ScriptableObject.CreateInstance<CoinReward>();
-			foreach (string text in new[] { "RewardName", "ShortDescription", "LongDescription" })
-			{
-				Set(first.CompletionReward, text, ElvaRen.Framework.Localization.LocalizedString.Empty);
-			}
 			SaveGame save = SessionHandler.Instance.SaveGame;
 			save.HasBeenInPitstop = true;
 			BuildLevel<CampaignFlow>();
@@ -417,9 +405,9 @@ namespace Game.Tests
 			UIController.Instance.ClosePanel("PitStop");
 			Frames(0.5f);
 
-			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(4));
-			Assert.Equal(0.4f, SprintTier.CurrentTier.TierProgress, 3);
 			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(8));
+			Assert.Equal(0.4f, SprintTier.CurrentTier.TierProgress, 3);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.SessionMessages.AwardEyes(12));
 			int coins = IdentityHandler.Vault.Coins;
 			RunIntoPitStop("PitstopA");
 
@@ -432,6 +420,8 @@ namespace Game.Tests
 			Assert.Equal(new[] { 1 }, reached);
 			Assert.Same(TweakableData.Instance.SprintTiers[1], SprintTier.CurrentTier);
 			Assert.Equal(coins + 100, IdentityHandler.Vault.Coins);
+			Frames(2f);
+			Assert.True(GameObject.Find("PitStop").GetComponent<UICachedPanel>().IsOpen);
 		}
 
 		[Fact]
@@ -540,9 +530,10 @@ namespace Game.Tests
 			Frames(3f);
 			Assert.Equal("Endless", Application.loadedLevelName);
 
-			// From endless mode, a layer of the campaign leads back to the campaign.
+			// From endless mode, a layer of the campaign leads back to the campaign, and the replay is recorded.
 			BuildSelector<LayerSelectorEntry>(0).SendMessage("OnClick");
 			Assert.Equal(GameMode.Campaign, SavedGame().LastPlayedGameMode);
+			Assert.Equal(1, UnityEngine.Analytics.Analytics.Events.Single(e => e.Key == "Layer_Replay").Value["Layer"]);
 			Frames(3f);
 			Assert.Equal("Campaign", Application.loadedLevelName);
 		}

@@ -546,6 +546,7 @@ namespace ElvaRen.Tentacles2Touch
 		{
 			if (startRunSectionLoaded)
 			{
+				startRunSectionLoaded = false;
 				if (waitForExitTransition)
 				{
 					// Guarded so calling this twice does not register the TransitionOut handler

@@ -390,7 +390,7 @@ public class EndlessFlow : GameFlow
         LevelSectionSequencer.LoadAndSetupSections(startRunSection, null, null, currentSprint, null, StartRunSectionsSetupDone);
 
         // Called here and from the setup-done callback, because the setup may finish before or
-        // after this point. Only the call with startRunSectionLoaded true acts.
+        // after this point. Only the first call with startRunSectionLoaded true acts.
         PlayStartRunFlowCheck();
     }
 
@@ -412,6 +412,7 @@ public class EndlessFlow : GameFlow
     {
         if (startRunSectionLoaded)
         {
+            startRunSectionLoaded = false;
             // if game was started via preloader, the tier logo will already be in scene due to a fade out transition
             if (waitForExitTransition)
             {

@@ -65,9 +65,8 @@ namespace ElvaRen.Tentacles2Touch
 
                 if (!skip)
                 {
-                    // Dictionary.Add throws on a key that already exists, so a payload member with
-                    // the same name as a shared field fails the event.
-                    dict.Add(item.Name, value);
+                    // A payload member with the same name as a shared field replaces its value.
+                    dict[item.Name] = value;
                 }
             }
         }
