@@ -40,7 +40,8 @@ public class AchievementsHandler : MonoRSCSingleton<AchievementsHandler, Achieve
 	{
 		for (int i = 0; i < AchievementReferences.Length; i++)
 		{
-			achievements.Add(new AchievementData(AchievementReferences[i].Achievement, false, AchievementReferences[i].Gamerscore, null, null, null, null, DateTimeOffset.MinValue));
+			AchievementReference reference = AchievementReferences[i];
+			achievements.Add(new AchievementData(reference.Achievement, false, reference.Gamerscore, null, reference.Title.Text, reference.HowToDescription.Text, reference.UnlockedDescription.Text, DateTimeOffset.MinValue));
 		}
 		IsAchievementsLoaded = true;
 		MessageSystem.Send(new AchievementsLoaded());

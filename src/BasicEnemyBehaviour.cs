@@ -58,14 +58,4 @@ public abstract class BasicEnemyBehaviour : FSMMecanim
 		BaseDamager.DamageFromTo(gameObject, lemmyTransform.gameObject, new DamageData(gameObject, dir.normalized, 1f));
 		SendMessage("OnEnemyDeath", SendMessageOptions.DontRequireReceiver);
 	}
-
-	public override void BatchUpdate()
-	{
-		base.BatchUpdate();
-		// A timed state with no next state ends into no state.
-		if (currentState != null && currentState.nextState == null && stateTimeLeft <= 0f)
-		{
-			ChangeToNoState();
-		}
-	}
 }

@@ -38,7 +38,7 @@ public class PerformanceMetricsRecord
 
     private float _avgFps = 0.0f;
 
-    private float _fpsMin = 0.0f;
+    private float _fpsMin = 9999.0f;
     private float _fpsMax = 0.0f;
 
     private float _timer = 0.0f;

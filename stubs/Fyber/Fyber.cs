@@ -1,7 +1,8 @@
 // Stand-in for the Fyber ads SDK (FyberPlugin). It answers as a device with no network: the SDK starts, the
 // install report goes nowhere, every ad request fails through FyberCallback.RequestFail and every virtual
 // currency request through FyberCallback.VirtualCurrencyError, so no ad becomes available. Only a test's own
-// call sets FyberCallback.AdFinish: ad requests are then answered with an ad that finishes with that status.
+// call sets FyberCallback.AdFinish: ad requests are then answered with an ad that, once started, finishes with that
+// status on the next frame.
 using System;
 
 namespace FyberPlugin
@@ -59,9 +60,21 @@ namespace FyberPlugin
 
 		public AdFormat AdFormat { get; internal set; }
 
+		/// <summary>The ad plays: it finishes on the next frame.</summary>
 		public void Start()
 		{
-			FyberCallback.FinishAd(new AdResult { AdFormat = AdFormat, Status = finish, Message = "Ad closed" });
+			new UnityEngine.GameObject("Ad playing").AddComponent<AdPlaying>().result = new AdResult { AdFormat = AdFormat, Status = finish, Message = "Ad closed" };
+		}
+	}
+
+	class AdPlaying : UnityEngine.MonoBehaviour
+	{
+		internal AdResult result;
+
+		void Update()
+		{
+			FyberCallback.FinishAd(result);
+			Destroy(gameObject);
 		}
 	}
 

@@ -99,7 +99,7 @@ namespace Game.Tests
 			page.SetActive(false);
 			page.SetActive(true);
 			Assert.Equal("3000", gamerScoreLabel.text);
-			Assert.StartsWith("0_03_", grid.OriginalWidgets[2].name);
+			Assert.Equal("0_03_Bullfighter", grid.OriginalWidgets[2].name);
 			Assert.Equal("15", grid.OriginalWidgets[2].GamerScoreLabel.text);
 			Assert.StartsWith("1_04_", grid.OriginalWidgets[3].name);
 		}

@@ -81,7 +81,14 @@ namespace Game.Tests
 			Assert.Equal("100", widget.sponsorshipSize.text);
 			widget.watchAdd.SendMessage("OnClick");
 			widget.watchAdd.SendMessage("OnClick");
+			Frames(0.5f);
 			Assert.Equal(200, IdentityHandler.Vault.Coins);
+
+			// The next pit stop offers the ad that was requested when this one finished.
+			widget.UpdateWidget();
+			widget.watchAdd.SendMessage("OnClick");
+			Frames(0.5f);
+			Assert.Equal(300, IdentityHandler.Vault.Coins);
 		}
 
 		[Fact]
@@ -146,6 +153,7 @@ namespace Game.Tests
 			Assert.Equal(0, shown);
 			IdentityHandler.Vault.Consume(noAds, 1, true);
 			ads.ShowInterstitial(status => shown++);
+			EngineLoop.Frame(0.1f);
 			Assert.Equal(1, shown);
 		}
 

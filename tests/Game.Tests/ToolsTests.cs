@@ -195,6 +195,9 @@ namespace Game.Tests
 			Assert.Equal(32f, entry[2], 2);
 			Assert.Equal(new Vector3(2f, 2f, 0f), new Vector3(entry[3], entry[4], entry[5]));
 			Assert.Equal("32", fps.text);
+			// The first entry's minimum too.
+			Buffer.BlockCopy(record, 0, entry, 0, 28);
+			Assert.Equal(32f, entry[1], 2);
 		}
 
 		[Fact]
