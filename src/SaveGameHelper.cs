@@ -120,6 +120,23 @@ public class SaveGameHelper
         }
 
         LoadTransactions();
+
+        if (returnResult != SaveLoadResult.Ok)
+        {
+            GiveDefaultItems();
+        }
+    }
+
+    /// <summary>
+    /// A new save game owns the default item of each vanity slot, the one CheckVanityDefaults
+    /// equips.
+    /// </summary>
+    void GiveDefaultItems()
+    {
+        foreach (VanityType type in Enum.GetValues(typeof(VanityType)))
+        {
+            IdentityHandler.Vault.Give(MonoRSCSingleton<ItemLibrary, ItemLibrary.Creator>.Instance.GetDefaultItem(type).BrainCloudKey, 1, false);
+        }
     }
 
     void LoadTransactions()
@@ -624,6 +641,7 @@ public class SaveGameHelper
         }
 
         IdentityHandler.Vault.Reset();
+        GiveDefaultItems();
 
         // Clearing the hash forces the next Save to upload even if the content matches the old
         // save.

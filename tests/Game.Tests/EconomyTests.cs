@@ -117,10 +117,6 @@ namespace Game.Tests
 		[Fact]
 		public void PitStopOffersAreDrawnByTheRuleSetsWithDiscountsAndNewItemMarks()
 		{
-			foreach (VanityType slot in Enum.GetValues(typeof(VanityType)))
-			{
-				vault.Give(ItemLibrary.Instance.GetDefaultItem(slot).BrainCloudKey, 1, false);
-			}
 			vault.Credit("test", 1000);
 			// The cash-in's message queue as the UI scene holds it.
 			GameObject speechBubble = new GameObject("SpeechBubble");
@@ -169,16 +165,13 @@ namespace Game.Tests
 			vault.Credit("test", 1000);
 			ItemTypeGear first = ItemLibrary.Item<ItemTypeGear>("Body_00"), second = ItemLibrary.Item<ItemTypeGear>("Body_01"), third = ItemLibrary.Item<ItemTypeGear>("Body_02");
 
+			// The new save game owns the starter gear it wears.
 			var next = new GetNextPurchasableItemAction { EquipmentType = VanityType.Body };
 			var forSale = new IsItemForSale { Item = Object(third) };
 			Run(next, forSale);
-			Assert.Equal(first, next.storeItem.Value);
-			Assert.False(forSale.storeResult.Value);
-			vault.Buy((ItemType)next.storeItem.Value);
-			Run(next, forSale);
 			Assert.Equal(second, next.storeItem.Value);
 			Assert.False(forSale.storeResult.Value);
-			vault.Buy(second);
+			vault.Buy((ItemType)next.storeItem.Value);
 			Run(next, forSale);
 			Assert.Equal(third, next.storeItem.Value);
 			Assert.True(forSale.storeResult.Value);
