@@ -101,8 +101,10 @@ public class Vault
 	}
 
 	/// <summary>
-	/// Pays with free coins first. An item sold for real money goes to the store instead; the
-	/// vault gives it once the store reports it paid, and offline the store cannot be asked.
+	/// Pays with free coins first; an item its own rules refuse (CanBuy) is not bought, and an ammo
+	/// pack's quantity goes to its power's resource. An item sold for real money goes to the store
+	/// instead; the vault gives it once the store reports it paid, and offline the store cannot be
+	/// asked.
 	/// </summary>
 	public void Buy(ItemType item, Action<bool> done = null)
 	{
@@ -113,11 +115,12 @@ public class Vault
 			return;
 		}
 
-		bool canPay = item.Price <= Coins;
+		bool canPay = item.Price <= Coins && item.CanBuy();
 		if (canPay)
 		{
 			int freeCoins = Math.Min(FreeCoins, item.Price);
-			Add(VaultTransaction.BuyMultipleItems(item.BrainCloudKey, item.BrainCloudKey, item.Quantity, item.Price), true);
+			ItemTypeAmmoPack ammoPack = item as ItemTypeAmmoPack;
+			Add(VaultTransaction.BuyMultipleItems(ammoPack != null ? ammoPack.GetPowerResource().BrainCloudKey : item.BrainCloudKey, item.BrainCloudKey, item.Quantity, item.Price), true);
 			MessageSystem.Send(new ItemPurchased(item, freeCoins, item.Price - freeCoins));
 		}
 		if (done != null)

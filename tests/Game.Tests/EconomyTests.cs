@@ -152,7 +152,11 @@ namespace Game.Tests
 			// From the second tier on, the consumables' rule set offers the one-sprint item too.
 			SessionHandler.Instance.SaveGame.ActiveTier = 1;
 			PitStopFlow.StartCashInToPitStopFlow(() => { });
-			Assert.Contains(ItemLibrary.Item<ItemType>("Temp_Doubler"), PitStopFlow.Instance.ItemsForSaleThisSprint);
+			ItemType doubler = ItemLibrary.Item<ItemType>("Temp_Doubler");
+			Assert.Contains(doubler, PitStopFlow.Instance.ItemsForSaleThisSprint);
+			vault.Buy(doubler);
+			vault.Buy(doubler);
+			Assert.Equal(450, vault.Coins);
 		}
 
 		[Fact]
@@ -212,6 +216,9 @@ namespace Game.Tests
 				("countLabel", Widget<UILabel>("Count")), ("priceLabel", Widget<UILabel>("Price")), ("unlockLabel", Widget<UILabel>("Unlock")),
 				("locked", locked), ("unlocked", unlocked));
 			vault.Credit("test", 1000);
+			ItemTypeAmmoPack ammo = ItemLibrary.Item<ItemTypeAmmoPack>("Ammo_Bezerk");
+			vault.Buy(ammo);
+			Assert.Equal(1000, vault.Coins);
 			save.CurrentRunEyes = bezerk.RequiresEyes;
 			SessionHandler.GameSession.LoadSavegame(save);
 
@@ -223,6 +230,9 @@ namespace Game.Tests
 			button.onClick(button);
 			Assert.Equal(1, vault.Count(bezerk.BrainCloudKey));
 			Assert.Equal(850, vault.Coins);
+			vault.Buy(ammo);
+			Assert.Equal(6, vault.Count(bezerk.BrainCloudKey));
+			vault.Credit("test", 600);
 
 			var unlockedLevel = new IsPowerLevelUnlocked { PowerResource = Object(bezerk), PowerLevel = new FsmInt { Value = 1 } };
 			var upgrade = new GetItemType { power = new PowerSelector { type = new FsmInt { Value = (int)PowerSelector.PowerType.Claw }, level = new FsmInt(), side = PowerSelector.PowerSide.Left } };
