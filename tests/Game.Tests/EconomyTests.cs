@@ -310,6 +310,13 @@ namespace Game.Tests
 			Assert.Equal(0, vault.Coins);
 			Run(buyToken, tokens);
 			Assert.Equal(1, tokens.outReviveTokenCount.Value);
+			UnityEngine.Analytics.Analytics.Events.Clear();
+			new T2Telemetry();
+			Run(new ReviveDuringLimboMessageAction(), tokens);
+			Assert.Equal(0, tokens.outReviveTokenCount.Value);
+			var decision = UnityEngine.Analytics.Analytics.Events.Single(e => e.Key == "Sprint_ReviveDecision").Value;
+			Assert.Equal(true, decision["Revived"]);
+			Assert.Equal(0, decision["ReviveTokens"]);
 
 			EngineLoop.Frame(0.02f);
 			heartButton.SendMessage("OnClick");
