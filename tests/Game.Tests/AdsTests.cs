@@ -95,7 +95,7 @@ namespace Game.Tests
 			typeof(ContactingAppstoreController).GetField("_panel", BindingFlags.Instance | BindingFlags.NonPublic)
 				.SetValue(overlay.AddComponent<ContactingAppstoreController>(), contacting);
 			overlay.SetActive(true);
-			ItemTypeGold gold = ItemLibrary.Item<ItemTypeGold>("GoldA");
+			ItemTypeGold gold = ItemLibrary.Item<ItemTypeGold>("Gold_1");
 			var shop = new GameObject("GoldShop").AddComponent<PlayMakerFSM>();
 			var price = new GetGoldItemRealMoneyString { ItemType = new FsmObject { Value = gold } };
 			shop.AddState("waiting", new RegisterForSocialMessages { ReadOnly = RegisterForSocialMessages.Messages.AfterReceivedInAppData });
@@ -104,7 +104,7 @@ namespace Game.Tests
 			EngineLoop.Frame(0.1f);
 			Assert.Equal("Waiting for store", gold.InAppData.FormattedPrice);
 
-			UnityPurchasing.StorePrices["GoldA"] = "0,99 €";
+			UnityPurchasing.StorePrices["Gold_1"] = "0,99 €";
 			MonoSingleton<InAppPurchaseHandler>.Create();
 			Assert.Equal("0,99 €", price.outPrice.Value);
 
@@ -131,7 +131,7 @@ namespace Game.Tests
 			profile.AddTransition(null, "refresh", "vip");
 			EngineLoop.Frame(0.1f);
 			Assert.Equal(0f, vip.storeVIPMultiplier.Value);
-			IdentityHandler.Vault.Give(ItemLibrary.Item<ItemTypeGold>("GoldA").BrainCloudKey, 1, true);
+			IdentityHandler.Vault.Give(ItemLibrary.Item<ItemTypeGold>("Gold_3").BrainCloudKey, 1, true);
 			profile.SendEvent("refresh");
 			Assert.Equal(0.5f, vip.storeVIPMultiplier.Value);
 
@@ -157,12 +157,13 @@ namespace Game.Tests
 			var menu = new GameObject("GoldShop").AddComponent<PlayMakerFSM>();
 			menu.AddState("open", new SendAnalyticsMessageAction { SendOpenWindow = true, MenuType = MenuShown.MenuType.GoldShop });
 			EngineLoop.Frame(0.1f);
+			IdentityHandler.Vault.Credit("test", 250);
 			SessionHandler.SprintSession.Gold = 30;
 			var pitStop = new GameObject("PitStop").AddComponent<ElvaRen.Tentacles2Touch.PitStop>();
 			pitStop.doEnterPitstop = true;
 			pitStop.EnterPitStop();
 			SessionHandler.Instance.BeforePrePitstop();
-			IdentityHandler.Vault.Buy(ItemLibrary.Item<ItemTypeTemporary>("Doubler"));
+			IdentityHandler.Vault.Buy(ItemLibrary.Item<ItemTypeTemporary>("Temp_Doubler"));
 
 			var recorded = new Dictionary<string, Dictionary<string, object>>();
 			foreach (KeyValuePair<string, Dictionary<string, object>> e in UnityEngine.Analytics.Analytics.Events)
@@ -174,9 +175,9 @@ namespace Game.Tests
 			Assert.Equal(30, recorded["Sprint_Completed"]["GoldWon"]);
 			Assert.Equal(30, recorded["Gold_Receive"]["Amount"]);
 			Assert.Equal("SprintGold", recorded["Gold_Receive"]["Reason"]);
-			Assert.Equal("Doubler", recorded["Gold_Spend"]["Item"]);
-			Assert.Equal(10, recorded["Gold_Spend"]["GoldCost"]);
-			Assert.Equal(20, recorded["Gold_Spend"]["TotalGold"]);
+			Assert.Equal("Temp_Doubler", recorded["Gold_Spend"]["Item"]);
+			Assert.Equal(250, recorded["Gold_Spend"]["GoldCost"]);
+			Assert.Equal(30, recorded["Gold_Spend"]["TotalGold"]);
 		}
 
 		[Fact]

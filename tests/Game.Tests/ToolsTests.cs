@@ -139,13 +139,13 @@ namespace Game.Tests
 				DebugMenuProfileEntry[] rows = table.GetComponentsInChildren<DebugMenuProfileEntry>(false);
 				string[] keys = ItemLibrary.AllItems.Select(pair => pair.Key).Where(key => !key.Contains("Egg") && !key.Contains("Hammer")).ToArray();
 				Assert.Equal(keys.OrderBy(key => key), rows.Select(row => row.entryLabel.text).OrderBy(key => key));
-				DebugMenuProfileEntry doubler = rows.Single(row => row.entryLabel.text == "Doubler");
+				DebugMenuProfileEntry doubler = rows.Single(row => row.entryLabel.text == "Temp_Doubler");
 				Assert.Equal("(0)", doubler.entryAmmount.text);
 
 				doubler.buttonGet.SendMessage("OnClick");
 				EngineLoop.Frame(0.02f);
 				Assert.Equal("(1)", doubler.entryAmmount.text);
-				Assert.Contains("Doubler", SaveGameHelper.TransactionData);
+				Assert.Contains("Temp_Doubler", SaveGameHelper.TransactionData);
 			}
 			finally
 			{
