@@ -117,10 +117,6 @@ namespace Game.Tests
 		[Fact]
 		public void PitStopOffersAreDrawnByTheRuleSetsWithDiscountsAndNewItemMarks()
 		{
-			foreach (VanityType slot in Enum.GetValues(typeof(VanityType)))
-			{
-				vault.Give(ItemLibrary.Instance.GetDefaultItem(slot).BrainCloudKey, 1, false);
-			}
 			vault.Credit("test", 1000);
 			// The cash-in's message queue as the UI scene holds it.
 			GameObject speechBubble = new GameObject("SpeechBubble");
@@ -156,7 +152,11 @@ namespace Game.Tests
 			// From the second tier on, the consumables' rule set offers the one-sprint item too.
 			SessionHandler.Instance.SaveGame.ActiveTier = 1;
 			PitStopFlow.StartCashInToPitStopFlow(() => { });
-			Assert.Contains(ItemLibrary.Item<ItemType>("Temp_Doubler"), PitStopFlow.Instance.ItemsForSaleThisSprint);
+			ItemType doubler = ItemLibrary.Item<ItemType>("Temp_Doubler");
+			Assert.Contains(doubler, PitStopFlow.Instance.ItemsForSaleThisSprint);
+			vault.Buy(doubler);
+			vault.Buy(doubler);
+			Assert.Equal(450, vault.Coins);
 		}
 
 		[Fact]
@@ -169,16 +169,13 @@ namespace Game.Tests
 			vault.Credit("test", 1000);
 			ItemTypeGear first = ItemLibrary.Item<ItemTypeGear>("Body_00"), second = ItemLibrary.Item<ItemTypeGear>("Body_01"), third = ItemLibrary.Item<ItemTypeGear>("Body_02");
 
+			// The new save game owns the starter gear it wears.
 			var next = new GetNextPurchasableItemAction { EquipmentType = VanityType.Body };
 			var forSale = new IsItemForSale { Item = Object(third) };
 			Run(next, forSale);
-			Assert.Equal(first, next.storeItem.Value);
-			Assert.False(forSale.storeResult.Value);
-			vault.Buy((ItemType)next.storeItem.Value);
-			Run(next, forSale);
 			Assert.Equal(second, next.storeItem.Value);
 			Assert.False(forSale.storeResult.Value);
-			vault.Buy(second);
+			vault.Buy((ItemType)next.storeItem.Value);
 			Run(next, forSale);
 			Assert.Equal(third, next.storeItem.Value);
 			Assert.True(forSale.storeResult.Value);
@@ -219,6 +216,9 @@ namespace Game.Tests
 				("countLabel", Widget<UILabel>("Count")), ("priceLabel", Widget<UILabel>("Price")), ("unlockLabel", Widget<UILabel>("Unlock")),
 				("locked", locked), ("unlocked", unlocked));
 			vault.Credit("test", 1000);
+			ItemTypeAmmoPack ammo = ItemLibrary.Item<ItemTypeAmmoPack>("Ammo_Bezerk");
+			vault.Buy(ammo);
+			Assert.Equal(1000, vault.Coins);
 			save.CurrentRunEyes = bezerk.RequiresEyes;
 			SessionHandler.GameSession.LoadSavegame(save);
 
@@ -230,6 +230,9 @@ namespace Game.Tests
 			button.onClick(button);
 			Assert.Equal(1, vault.Count(bezerk.BrainCloudKey));
 			Assert.Equal(850, vault.Coins);
+			vault.Buy(ammo);
+			Assert.Equal(6, vault.Count(bezerk.BrainCloudKey));
+			vault.Credit("test", 600);
 
 			var unlockedLevel = new IsPowerLevelUnlocked { PowerResource = Object(bezerk), PowerLevel = new FsmInt { Value = 1 } };
 			var upgrade = new GetItemType { power = new PowerSelector { type = new FsmInt { Value = (int)PowerSelector.PowerType.Claw }, level = new FsmInt(), side = PowerSelector.PowerSide.Left } };
@@ -307,6 +310,13 @@ namespace Game.Tests
 			Assert.Equal(0, vault.Coins);
 			Run(buyToken, tokens);
 			Assert.Equal(1, tokens.outReviveTokenCount.Value);
+			UnityEngine.Analytics.Analytics.Events.Clear();
+			new T2Telemetry();
+			Run(new ReviveDuringLimboMessageAction(), tokens);
+			Assert.Equal(0, tokens.outReviveTokenCount.Value);
+			var decision = UnityEngine.Analytics.Analytics.Events.Single(e => e.Key == "Sprint_ReviveDecision").Value;
+			Assert.Equal(true, decision["Revived"]);
+			Assert.Equal(0, decision["ReviveTokens"]);
 
 			EngineLoop.Frame(0.02f);
 			heartButton.SendMessage("OnClick");
