@@ -34,6 +34,7 @@ public class AnimatedCutsceneController : MonoBehaviour
     public float removePauseTimeOffset = 0.0f;
 
     private bool removedStopTimeMod = false;
+    private bool waitingToResume = false;
     public CutsceneSubtitle[] Subtitles;
     public UILabel SubtitlesLable;
     public AnimatedPanel SkipButton;
@@ -58,16 +59,17 @@ public class AnimatedCutsceneController : MonoBehaviour
     private void UpdateCutscene()
     {
         // Does nothing until PlayCutscene sets isPlaying; a finished cutscene keeps returning here
-        // until Reset or PlayCutscene.
-        if (!isPlaying)
+        // once the pause is lifted, until Reset or PlayCutscene.
+        if (!isPlaying && !waitingToResume)
             return;
 
         //Force it to be done! (since its not time scale dependent we can't rely on Time.deltaTime)
-        if (animationPlayTime >= totalDuration)
+        if (isPlaying && animationPlayTime >= totalDuration)
         {
             MessageSystem.Send(new Ended(this));
 
             isPlaying = false;
+            waitingToResume = !removedStopTimeMod;
             for (int i = 0; i < animations.Length; i++)
             {
                 animations[i].Reset();
@@ -83,12 +85,17 @@ public class AnimatedCutsceneController : MonoBehaviour
             MessageSystem.UnRegister<AnyInput>(OnAnyInput);
             SkipButton.Close();
             removedStopTimeMod = true;
+            waitingToResume = false;
         }
 
-        // isPlaying may have been cleared just above, so the clock stops advancing on the frame
-        // the end is reached.
+        // isPlaying may have been cleared just above; after the end only the clock advances, so the
+        // last frame holds until the pause is lifted.
         if (!isPlaying)
+        {
+            if (waitingToResume)
+                animationPlayTime += TimeUtils.deltaTimeIgnoreTimescalePauseOnTimeStop;
             return;
+        }
 
         // Advances with an unscaled delta, because PlayCutscene sets the time scale to 0 and a
         // scaled delta would never move the clock.
@@ -221,6 +228,7 @@ public class AnimatedCutsceneController : MonoBehaviour
     public void Reset()
     {
         removedStopTimeMod = false;
+        waitingToResume = false;
         animationPlayTime = 0.0f;
         isPlaying = false;
         SetAnimationTime(0);
