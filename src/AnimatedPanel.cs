@@ -144,7 +144,7 @@ public class AnimatedPanel : MonoBehaviour
 		if (targetFsm == null) {
 			targetFsm = GetComponent<PlayMakerFSM>();
 		}
-	    if (panelToRefresh == null) {
+	    if (panelToRefresh == null && !getPanelToRefreshFromParent) {
 	        panelToRefresh = GetComponent<UIPanel>();
 	    }
 	}
