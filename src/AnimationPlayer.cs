@@ -44,11 +44,16 @@ public class AnimationPlayer : MonoBehaviour {
 		
 		// The callback runs before m_clip is cleared, so IsPlaying is still true inside it.
 		if( m_currentTime >= m_clip.length ) {
+			AnimationClip doneClip = m_clip;
+			float doneTime = m_currentTime;
 			if( m_clipDoneCallback!=null ) {
 				m_clipDoneCallback( m_clip );
 			}
 			
-			m_clip = null;
+			// Only clear if the callback did not start another clip.
+			if( m_clip==doneClip && m_currentTime==doneTime ) {
+				m_clip = null;
+			}
 		}
 	}
 	
