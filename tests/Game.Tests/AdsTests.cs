@@ -201,7 +201,7 @@ namespace Game.Tests
 			{
 				MessageSystem.Send(new EnterPitStop(null));
 			}
-			Assert.True(save.GetPlatformSaveData().HasShownCrossPromotion);
+			Assert.False(save.GetPlatformSaveData().HasShownCrossPromotion);
 			Assert.Null(said);
 		}
 	}

@@ -35,9 +35,6 @@ namespace Assets.Code.Tentacles2Touch.Advertising
 				{
 					return;
 				}
-				// Marked as shown before the pitstop count is checked, so the dialog can be
-				// skipped for good if the target pitstop is never reached.
-				data.HasShownCrossPromotion = true;
 			}
 
 			_pitstopsEntered++;
@@ -57,6 +54,9 @@ namespace Assets.Code.Tentacles2Touch.Advertising
 					 _settings.CrossPlatformInfoButton, null), null);
 
 				MessageSystem.UnRegister<EnterPitStop>(EnterPitstop);
+
+				if (_settings.AlwaysShowCrossPlatformWarning == false)
+					MonoSingleton<SessionHandler>.Instance.SaveGame.GetPlatformSaveData().HasShownCrossPromotion = true;
 
 			}
 		}
