@@ -9,9 +9,9 @@ public class AtPositionCondition : BaseCondition {
 	
 	protected override void UpdateCondition (float deltaTime) {
 		
-		// localPosition is always used; useLocalPosition is not read. Squared margins avoid a
+		// useLocalPosition selects localPosition or world position. Squared margins avoid a
 		// square root, e.g. margin 0.5 compares against 0.25.
-		if((trackedObject.localPosition - targetPosition).sqrMagnitude < errorMargin.Squared())
+		if(((useLocalPosition ? trackedObject.localPosition : trackedObject.position) - targetPosition).sqrMagnitude < errorMargin.Squared())
 		{
 			SetConditionStatus(true);
 		}
