@@ -26,9 +26,8 @@ public class BallisticShot : MonoBehaviour
 		}
 		else
 		{
-			// The fallback fires at 45° but only sets velocity. isFlying and the rigidbody are
-			// untouched.
-			velocity = (delta.normalized + Vector3.up).normalized * speed;
+			// The fallback fires at 45° using the same launch path.
+			Fire(startPosition, (delta.normalized + Vector3.up).normalized * speed, gravity);
 		}
 	}
 	
