@@ -131,6 +131,7 @@ public class BaseBullet : BatchedBehavior<BaseBulletBatcher, BaseBullet>, IBombT
             if (wallsToHit != 0 && (Physics.Linecast(start, transform.position, out info, wallsToHit)))
             {
                 Explode(info.point, transform.rotation);
+                return;
             }
 
             // Direct hit to Lemmy
