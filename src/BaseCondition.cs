@@ -126,7 +126,7 @@ public abstract class BaseCondition : BatchedBehavior<BaseConditionBatcher, Base
     {
         // Same guard as in BatchUpdate: after the object is destroyed, the overloaded null test
         // makes this check true.
-        if (this.gameObject == null) { return; }
+        if (this == null) { return; }
 
         // -1 disables auto-reset. The test is strictly greater: with resetOnLateUpdateAfter = 0.5
         // and 0.016 s frames, the reset runs on the 32nd frame after turning true (0.512 > 0.5).
