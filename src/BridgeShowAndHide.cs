@@ -19,6 +19,7 @@ public class BridgeShowAndHide : BaseAction {
     public AnimationCurve positionCurve;
     private Vector3 startPos;
     private Vector3 goalPos;
+    private Vector3 placedPos;
 
     public bool useScale;
     public Vector3 scaleChangeTimeXYZ = Vector3.one;
@@ -35,6 +36,7 @@ public class BridgeShowAndHide : BaseAction {
 
     protected override void Start()
     {
+        placedPos = transform.localPosition;
         base.Start();
         Init();
     }
@@ -59,8 +61,8 @@ public class BridgeShowAndHide : BaseAction {
             {
                 // When showing, the bridge starts at the offset position and ends at its placed
                 // position.
-                goalPos = transform.localPosition;
-                startPos = transform.localPosition + relativeHiddenPositionXYZ;
+                goalPos = placedPos;
+                startPos = placedPos + relativeHiddenPositionXYZ;
             }
         }
         else
@@ -74,8 +76,8 @@ public class BridgeShowAndHide : BaseAction {
             }
             if (usePosition)
             {
-                goalPos = transform.localPosition + relativeHiddenPositionXYZ;
-                startPos = transform.localPosition;
+                goalPos = placedPos + relativeHiddenPositionXYZ;
+                startPos = placedPos;
             }
         }
         if (useScale)
@@ -102,7 +104,7 @@ public class BridgeShowAndHide : BaseAction {
 
     protected override void DoOnReset()
     {
-        base.DoOnActivate();
+        base.DoOnReset();
         Init();
     }
 
@@ -125,7 +127,7 @@ public class BridgeShowAndHide : BaseAction {
 
             // With positionCurve running from 0 to 1, a show bridge starting at placed plus offset
             // ends exactly at its placed position.
-            Vector3 offset = startPos - relativeHiddenPositionXYZ*positionCurve.Evaluate(lerpTime);
+            Vector3 offset = startPos + (goalPos - startPos)*positionCurve.Evaluate(lerpTime);
             transform.localPosition = offset;
         }
         if (runScale)
