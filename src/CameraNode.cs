@@ -41,7 +41,7 @@ public class CameraNode : CurveNode, IPreBuildOptimizable
         if(localDistance < 0f)
         {
             if(!isFirst)
-                return previousCameraNode.FramingSizeFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+                return previousCameraNode.FramingSizeFromLocalPathPosition(previousNode.distanceToNext + localDistance);
             else
                 return FramingSizeFromLocalPathPosition(0f);
         }
@@ -75,7 +75,7 @@ public class CameraNode : CurveNode, IPreBuildOptimizable
         if(localDistance < 0f)
         {
             if(!isFirst)
-                return previousCameraNode.FollowDistanceFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+                return previousCameraNode.FollowDistanceFromLocalPathPosition(previousNode.distanceToNext + localDistance);
             else
                 return FollowDistanceFromLocalPathPosition(0f);
         }
