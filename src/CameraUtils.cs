@@ -5,9 +5,8 @@ using UnityEngine;
 	{
 		public static float FocalLength(Camera camera)
 		{
-			// Uses the supplementary angle, so it equals tan of half the field of view, not its
-			// reciprocal: 90 degrees gives 1.
-			return 1 / Mathf.Tan(Mathf.Deg2Rad * (180 - camera.fieldOfView) / 2);
+			// Reciprocal of tan of half the field of view: 90 degrees gives 1.
+			return 1 / Mathf.Tan(Mathf.Deg2Rad * camera.fieldOfView / 2);
 		}
 	
 		public static void FillScreenFitAspect(Camera cam, float aspectRatio)
