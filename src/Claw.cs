@@ -215,7 +215,7 @@ public class Claw : FSMMecanim
         if (root) {
 
             if (clawRig != null) {
-                Destroy(clawRig);
+                Destroy(clawRig.gameObject);
             }
             
             clawRig = (ClawRig)Instantiate(clawRigPrefab);
@@ -568,6 +568,10 @@ public class Claw : FSMMecanim
     }
     
     private void EyeOutOfReachUpdate(float deltaTime) {
+        if (!target || (target && !target.gameObject.activeInHierarchy)) {
+            ChangeState(idleState);
+            return;
+        }
         Vector3 towardEyeVector = target.transform.position-Lemmy.Instance.transform.position;
         float towardEyeVectorMag = towardEyeVector.magnitude;
         Vector3 towardEyeDirection = towardEyeVector/towardEyeVectorMag;
