@@ -86,7 +86,7 @@ public class CollisionTools {
 					// A zero point is taken as a cast that started overlapping, so a point and
 					// distance are estimated toward the collider.
 					if (item.point == Vector3.zero){
-						item.point = (casts[j].collider.transform.position - position).normalized * onionInterval * (i+1);
+						item.point = position + (casts[j].collider.transform.position - position).normalized * onionInterval * (i+1);
 						item.distance = onionInterval * (i+1);
 					}
 				}
