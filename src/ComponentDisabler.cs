@@ -24,6 +24,7 @@ public class ComponentDisabler : MonoBehaviour {
 
 
 		for (int i = 0; i < renderers.Length; i++) {
+			if (!renderers[i].enabled) continue;
 			renderers[i].enabled = false;
 			disabledRenderes.Add(renderers[i]);
 		}
@@ -31,13 +32,14 @@ public class ComponentDisabler : MonoBehaviour {
 
 		for (int i = 0; i < monoBehaviours.Length; i++) {
 			// This component stays enabled so EnableComponents can still be called.
-			if (monoBehaviours[i] != this) {
+			if (monoBehaviours[i] != this && monoBehaviours[i].enabled) {
                 monoBehaviours[i].enabled = false;
 				disabledMonoBehaviours.Add(monoBehaviours[i]);
 			}
 		}
 
 		for (int i = 0; i < animations.Length; i++) {
+			if (!animations[i].enabled) continue;
             animations[i].enabled = false;
 			disabledAnimations.Add(animations[i]);
 		}
