@@ -129,7 +129,7 @@ public class CurveMover : BatchedBehavior<CurveMoverBatcher, CurveMover> {
 				// after that it wraps into 0 to period.
 				if(time >= 0) time = MathUtils.PositiveModulo(time, period);
 			} else {
-				time = Mathf.Clamp(time, 0f, period);
+				if(time >= 0) time = Mathf.Min(time, period);
 			}
 			UpdatePathPosition(traverser.pathLength * (time / period));
 		} else if (moveMode == MoverMode.animationCurve) {
