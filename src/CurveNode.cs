@@ -374,9 +374,8 @@ public class CurveNode : MonoBehaviour {
 		
 		if(localDistance < 0 && !isFirst)
 		{
-			// Subtracting a negative distance counts forward from the previous node's start, not
-			// back from its end; the same form is used in the methods below.
-			return previousNode.WorldRotationFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+			// Adding the negative distance counts back from the previous node's end.
+			return previousNode.WorldRotationFromLocalPathPosition(previousNode.distanceToNext + localDistance);
 		} else if (localDistance > this.distanceToNext && !isLast)
 		{
 			return nextNode.WorldRotationFromLocalPathPosition(localDistance - this.distanceToNext);
@@ -418,8 +417,8 @@ public class CurveNode : MonoBehaviour {
 			float at = localDistance / this.distanceToNext;
 			upVec = Vector3.Lerp(transform.up, nextNode.transform.up, at);
 			forwardRot = Mathf.Lerp(this.forwardRotation, nextNode.forwardRotation, at);
-			// Roll turns around the world forward axis, not around the path direction.
-			upVec = Quaternion.AngleAxis(forwardRot, Vector3.forward) * upVec;
+			// Roll turns around the path direction.
+			upVec = Quaternion.AngleAxis(forwardRot, dir) * upVec;
 		}
 		
 		return Quaternion.LookRotation (dir, upVec);
@@ -438,7 +437,7 @@ public class CurveNode : MonoBehaviour {
 			if(isFirst)
 				return transform.localScale;
 			
-			return previousNode.XYScaleFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+			return previousNode.XYScaleFromLocalPathPosition(previousNode.distanceToNext + localDistance);
 		} else if (localDistance > this.distanceToNext)
 		{
 			if(isLast)
@@ -470,7 +469,7 @@ public class CurveNode : MonoBehaviour {
 		
 		if(localDistance < 0) {
 			// negative
-			return isFirst ? transform.position : previousNode.WorldPositionFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+			return isFirst ? transform.position : previousNode.WorldPositionFromLocalPathPosition(previousNode.distanceToNext + localDistance);
 		} else if (localDistance > this.distanceToNext) {
 			return isLast ? transform.position : nextNode.WorldPositionFromLocalPathPosition(localDistance - this.distanceToNext);
 		}
@@ -509,7 +508,7 @@ public class CurveNode : MonoBehaviour {
 		
 		if(localDistance < 0) {
 			if (!isFirst)
-				return previousNode.PathDirectionFromLocalPathPosition(previousNode.distanceToNext - localDistance);
+				return previousNode.PathDirectionFromLocalPathPosition(previousNode.distanceToNext + localDistance);
 			else
 				return PathDirectionFromLocalPathPosition(0);
 		} else if (localDistance > this.distanceToNext) {
