@@ -12,15 +12,14 @@ public class CurveTools
 
 	public static float NextMinAngle( CurveNodePathTraverser pathTraverser, float fromPosition, float maxDistance, float minAngle, float stride )
 	{
-		// This is not a true cosine: a value of 30 degrees gives about 0.167, whereas cos 30 is
-		// about 0.866.
-		float cosThreshold = (Mathf.Deg2Rad * minAngle) / Mathf.PI;
+		// Cosine of the minimum angle: a value of 30 degrees gives about 0.866.
+		float cosThreshold = Mathf.Cos( Mathf.Deg2Rad * minAngle );
 
 		Vector3 p1 = pathTraverser.path.PositionOnPath( fromPosition );
 
 		// Walks in fixed steps and compares the directions of consecutive chords. It returns the
 		// first step position where the turn exceeds the threshold.
-		for ( float i = fromPosition + stride; i < maxDistance; i += stride )
+		for ( float i = fromPosition + stride; i < fromPosition + maxDistance; i += stride )
 		{
 			Vector3 p2 = pathTraverser.path.PositionOnPath( i );
 			Vector3 p3 = pathTraverser.path.PositionOnPath( i + stride );
@@ -36,8 +35,8 @@ public class CurveTools
 			p1 = p2;
 		}
 
-		// When nothing is found, the result is offset from fromPosition, even though the loop
-		// stops at maxDistance measured from zero.
+		// When nothing is found, the result is offset from fromPosition, matching the loop
+		// which stops at maxDistance measured from fromPosition.
 		return fromPosition + maxDistance;
 	}
 
