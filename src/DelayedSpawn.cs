@@ -20,7 +20,8 @@ public class DelayedSpawn : MonoBehaviour
         if (spawnTimer >= spawnDelay)
         {
             PoolManager.generalPool.Spawn(this.objectToSpawn, transform.position, transform.rotation);
-            // With despawnWhenDone off, the object spawns again on every frame after the delay.
+            spawnTimer = 0.0f;
+            // With despawnWhenDone off, the object spawns again after each delay.
             if (despawnWhenDone)
             {
                 PoolManager.generalPool.Despawn(transform);
