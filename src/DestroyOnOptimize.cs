@@ -11,8 +11,8 @@ public class DestroyOnOptimize : MonoBehaviour, IPreBuildOptimizable
     /// </summary>
     public void OnPreBuildOptimize() {
         for (int i = 0; i < DestroyThese.Length; i++) {
-            GameObject.Destroy(DestroyThese[i]);
-            GameObject.Destroy(this);
+            GameObject.DestroyImmediate(DestroyThese[i]);
         }
+        GameObject.DestroyImmediate(this);
     }
 }
