@@ -21,7 +21,7 @@ public class DisableGameObjectAction: BaseAction
 
     protected override void DoOnReset()
     {
-        base.DoOnActivate();
+        base.DoOnReset();
 
         for (int i = 0; i < gameObjects.Length; i++)
         {
