@@ -34,7 +34,7 @@ public class DisableRendererAction : BaseAction
 
     protected override void DoOnReset()
     {
-        base.DoOnActivate();
+        base.DoOnReset();
 
         for (int i = 0; i < renderers.Count; i++)
         {
