@@ -112,7 +112,7 @@ namespace ElvaRen.Framework.CSPSolver
 				else
 				{
 					// Clearing disallowed values when popping lets a later push of this variable
-					// start from its full domain.
+					// start from its full domain, or from its preset alone.
 					stack.Pop().RemoveEnumerator();
 				}
 			}

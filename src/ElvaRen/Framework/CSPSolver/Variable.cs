@@ -169,9 +169,12 @@ namespace ElvaRen.Framework.CSPSolver
 		/// </summary>
 		public void RemoveEnumerator()
 		{
-			// This also clears the bits set by DissallowAllButPreset, so a preset variable is
-			// unrestricted once it has been popped.
-			ResetDisallow();
+			// A preset variable keeps only its preset index allowed once it has been popped.
+			if (_presetValue > -1) {
+				DissallowAllButPreset();
+			} else {
+				ResetDisallow();
+			}
 			this.CurrentEnumerator = null;
 		}
 
