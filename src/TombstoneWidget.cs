@@ -8,9 +8,11 @@ public class TombstoneWidget : MonoBehaviour
 {
 	public UILabel nameLabel;
 	public UITexture faceIcon;
+	private Tombstone _tombstone;
 	
 	public void UpdateWidget(Tombstone tombstone)
 	{
+        _tombstone = tombstone;
         if (tombstone == null)
         {
             return;
@@ -22,7 +24,7 @@ public class TombstoneWidget : MonoBehaviour
             // loads a face.
             nameLabel.text = tombstone.Person.Name.ToUpper();
 
-            tombstone.Person.GetImageTexture(FacebookImageReceived);
+            tombstone.Person.GetImageTexture(t => { if (this != null && faceIcon != null && _tombstone == tombstone) FacebookImageReceived(t); });
         }
 
 	}

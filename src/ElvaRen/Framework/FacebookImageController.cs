@@ -34,14 +34,15 @@ namespace ElvaRen.Framework
 
                  if (value != null)
                  {
+					System.Action<Texture> found = t => { if (this != null && uiTexture != null && person == value) ImageFound(t); };
 					// Facebook and Google Play loads run as coroutines on the IdentityHandler
 					// singleton, so they keep running if this object is disabled.
 					if (value.Network == SocialAccount.Facebook)
-                     	MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadFBTexture(ImageFound, defaultTexture));
+                     	MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadFBTexture(found, defaultTexture));
 					else if(value.Network == SocialAccount.GooglePlayGames)
-					MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadGoogleTexture(ImageFound, defaultTexture));		
+					MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadGoogleTexture(found, defaultTexture));		
 					else
-						value.GetImageTexture(ImageFound, defaultTexture);
+						value.GetImageTexture(found, defaultTexture);
                  }
                 }
         }

@@ -21,6 +21,8 @@ namespace ElvaRen.Framework
         [SerializeField]
         private bool _useSpecificSocialAccount;
 
+        private Person person;
+
         public SocialAccount SocialAccount { set { _SocialAccount = value; } }
 
         private void Start() {
@@ -48,12 +50,15 @@ namespace ElvaRen.Framework
                     uiTexture.material = null;
                     uiTexture.mainTexture = defaultTexture;
 
+                 person = value;
+
                  if (value != null)
                  {
+                     System.Action<Texture> found = t => { if (this != null && uiTexture != null && person == value) ImageFound(t); };
                      if (value.Network == SocialAccount.Facebook)
-                         MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadFBTexture(ImageFound, defaultTexture));
+                         MonoSingleton<IdentityHandler>.Instance.StartCoroutine(value.LoadFBTexture(found, defaultTexture));
                      else
-                         value.GetImageTexture(ImageFound, defaultTexture);
+                         value.GetImageTexture(found, defaultTexture);
                  }
                 }
         }
