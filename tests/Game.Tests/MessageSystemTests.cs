@@ -62,6 +62,18 @@ namespace Game.Tests
 			MessageSystem.Send(new Ping(1));
 
 			Assert.Equal(new[] { "ping1", "sent", "ping2", "tick" }, log);
+
+			// More sends than the queue's 200 pooled records wait at once.
+			log.Clear();
+			MessageSystem.Register<Ping>(message =>
+			{
+				for (int i = 0; i < 250 && message.Value == 3; i++)
+				{
+					MessageSystem.Send<Tick>();
+				}
+			}, owner);
+			MessageSystem.Send(new Ping(3));
+			Assert.Equal(251, log.Count);
 		}
 
 		[Fact]
@@ -94,6 +106,13 @@ namespace Game.Tests
 			GameObject.Find("A").Send(new Ping(7));
 
 			Assert.Equal(new[] { "A7" }, received);
+
+			// A child added later to a mapped entity hears it too.
+			var late = new GameObject("A late");
+			late.transform.SetParent(GameObject.Find("A").transform);
+			late.Register<Ping>(message => received.Add("late" + message.Value));
+			GameObject.Find("A").Send(new Ping(8));
+			Assert.Equal(new[] { "A7", "A8", "late8" }, received);
 		}
 
 		[Fact]

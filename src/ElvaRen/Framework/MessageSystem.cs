@@ -231,7 +231,17 @@ namespace ElvaRen.Framework
             }
             else
             {
-                if(type == SenderType.Simple)
+                int foundEntityID;
+                if (!entityMap.TryGetValue(targetID, out foundEntityID))
+                {
+                    // Targets outside any MessageEntity hierarchy receive nothing, but the
+                    // callback still runs.
+                    if (callBack != null)
+                    {
+                        callBack();
+                    }
+                }
+                else if(type == SenderType.Simple)
                 {
                     // A queued entity send looks up entityMap[targetID] here and again in
                     // QueuePool.Enqueue, so the target must be mapped.
@@ -305,8 +315,8 @@ namespace ElvaRen.Framework
 
         private static void RegisterEntityChildren(Transform parent, int signalEntityID)
         {
-            // Dictionary.Add throws if an object in this hierarchy is already mapped.
-            entityMap.Add(parent.gameObject.GetInstanceID(), signalEntityID);
+            // An object in this hierarchy that is already mapped is mapped again.
+            entityMap[parent.gameObject.GetInstanceID()] = signalEntityID;
 
             int count = parent.childCount;
             for(int i = 0; i < count; i++)
@@ -415,9 +425,14 @@ namespace ElvaRen.Framework
                 queuePool.Enqueue(sendMessage);
             }
 
+            private static QueuedMessage TakeRecord()
+            {
+                return queuePool.Count > 0 ? queuePool.Dequeue() : new QueuedMessage();
+            }
+
             public void Enqueue(IMessageSender sender, Action callBack)
             {
-                QueuedMessage queueMessage = queuePool.Dequeue();
+                QueuedMessage queueMessage = TakeRecord();
                 queueMessage.sender = sender;
                 queueMessage.callback = callBack;
 
@@ -426,7 +441,7 @@ namespace ElvaRen.Framework
 
             public void Enqueue<T>(Sender<T> sender, T message, Action callBack) where T : struct, Message
             {
-                QueuedMessage queueMessage = queuePool.Dequeue();
+                QueuedMessage queueMessage = TakeRecord();
                 sender.Queue.Enqueue(message);                
                 queueMessage.sender = sender;
                 queueMessage.callback = callBack;
@@ -436,7 +451,7 @@ namespace ElvaRen.Framework
 
             public void Enqueue(IMessageSender sender, int id, Action callBack)
             {
-                QueuedMessage queueMessage = queuePool.Dequeue();
+                QueuedMessage queueMessage = TakeRecord();
                 queueMessage.sender = sender;
                 queueMessage.callback = callBack;
                 queueMessage.id = entityMap[id];
@@ -446,7 +461,7 @@ namespace ElvaRen.Framework
 
             public void Enqueue<T>(Sender<T> sender, T message, int id, Action callBack) where T : struct, Message
             {
-                QueuedMessage queuedMessage = queuePool.Dequeue();
+                QueuedMessage queuedMessage = TakeRecord();
                 sender.Queue.Enqueue(message);                
                 queuedMessage.sender = sender;
                 queuedMessage.callback = callBack;
