@@ -13,8 +13,7 @@ public class ChangeName : MonoBehaviour
     void Start()
     {
         nameLabel = base.GetComponentInChildren<UILabel>();
-        // Registered without a GameObject owner, unlike the other widgets here.
-        MessageSystem.Register<ConnectionSucceeded>(ConnectionSuccessful);
+        MessageSystem.Register<ConnectionSucceeded>(ConnectionSuccessful, gameObject);
     }
 
     void ConnectionSuccessful( ConnectionSucceeded signal )

@@ -13,7 +13,7 @@ namespace ElvaRen.Framework
 
         private Person person;
 
-        private void Start() {
+        private void Awake() {
             if (uiTexture == null) {
                 uiTexture = GetComponent<UITexture>();
             }

@@ -26,13 +26,13 @@ namespace ElvaRen.Framework
         public SocialAccount SocialAccount { set { _SocialAccount = value; } }
 
         private void Start() {
-            if (uiTexture == null) {
-                uiTexture = GetComponent<UITexture>();
-            }
-            MessageSystem.Register<ConnectionSucceeded>(OnConnect);
+            MessageSystem.Register<ConnectionSucceeded>(OnConnect, gameObject);
         }
 
         private void OnEnable() {
+            if (uiTexture == null) {
+                uiTexture = GetComponent<UITexture>();
+            }
             Person = MonoSingleton<IdentityHandler>.Instance.Me;
         }
 
