@@ -26,9 +26,12 @@ namespace ElvaRen.Framework.PlayMaker.Actions
             if (Button.Value != null)
             {
 
-                // Adds a new listener on every state entry, so re-entering the state stacks
-                // listeners on the same button.
-                NGUIPlayMakerListener listener = Button.Value.gameObject.AddComponent<NGUIPlayMakerListener>(); ;
+                // Reuses the listener already on the button, or adds one if there is none.
+                NGUIPlayMakerListener listener = Button.Value.gameObject.GetComponent<NGUIPlayMakerListener>();
+                if (listener == null)
+                {
+                    listener = Button.Value.gameObject.AddComponent<NGUIPlayMakerListener>();
+                }
                 if(TargetFsm.Value != null)
                 {
                     listener.targetFSM = TargetFsm.Value.GetComponent<PlayMakerFSM>();
