@@ -222,11 +222,12 @@ namespace Game.Tests
 			row.SetActive(false);
 			Fill(row.AddComponent<BrainLeaderboardEntry>());
 			Fill(row.GetComponentsInChildren<FacebookImageController>(true)[0]);
-			Build<StaticPooler>(pool =>
+			Action<StaticPooler> rows = pool =>
 			{
 				Set(pool, "_prefabToPool", row);
 				Set(pool, "_key", "BrainLeaderboardEntry");
-			});
+			};
+			StaticPooler pooler = Build(rows);
 			BrainTier[] tiers = new BrainTier[2];
 			BrainLeaderboardController controller = Build<BrainLeaderboardController>(c =>
 			{
@@ -246,6 +247,11 @@ namespace Game.Tests
 			Assert.Equal(150, entry.Score);
 			Assert.True(controller.LeaderboardCampaign.activeSelf);
 			Assert.False(controller.LoadingDisplay.activeSelf);
+
+			// The panel's scene is left and entered again: its row pool is made anew.
+			UnityEngine.Object.Destroy(pooler.gameObject);
+			Frames(1);
+			Assert.Same(Build(rows), StaticPooler.GetPool("BrainLeaderboardEntry"));
 		}
 
 		[Fact]

@@ -38,6 +38,13 @@ namespace ElvaRen.Framework {
 			PrefabTransform = _prefabToPool.transform;
 		}
 
+		void OnDestroy()
+		{
+			StaticPooler registered;
+			if (pools.TryGetValue(_key, out registered) && registered == this)
+				pools.Remove(_key);
+		}
+
 		public GameObject Pop()
 		{
 			// An empty pool grows by one instead of failing.
