@@ -30,7 +30,7 @@ namespace ElvaRen.LevelSections
         {
             for (int i = 0; i < sectionIDs.Count; i++)
             {
-                if (section.databaseReference.sectionID == sectionIDs[i])
+                if (section.databaseReference.sectionID == sectionIDs[i] && sectionsLoaded[i] == null)
                 {
                     sectionsLoaded[i] = section;
                     // Removes one copy only, so a duplicated ID needs two reports before the
