@@ -34,6 +34,10 @@ namespace ElvaRen.LevelSections
         private readonly Dictionary<string, CollectionOfSectionsDestroyer> sectionsDestroyedCallbacks =
             new Dictionary<string, CollectionOfSectionsDestroyer>();
 
+        // When unloading -- further collectors waiting on a section that another collection already claimed
+        private readonly Dictionary<string, List<CollectionOfSectionsDestroyer>> sharedSectionsDestroyedCallbacks =
+            new Dictionary<string, List<CollectionOfSectionsDestroyer>>();
+
         public delegate void SectionLoadedCallback(LevelSection loadedSection);
 
         protected override void Awake()
@@ -106,9 +110,9 @@ namespace ElvaRen.LevelSections
             // Already loading
             if (sectionLoadedCallbacks.ContainsKey(sectionID))
             {
-                // A second request for an ID already loading still queues another additive load of
-                // the same scene.
+                // A second request for an ID already loading waits for the load already started.
                 sectionLoadedCallbacks[sectionID].Add(callback);
+                return;
             }
             else
             {
@@ -135,6 +139,7 @@ namespace ElvaRen.LevelSections
             if (sectionLoadedCallbacks.ContainsKey(sectionID))
             {
                 sectionLoadedCallbacks[sectionID].Add(callback);
+                return;
             }
             else
             {
@@ -168,8 +173,8 @@ namespace ElvaRen.LevelSections
             var sectionCollector = new CollectionOfSectionsLoader(sectionsIDs, callback);
             for (int j = 0; j < sectionsIDs.Count; j++)
             {
-                // An ID already claimed by another collection keeps its first collector, so that
-                // collection gets this section's load report and this one never completes.
+                // An ID already claimed by another collection keeps its first collector; each
+                // collection still gets its own load report through its callback.
                 if (!sectionsLoadedCallbacks.ContainsKey(sectionsIDs[j]))
                 {
                     sectionsLoadedCallbacks.Add(sectionsIDs[j], sectionCollector);
@@ -180,7 +185,7 @@ namespace ElvaRen.LevelSections
             // calls back at once.
             for (int i = 0; i < sectionsIDs.Count; i++)
             {
-                LoadSectionIntoSceneAsync(sectionsIDs[i], SectionInCollectionLoaded);
+                LoadSectionIntoSceneAsync(sectionsIDs[i], loaded => SectionLoadedForCollector(loaded, sectionCollector));
             }
         }
 
@@ -203,16 +208,17 @@ namespace ElvaRen.LevelSections
 
             for (int i = 0; i < sectionsIDs.Count; i++)
             {
-                LoadSectionIntoScene(sectionsIDs[i], SectionInCollectionLoaded);
+                LoadSectionIntoScene(sectionsIDs[i], loaded => SectionLoadedForCollector(loaded, sectionCollector));
             }
         }
 
-        // Keeps track of all sections loading in parallell and calls the callback passed in the
-        // LoadCollectionOfSectionsIntoSceneAsync call when the last section has loaded
-        private void SectionInCollectionLoaded(LevelSection section)
+        // Reports a loaded section to the collector that asked for it and drops that collector's claim on the ID
+        private void SectionLoadedForCollector(LevelSection section, CollectionOfSectionsLoader collector)
         {
-            sectionsLoadedCallbacks[section.name].SectionLoaded(section);
-            sectionsLoadedCallbacks.Remove(section.name);
+            CollectionOfSectionsLoader registered;
+            if (sectionsLoadedCallbacks.TryGetValue(section.name, out registered) && registered == collector)
+                sectionsLoadedCallbacks.Remove(section.name);
+            collector.SectionLoaded(section);
         }
 
         public void UnloadCollectionOfSections(List<string> sectionsIDs, Action callback)
@@ -223,9 +229,9 @@ namespace ElvaRen.LevelSections
                 return;
             }
 
-            // The destroyer tracks all given IDs, including original ones that are skipped below,
-            // so a list mixing both kinds never completes.
-            var sectionDestroyer = new CollectionOfSectionsDestroyer(sectionsIDs, callback);
+            // The destroyer tracks only the IDs that are not original sections, as those are
+            // skipped below.
+            var sectionDestroyer = new CollectionOfSectionsDestroyer(sectionsIDs.Where(id => !originalSectionsInScene.Contains(id)).ToList(), callback);
             for (int j = 0; j < sectionsIDs.Count; j++)
             {
                 if (!originalSectionsInScene.Contains(sectionsIDs[j]))
@@ -233,6 +239,12 @@ namespace ElvaRen.LevelSections
                     if (!sectionsDestroyedCallbacks.ContainsKey(sectionsIDs[j]))
                     {
                         sectionsDestroyedCallbacks.Add(sectionsIDs[j], sectionDestroyer);
+                    }
+                    else
+                    {
+                        if (!sharedSectionsDestroyedCallbacks.ContainsKey(sectionsIDs[j]))
+                            sharedSectionsDestroyedCallbacks.Add(sectionsIDs[j], new List<CollectionOfSectionsDestroyer>());
+                        sharedSectionsDestroyedCallbacks[sectionsIDs[j]].Add(sectionDestroyer);
                     }
                 }
             }
@@ -293,6 +305,13 @@ namespace ElvaRen.LevelSections
             {
                 sectionsDestroyedCallbacks[section.name].SectionDestroyed(section.databaseReference.sectionID);
                 sectionsDestroyedCallbacks.Remove(section.name);
+            }
+            if (sharedSectionsDestroyedCallbacks.ContainsKey(section.name))
+            {
+                var sharedDestroyers = sharedSectionsDestroyedCallbacks[section.name];
+                sharedSectionsDestroyedCallbacks.Remove(section.name);
+                for (int i = 0; i < sharedDestroyers.Count; i++)
+                    sharedDestroyers[i].SectionDestroyed(section.databaseReference.sectionID);
             }
         }
 
