@@ -128,6 +128,9 @@ public class DataSyncer : ScriptableObject
 					else
 						_lookup.Add(key, i);
 				}
+
+				for (int i = 0; i < Data.Count; i++)
+					_lookup[Data[i].Key] = i;
 			}
 
 			return _lookup;
