@@ -15,7 +15,7 @@ namespace ElvaRen.Messages
             ProductId = product.definition.id;
             // The display name is taken from the product id, not from store metadata.
             Name = product.definition.id;
-            FormattedPrice = product.metadata.localizedPriceString;
+            _formattedPrice = product.metadata.localizedPriceString;
             IsConsumable = product.definition.type == ProductType.Consumable;
         }
 
