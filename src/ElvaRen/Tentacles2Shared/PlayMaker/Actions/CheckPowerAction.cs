@@ -60,21 +60,22 @@ namespace ElvaRen.Tentacles2Shared.PlayMaker.Actions
 			// any event.
 			if (powerType != null && powerLevel != null && trueEvent != null && falseEvent != null)
 			{
+				FsmEvent result = falseEvent;
 				switch ((PowerType)powerType.Value) {
 				case PowerType.Claw:
 					if (CheckUpgrade(ItemCategory.BezerkUpgrade))
-						Fsm.Event(trueEvent);
+						result = trueEvent;
 					break;
 				case PowerType.Bomb:
 					if (CheckUpgrade(ItemCategory.BombUpgrade))
-						Fsm.Event(trueEvent);
+						result = trueEvent;
 					break;
 				case PowerType.Shield:
 					if (CheckUpgrade(ItemCategory.ShieldUpgrade))
-						Fsm.Event(trueEvent);
+						result = trueEvent;
 					break;
 				}
-				Fsm.Event(falseEvent);
+				Fsm.Event(result);
 			}
 			Finish();
 		}
