@@ -237,6 +237,8 @@ namespace Game.Tests
 				Build<BrainTier>(tier => Set(tier, "_tierIndex", -1), c.brainTiersRootEndless);
 			});
 			Frames(1);
+			// The panel shows the player's row on its first opening too.
+			Assert.Equal("Guest", Assert.Single(controller.GetComponentsInChildren<BrainLeaderboardEntry>()).Name);
 
 			// The panel opens.
 			controller.gameObject.SetActive(false);

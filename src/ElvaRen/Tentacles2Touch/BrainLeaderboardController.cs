@@ -176,6 +176,11 @@ namespace ElvaRen.Tentacles2Touch
                 bt.Initialize();
             }
             ChangeState(waiting);
+
+            if (!isConnected && !connectedToFacebook)
+            {
+                ReceivedLeaderboard(new ReceivedLeaderboard(new LeaderboardRow[] {}, GameMode.Campaign));
+            }
         }
 
         void OnSyncAllDone(SyncAllDone obj)
