@@ -115,7 +115,7 @@ namespace ElvaRen.Tentacles2Touch
 					_entries.Add(entry);
 					entry.SetEntry(row, row.Position, _tier.MainColor);
 					
-					if(newScore != null)
+					if(newScore != null && row.Person != null)
 					{
 						// The player can appear under a different id, so a row matches if the ids
 						// agree or either side's "token" data holds the other's id.
