@@ -408,6 +408,7 @@ namespace ElvaRen.Tentacles2Touch
 			pitstopA.doEnterPitstop = true;
 			currentSprint = tutorialSprint;
 			SessionHandler.Instance.ResetRun(SprintTier.CurrentTier, 0);
+			tutorialSectionsLoaded = false;
 			// Lays out the intro section leading to rest stop A while the intro cutscene loads;
 			// both must finish before the intro plays.
 			LevelSectionSequencer.LoadAndSetupSections(introSection, pitstopA.connectedSection, null, tutorialSprint, null, TutorialSectionsSetupDone);
@@ -462,6 +463,7 @@ namespace ElvaRen.Tentacles2Touch
 				if (SessionHandler.Instance.SaveGame.HasBeenInPitstop && !SessionHandler.Instance.ForceIntroOnRestart)
 				{
 					GameObject.Destroy(introCutscene.gameObject);
+					cutsceneLoaded = false;
 					CreateFirstActualSprint();
 				} else
 				{
