@@ -37,6 +37,7 @@ namespace ElvaRen.Tentacles2Touch
             useComponentDisabler = false;
             // Resets the flags so the component-disabler choice is worked out again for the build.
             Initialize();
+            IsInitialized = false;
 	    }
 
         private void Initialize()
