@@ -102,8 +102,8 @@ namespace ElvaRen.Tentacles2Touch
             RippedEyes = saveGame.CurrentRunEyes;
             LemmyDamage = saveGame.CurrentRunDamage;
             MultiplierAmount = saveGame.CurrentRunMultiplier;
-            // Reads TombstonesPickedUp, while saving and clearing write CurrentPickedUpTombstones.
-            TombstonesPickedUp = saveGame.TombstonesPickedUp;
+            // Reads CurrentPickedUpTombstones, the same field that saving and clearing write.
+            TombstonesPickedUp = saveGame.CurrentPickedUpTombstones;
 
 		    RunID = saveGame.CurrentRunID;
 
