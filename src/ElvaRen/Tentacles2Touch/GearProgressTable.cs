@@ -43,7 +43,7 @@ namespace ElvaRen.Tentacles2Touch
 			RefreshWidgets();
 			draggable.UpdateScrollbars();
 			
-			MessageSystem.Register<VaultChanged>(delegate(VaultChanged message) { RefreshWidgets(); } );
+			MessageSystem.Register<VaultChanged>(delegate(VaultChanged message) { RefreshWidgets(); }, this);
 		}
 
 		void RefreshWidgets()
