@@ -27,6 +27,8 @@ namespace ElvaRen.Tentacles2Touch
 				Fsm.Event(FalseEvent);
 				this.AchievementsLoaded.Value = false;
 			}
+
+			Finish();
 		}
 	}
 }
