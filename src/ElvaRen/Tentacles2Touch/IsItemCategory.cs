@@ -35,11 +35,12 @@ namespace ElvaRen.Tentacles2Touch {
 				
 				if( type.IsCategory( (ItemCategory)ItemCategory )){
 					Fsm.Event( TrueEvent );
+					Finish();
+					return;
 				}
 			}
 			
-			// FalseEvent is sent even after TrueEvent; which event wins depends on how PlayMaker
-			// resolves the two.
+			// FalseEvent is sent when the type is missing or the category does not match.
 			Fsm.Event( FalseEvent );
 			
 			Finish();
