@@ -81,9 +81,10 @@ namespace ElvaRen.Tentacles2Touch
 		{
 	      	if (randomDirection == true) 
 	        	rotationDir = (Random.Range(0, 2) == 0) ? RotationDir.Clockwise : RotationDir.CounterClockwise;
-	      	// rotationDegrees is not reset here, so SetRotation's next delta still assumes the old
-	      	// accumulated angle.
+	      	// rotationDegrees is reset along with the pose, so SetRotation's next delta starts from
+	      	// the start pose.
 	      	transform.localRotation = startRotation;
+	      	rotationDegrees = 0f;
 	      	if (randomizeStart == true) 
 	        	time = Random.Range(0f, period);
 	      	else 
