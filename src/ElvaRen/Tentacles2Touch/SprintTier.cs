@@ -264,8 +264,8 @@ namespace ElvaRen.Tentacles2Touch
         {
             get
             {
-                // Unlike HighestTierReached, no clamping or null-save check.
-                return TweakableData.Instance.SprintTiers[SessionHandler.Instance.SaveGame.HighestTierReached];
+                // Same as HighestTierReached: clamped to the last tier, and the first tier when no save is loaded.
+                return HighestTierReached;
 
             }
         }
