@@ -15,7 +15,7 @@ namespace ElvaRen.Tentacles2Touch
 		public UIGrid EntryGrid;
 		public UISprite SpriteToResize;
 
-		private float initialGridSize;
+		private float initialGridSize = 50f;
 
 		private List<GameObject> entries = new List<GameObject>();
 
