@@ -31,7 +31,7 @@ public class EnableRendererAction : BaseAction
 
     protected override void DoOnReset()
     {
-        base.DoOnActivate();
+        base.DoOnReset();
 
         for (int i = 0; i < renderers.Count; i++)
         {
