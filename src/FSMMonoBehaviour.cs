@@ -183,8 +183,8 @@ public abstract class FSMMonoBehaviour : BatchedBehavior<FSMMonoBehaviorBatcher,
 		}
 		
 		// The order matters: the new state is reset, then the old one exits, then the new one
-		// enters, and only then is the old one reset. Re-entering the same state therefore resets
-		// it and calls exit before enter.
+		// enters, and only then is the old one reset, unless it is the new one. Re-entering the
+		// same state therefore resets it and calls exit before enter.
 		newState.ResetState();
 
 		if (currentState != null)
@@ -198,7 +198,7 @@ public abstract class FSMMonoBehaviour : BatchedBehavior<FSMMonoBehaviorBatcher,
 		currentState = newState;
 		currentState.EnterState();
 
-		if (prevoius != null)
+		if (prevoius != null && prevoius != newState)
 		{
 			prevoius.ResetState();
 		}
