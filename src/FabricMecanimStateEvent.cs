@@ -142,9 +142,9 @@ public class FabricMecanimStateEvent : BatchedBehavior<FabricMecanimStateEventBa
             detector = curState; 
             while (detector != null)
             {
-                // ENTER for the new current state fires only when there was no transition, else it
-                // already fired above.
-                if (nextInfo.length == 0 && detector.triggerOn == FabricAnimationEventStateEntry.EventAction.ENTER)
+                // ENTER for the new current state fires only when it was not last frame's transition
+                // target, else it already fired above.
+                if ((oldNextInfo.length == 0 || curInfo.nameHash != oldNextInfo.nameHash) && detector.triggerOn == FabricAnimationEventStateEntry.EventAction.ENTER)
                 {
                     PlayIfInInterval(detector, curInfo, realTimeSinceStartup);
                 }
@@ -219,7 +219,7 @@ public class FabricMecanimStateEvent : BatchedBehavior<FabricMecanimStateEventBa
             float normalizedTime = stateInfo.normalizedTime % 1.0f;
             // A smaller time than last check means the state looped, so the window restarts from
             // zero.
-            if (item.LastTime >= normalizedTime)
+            if (item.LastTime > normalizedTime)
                 item.LastTime = 0;
             if ((item.LastTime <= item.eventTime) && (normalizedTime >= item.eventTime))
             {
