@@ -8,7 +8,7 @@ public class FinalScoreToLabel : MonoBehaviour
 	public float CountingSpeed = 5;
 
 	/// <summary>
-	/// Starts counting at the first tier's eye target and climbs one per step toward the ripped-eye
+	/// Starts counting at the first tier's eye target and moves one per step toward the ripped-eye
 	/// total.
 	/// </summary>
 	private void OnEnable ()
@@ -23,15 +23,14 @@ public class FinalScoreToLabel : MonoBehaviour
 
 	private void Update ()
 	{
-		// Counts only upward, so a total below the start value is never reached and counting never
-		// stops.
+		// Counts upward or downward toward the total and stops once it is reached.
 		if(SessionHandler.GameSession.initialTier != null && CurrentScore != SessionHandler.GameSession.RippedEyes)
 		{
-			// One increment every 1/CountingSpeed seconds of real time, e.g. five per second at
+			// One step every 1/CountingSpeed seconds of real time, e.g. five per second at
 			// the default speed.
 			if (Time.realtimeSinceStartup - CurrentProgress > (1 / CountingSpeed))
 			{
-				CurrentScore++;
+				CurrentScore += CurrentScore < SessionHandler.GameSession.RippedEyes ? 1 : -1;
 				CurrentProgress = Time.realtimeSinceStartup;
 			}
 			label.text = CurrentScore.ToString();
