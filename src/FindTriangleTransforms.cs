@@ -53,15 +53,22 @@ public class FindTriangleTransforms : MonoBehaviour
 			verts[1] = _list[tri].transform.localToWorldMatrix.MultiplyPoint3x4(mesh.vertices[1]);
 			verts[2] = _list[tri].transform.localToWorldMatrix.MultiplyPoint3x4(mesh.vertices[2]);
 
-			// The comparisons read the mesh UVs in their original order, while only the verts
-			// copies are swapped.
+			// The comparisons read UV sums that are swapped together with the verts copies.
+			Vector2[] uvs = mesh.uv;
+			float[] uvSum = new float[3];
+			for (int i = 0 ; i < 3; i ++)
+				uvSum[i] = uvs[i].x + uvs[i].y;
+			for (int pass = 0 ; pass < 2; pass ++)
 			for (int i = 0 ; i < 2; i ++) 
 			{
-				if (mesh.uv[i].x + mesh.uv[i].y < mesh.uv[i+1].x + mesh.uv[i+1].y)
+				if (uvSum[i] < uvSum[i+1])
 				{
 					verts[i] += verts[i+1];
 					verts[i+1] = verts[i] - verts[i+1];
 					verts[i] -= verts[i+1];
+					float s = uvSum[i];
+					uvSum[i] = uvSum[i+1];
+					uvSum[i+1] = s;
 				}
 			}
 
