@@ -63,14 +63,16 @@ public partial class JointResetter : MonoBehaviour {
 		/// transform is the rig root.
 		/// </summary>
 		public static Transform IterateToParent(Joint joint) {
-			Transform parent = (joint.connectedBody).transform;
+			Transform parent = joint.connectedBody != null ? joint.connectedBody.transform : null;
+			HashSet<Transform> visited = new HashSet<Transform>();
 			
-			// Stops when the chain leads back to the starting joint, so a loop returns that
-			// joint's transform instead of spinning forever.
-			while(parent != null && parent != joint.transform) {
+			// Stops when the chain leads back to the starting joint or to a transform already
+			// passed, so a loop returns that transform instead of spinning forever; a joint with
+			// no connected body ends the chain with null.
+			while(parent != null && parent != joint.transform && visited.Add(parent)) {
 				Joint parentJoint = parent.GetComponent<Joint>();
 				if (parentJoint != null) {
-					parent = (parentJoint.connectedBody).transform;
+					parent = parentJoint.connectedBody != null ? parentJoint.connectedBody.transform : null;
 				} else {
 					return parent;
 				}
