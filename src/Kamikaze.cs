@@ -91,13 +91,13 @@ public class Kamikaze : BasicEnemyBehaviour
 
     void ControlTail(float deltaTime)
     {
-        if (tailBone == null)
+        if (tailBone == null || lookAtLemmyBone == null)
             return;
 
         // correct the rotation of the tail
         tailBone.rotation = prevTailRotation;
 
-        // Needs lookAtLemmyBone even though only tailBone is checked for null above.
+        // Needs lookAtLemmyBone, which is checked for null above.
         tailBone.localEulerAngles = lookAtLemmyBone.localEulerAngles * -1;
 
         prevTailRotation = tailBone.rotation;
