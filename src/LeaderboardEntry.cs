@@ -15,6 +15,8 @@ public class LeaderboardEntry : MonoBehaviour {
 
 	[SerializeField] private Color _normalColor;
 	[SerializeField] private Color _playerColor;
+
+	private Person _currentPerson;
 	#endregion variables
 
 	#region methods
@@ -55,6 +57,11 @@ public class LeaderboardEntry : MonoBehaviour {
 
         // The handler unsubscribes itself after the first call, so each SetEntry wires up at most
         // one refresh for that person.
+        if (_currentPerson != null)
+        {
+            _currentPerson.OnAllDataSet -= new System.Action<Person>(OnAllPersonDataSet);
+        }
+        _currentPerson = row.Person;
         row.Person.OnAllDataSet += new System.Action<Person>(OnAllPersonDataSet);
 	}
 
