@@ -317,9 +317,8 @@ public class LemmyPowerBomb : FSMMonoBehaviour, ILemmyPower
         else
         {
             // Targets destroyed since collection read as null and are dropped from the end; the
-            // loop relies on the count check inside Last, so an all-null list ends here only if
-            // Last handles empty.
-            while (affectedTargets.Last().Target == null)
+            // loop checks the count first, so an all-null list empties and goes to round-off.
+            while (affectedTargets.Count > 0 && affectedTargets.Last().Target == null)
             {
                 affectedTargets.RemoveLast();
             }
