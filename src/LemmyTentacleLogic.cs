@@ -268,13 +268,13 @@ public class LemmyTentacleLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true as soon as any claw is not shooting for a target.
+    /// Returns true as soon as any claw is shooting for a target.
     /// </summary>
     public bool IsShootingClaw()
     {
         for (int i = 0; i < claws.Count; i++)
         {
-            if (!claws[i].isShootingForTarget)
+            if (claws[i].isShootingForTarget)
             {
                 return true;
             }
