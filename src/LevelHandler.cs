@@ -59,8 +59,9 @@ public class LevelHandler : MonoBehaviour
 
     void OnDestroy()
     {
-        // Always clears the static reference, including when a destroyed duplicate runs this.
-        _instance = null;
+        // Clears the static reference only when this handler is the registered instance.
+        if (_instance == this)
+            _instance = null;
     }
 
     private void Start()
