@@ -375,8 +375,11 @@ public class MainCamera : MonoBehaviour
             camForward += (settings.rotation * Vector3.forward) * weight;
             camUp += (settings.rotation * Vector3.up) * weight;
         }
-        // When all weights are zero, nothing is divided and the sums stay zero; the zero forward
-        // check below then keeps the last controller's rotation.
+        // When all weights are zero, nothing is divided and the last blended pose is kept.
+        if (totalWeight <= 0.0f)
+        {
+            return currentSettings;
+        }
         if (totalWeight > 0.0f)
         {
             position /= totalWeight;
