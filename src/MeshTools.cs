@@ -238,8 +238,14 @@ public class MeshTools
             }
         }
 
-        // Assigning a smaller vertex array first is needed before the triangles are rewritten. The
-        // remapped indices all fall below the new vertex count.
+        // The old triangles are kept and cleared before the smaller vertex array is assigned, and
+        // are rewritten afterwards. The remapped indices all fall below the new vertex count.
+        int[][] oldTriangles = new int[mesh.subMeshCount][];
+        for(int j = 0; j < oldTriangles.Length; j++)
+        {
+            oldTriangles[j] = mesh.GetTriangles(j);
+            mesh.SetTriangles(new int[0], j);
+        }
         mesh.vertices = newVertices.ToArray();
         if(hasNormals)
         {
@@ -267,7 +273,7 @@ public class MeshTools
         int subMeshCount = mesh.subMeshCount;
         for(int j = 0; j < subMeshCount; j++)
         {
-            int[] triangles = mesh.GetTriangles(j);
+            int[] triangles = oldTriangles[j];
             for(int i = 0; i < triangles.Length; i++)
             {
                 triangles[i] = vertexArray[triangles[i]];
@@ -565,6 +571,10 @@ public class MeshTools
             }
         }
 
+        for(int i = 0; i < mesh.subMeshCount; i++)
+        {
+            mesh.SetTriangles(new int[0], i);
+        }
         mesh.vertices = newVertices;
         if(vertices.Length == normals.Length)
         {
@@ -854,10 +864,10 @@ public class MeshTools
 
         Vector2[] uv = new Vector2[]
         {
+            new Vector2(1, 1),
             new Vector2(1, 0),
             new Vector2(0, 1),
             new Vector2(0, 0),
-            new Vector2(1, 1),
         };
 
         int[] triangles = new int[] { 0, 1, 2, 2, 1, 3 };
