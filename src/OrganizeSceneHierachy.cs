@@ -40,6 +40,8 @@ public class OrganizeSceneHierachy : MonoBehaviour
 			OrganizeSceneHierachy.MoveToGameplayFolder(base.gameObject);
 			break;
 		case OrganizeSceneHierachy.Folder.LoadedSections:
+			OrganizeSceneHierachy.MoveToLoadedSections(base.gameObject);
+			break;
 		case OrganizeSceneHierachy.Folder.LemmyGFX:
 			OrganizeSceneHierachy.MoveToLemmyGFX(base.gameObject);
 			break;
