@@ -282,8 +282,8 @@ public partial class PrePitstopInfoQueue : MonoBehaviour {
 
     private void PopFromQueue() {
         // Each branch below sets _currentMessagePanel through OpenNewMessagePanel. A
-        // CompletedTierReward whose tier has no reward opens no panel, so the collider line after
-        // it would dereference null.
+        // CompletedTierReward whose tier has no reward opens no panel, so the queue moves straight
+        // on to the next message.
         if(_infoQueue.Count > 0 && _currentMessagePanel == null) {
             var nextMessage = _infoQueue[0];
             _infoQueue.RemoveAt(0);
@@ -315,7 +315,9 @@ public partial class PrePitstopInfoQueue : MonoBehaviour {
                 OpenEndlessInfoPanel(nextMessage as EndlessModeInfo);
             }
 
-            if(_currentMessagePanel.GetComponent<Collider>() != null) {
+            if(_currentMessagePanel == null) {
+                PopFromQueue();
+            } else if(_currentMessagePanel.GetComponent<Collider>() != null) {
                 _currentMessagePanel.GetComponent<Collider>().enabled = true;
             }
         } else {
