@@ -138,8 +138,8 @@ public class Ramstine : FSMMecanim
     {
         Quaternion rotation = Quaternion.LookRotation(Lemmy.Transform.position - transform.position, Vector3.up);
 
-		// speed already includes deltaTime, so deltaTime is applied twice here.
-		transform.rotation = Quaternion.Lerp(transform.rotation, rotation, speed * Time.deltaTime);
+		// speed already includes deltaTime.
+		transform.rotation = Quaternion.Lerp(transform.rotation, rotation, speed);
     }
     
      private void MoveForward(float speed)
