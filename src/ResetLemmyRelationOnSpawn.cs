@@ -25,7 +25,7 @@ public class ResetLemmyRelationOnSpawn : MonoBehaviour
 		// Captured once after preload, in the player's local space, so the offset survives any
 		// respawn position or facing.
 		lemmyRelativePos = Lemmy.Instance.transform.InverseTransformPoint(transform.position);
-		lemmyRelativeRotation = transform.rotation * Quaternion.Inverse(Lemmy.Instance.transform.rotation);
+		lemmyRelativeRotation = Quaternion.Inverse(Lemmy.Instance.transform.rotation) * transform.rotation;
 		// Unregistered after the first preload so later preloads do not overwrite the captured
 		// relation.
 		MessageSystem.UnRegister<LevelPreloadDone>(LevelPreloadDone);
@@ -35,6 +35,6 @@ public class ResetLemmyRelationOnSpawn : MonoBehaviour
 		// Rebuilds world placement from the stored local offset; if no preload happened yet, the
 		// offset is still zero and the object lands on the player.
 		transform.position = Lemmy.Instance.transform.TransformPoint(lemmyRelativePos);
-		transform.rotation = lemmyRelativeRotation * Lemmy.Instance.transform.rotation;
+		transform.rotation = Lemmy.Instance.transform.rotation * lemmyRelativeRotation;
 	}
 }
