@@ -9,7 +9,7 @@ public class MusicToggle : MonoBehaviour
 
     void Start()
     {
-        MessageSystem.Register<MusicVolumeChanged>(VolumeChanged);
+        MessageSystem.Register<MusicVolumeChanged>(VolumeChanged, gameObject);
 
         EventDelegate.Add(checkbox.onChange, new EventDelegate.Callback(OnStateChange));
     }

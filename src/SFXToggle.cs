@@ -10,7 +10,7 @@ public class SFXToggle : MonoBehaviour {
   public UIToggle checkbox;
   
   void Start(){
-    MessageSystem.Register<SoundVolumeChanged>(VolumeChanged);
+    MessageSystem.Register<SoundVolumeChanged>(VolumeChanged, gameObject);
     EventDelegate.Add(checkbox.onChange, OnStateChange);
   }
   
