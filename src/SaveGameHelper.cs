@@ -258,7 +258,7 @@ public class SaveGameHelper
                         Debug.Log("Taking Cloud Game");
 
                         // Ensure we use the highest progress from both cloud and local save
-                        if (Game.activeChallenge != null && Game.activeChallenge.challengeID == cloudSaveGame.activeChallenge.challengeID)
+                        if (Game.activeChallenge != null && cloudSaveGame.activeChallenge != null && Game.activeChallenge.challengeID == cloudSaveGame.activeChallenge.challengeID)
                             cloudSaveGame.activeChallenge.progress = Math.Max(cloudSaveGame.activeChallenge.progress, Game.activeChallenge.progress);
 
                         if (Game.SocialIdentities != null)
