@@ -57,7 +57,10 @@ public class ShakeObject : MonoBehaviour
 	{
 		// Restores the rotation of any shake in progress first, so a shaken pose is never captured
 		// as the base.
-		this.EndShake();
+		if (this.timeSinceShakeStart >= 0f)
+		{
+			this.EndShake();
+		}
 		this.timeSinceShakeStart = 0f;
 		this.originalLocalRotation = base.transform.localRotation;
 		// Starting from real time makes each shake follow a different part of the noise.

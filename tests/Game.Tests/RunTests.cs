@@ -147,8 +147,13 @@ namespace Game.Tests
 			Assert.Equal(2f, health.Health);
 			Assert.Equal(0f, damages[0].Damage.damage);
 			MessageSystem.Send(new ExitPitStop());
+			Transform shaken = MainCamera.Instance.camShake.transform;
+			Quaternion pose = shaken.localRotation;
 			spikes.SendMessage("OnTriggerEnter", lemmy.collider);
 			Assert.Equal(1f, health.Health);
+			// The hit shakes the camera, which then comes back to its pose.
+			Run(1f);
+			Assert.Equal(pose, shaken.localRotation);
 
 			// The shield's filter swallows one whole hit.
 			MessageSystem.Send(new AddLemmyDamageFilter(new SoakFilter(1, 10f)));
