@@ -49,7 +49,7 @@ public class SineMoveAndRotate : BatchedBehavior<ElvaRen.Tentacles2Touch.SineMov
 	
 	void CalculateNewPos (float time)
 	{
-		Vector3 newPos = origPos - transform.localPosition;
+		Vector3 newPos = transform.localPosition - origPos;
 		
 		if(MoveXYZ.x != 0)
 			newPos.x = MoveXYZ.x * Mathf.Sin(time*Mathf.PI/period);
@@ -65,7 +65,7 @@ public class SineMoveAndRotate : BatchedBehavior<ElvaRen.Tentacles2Touch.SineMov
 	}
 	void CalculateNewRot (float time)
 	{
-		Vector3 newRot = origRot - transform.localRotation.eulerAngles;
+		Vector3 newRot = transform.localRotation.eulerAngles - origRot;
 		
 		if(RotateXYZ.x != 0)
 			newRot.x = RotateXYZ.x * Mathf.Sin(time*Mathf.PI/period);
