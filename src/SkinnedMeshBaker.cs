@@ -57,7 +57,7 @@ public sealed class SkinnedMeshBaker : MonoBehaviour
 
                 subObj.transform.position = this.transform.position + subs.localPosition;
 
-                subObj.GetComponent<Renderer>().materials = SMRs[i].GetComponent<Renderer>().materials;
+                subObj.GetComponent<Renderer>().sharedMaterials = SMRs[i].GetComponent<Renderer>().sharedMaterials;
                 subObj.transform.parent = bakedParent.transform;
                 // The pieces are placed in world space: this object's position plus the offset of
                 // the split plus the position of the renderer's parent. A renderer with no parent
