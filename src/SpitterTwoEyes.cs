@@ -286,8 +286,7 @@ public class SpitterTwoEyes : BasicTankBehaviour
 			if (eyes.localEulerAngles.y <= 180f)
 			{
 				eyes.localEulerAngles = new Vector3 (eyes.localEulerAngles.x, eyeMaxLookAtAngle, eyes.localEulerAngles.z);
-				// Passes quaternion components x and z as Euler angles.
-				head.localRotation = Quaternion.Slerp(head.localRotation, Quaternion.Euler(new Vector3(head.localRotation.x,headMaxLookAtAngle,head.localRotation.z)), aimSpeed * Time.deltaTime);	
+				head.localRotation = Quaternion.Slerp(head.localRotation, Quaternion.Euler(new Vector3(head.localRotation.eulerAngles.x,headMaxLookAtAngle,head.localRotation.eulerAngles.z)), aimSpeed * Time.deltaTime);	
 			}
 		}
 		if(eyes.localEulerAngles.y <= (360f - eyeMaxLookAtAngle))
@@ -295,7 +294,7 @@ public class SpitterTwoEyes : BasicTankBehaviour
 			if (eyes.localEulerAngles.y > 180f)
 			{
 				eyes.localEulerAngles = new Vector3 (eyes.localEulerAngles.x, 360f - eyeMaxLookAtAngle, eyes.localEulerAngles.z);
-				head.localRotation = Quaternion.Slerp(head.localRotation, Quaternion.Euler(new Vector3(head.localRotation.x,360f - headMaxLookAtAngle,head.localRotation.z)), aimSpeed * Time.deltaTime);	
+				head.localRotation = Quaternion.Slerp(head.localRotation, Quaternion.Euler(new Vector3(head.localRotation.eulerAngles.x,360f - headMaxLookAtAngle,head.localRotation.eulerAngles.z)), aimSpeed * Time.deltaTime);	
 			}
 		}
 

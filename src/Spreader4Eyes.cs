@@ -223,7 +223,7 @@ public class Spreader4Eyes : BasicTankBehaviour
             eyes.localEulerAngles = eulerAngles;
 
             //rotate the head bone more torwards the euler rotation
-            head.localRotation = Quaternion.Slerp(prevHeadLocalRotation, Quaternion.Euler(new Vector3(prevHeadLocalRotation.x, headMaxLookAtAngle, prevHeadLocalRotation.z)), aimSpeed * Time.deltaTime);
+            head.localRotation = Quaternion.Slerp(prevHeadLocalRotation, Quaternion.Euler(new Vector3(prevHeadLocalRotation.eulerAngles.x, headMaxLookAtAngle, prevHeadLocalRotation.eulerAngles.z)), aimSpeed * Time.deltaTime);
         }
         if (eulerAngles.y <= 360 - eyeMaxLookAtAngle && eulerAngles.y > 180)
         {
@@ -232,7 +232,7 @@ public class Spreader4Eyes : BasicTankBehaviour
             eyes.localEulerAngles = new Vector3(eulerAngles.x, 360 - eyeMaxLookAtAngle, eulerAngles.z);
 
             //rotate the head bone more torwards the euler rotation
-            head.localRotation = Quaternion.Slerp(prevHeadLocalRotation, Quaternion.Euler(new Vector3(prevHeadLocalRotation.x, 360 - headMaxLookAtAngle, prevHeadLocalRotation.z)), aimSpeed * Time.deltaTime);
+            head.localRotation = Quaternion.Slerp(prevHeadLocalRotation, Quaternion.Euler(new Vector3(prevHeadLocalRotation.eulerAngles.x, 360 - headMaxLookAtAngle, prevHeadLocalRotation.eulerAngles.z)), aimSpeed * Time.deltaTime);
         }
 
         // Stored so the next frame starts blending from this aim.
