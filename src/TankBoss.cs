@@ -319,9 +319,9 @@ public class TankBoss : FSMMecanim
     void ShootBulletsOnEyeLoss()
     {
         lastAttackType = LastAttackType.Bullets;
-        // No check against the last stage: an eye lost in Stage3 makes the value go past the enum,
-        // and the next stage lookup indexes out of range.
-        currentBossStage++;
+        // Stops at the last stage: an eye lost in Stage3 keeps the boss in Stage3.
+        if (currentBossStage < BossStage.Stage3)
+            currentBossStage++;
         // Must run before leaving the state, because ShootBulletsExit clears firedShots.
         ConvertBulletsToPickups();
         ChangeState(hurt);
@@ -391,7 +391,7 @@ public class TankBoss : FSMMecanim
         if (IsTimeToChangeState(deltaTime))
         {
             // After a beam, the next attack after pushback is bullets.
-            lastAttackType = LastAttackType.Bullets;
+            lastAttackType = LastAttackType.Beam;
             ChangeState(jump);
         }
 

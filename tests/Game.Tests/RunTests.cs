@@ -305,6 +305,14 @@ namespace Game.Tests
 			Run(5.5f);
 			Assert.Equal("beam", boss.currentState.name);
 
+			// A beam that runs its time out is followed by a spiral too.
+			Animate(boss, "Base Layer.jump");
+			Run(3.1f);
+			Assert.Equal("jump", boss.currentState.name);
+			Animate(boss, "Base Layer.land");
+			Run(3f);
+			Assert.Equal("spiral", boss.currentState.name);
+
 			// The last eye kills it.
 			Rip(lemmy, boss.transform.Find("Eye3/Eye"));
 			Assert.Equal("death", boss.currentState.name);
