@@ -297,9 +297,11 @@ public class TentacleTip : FSMMonoBehaviour
 		if (connectionParticles != null)
 		{
 			ParticleSystem connectionParticle = PoolManager.generalPool.Spawn(connectionParticles, position, Quaternion.LookRotation(normal));
-			// Uses connectTo.transform without checking connectTo for null, unlike the calls
-			// above.
-			StickToTransform.StickTo(connectionParticle.gameObject, connectTo.transform);
+			// Sticks to the target only when there is one, like the calls above.
+			if (connectTo != null)
+			{
+				StickToTransform.StickTo(connectionParticle.gameObject, connectTo.transform);
+			}
 		}
 		
 		ChangeState(connectedState);
