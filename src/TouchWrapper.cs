@@ -17,9 +17,14 @@ public struct TouchWrapper : ITouchWrapper
         {
             // Once the finger is gone the last copy is returned and the wrapper reports the touch
             // as ended.
-            if (!InputTools.GetTouchWithFingerID(fingerId, out cachedTouch))
+            Touch found;
+            if (!InputTools.GetTouchWithFingerID(fingerId, out found))
             {
                 touchExpired = true;
+            }
+            else
+            {
+                cachedTouch = found;
             }
 
             return cachedTouch;
@@ -51,12 +56,13 @@ public struct TouchWrapper : ITouchWrapper
     {
         get
         {
+            Touch current = touch;
             if (touchExpired)
             {
                 return TouchPhase.Ended;
             }
 
-            return touch.phase;
+            return current.phase;
         }
     }
 
