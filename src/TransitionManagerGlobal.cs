@@ -56,6 +56,7 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
         // Assigned, not added, so a later exit call replaces any completion callback set before
         // it.
         Instance.onTransitionComplete = onTransitionComplete;
+        Instance.onMidTransitionLoopingUpdate = null;
         // After transitionExitDuration seconds the state moves to Idle, whose enter hides this
         // object.
         Instance.ChangeState(Instance.TransitionEnding, Instance.transitionExitDuration, Instance.Idle);
@@ -149,6 +150,8 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
     private void OnTransitionStartingEnter()
     {
         gameObject.SetActive(true);
+        var uiComponent = transform.GetComponentInChildren(typeof(UIRoot), true);
+        if (uiComponent) uiComponent.gameObject.SetActive(true);
 
         MessageSystem.Send(new TransitionInStarted());
         
@@ -210,7 +213,7 @@ public class TransitionManagerGlobal : FSMMonoRSCSingleton<TransitionManagerGlob
     {
         // Hide UI 
         var uiComponent = transform.GetComponentInChildren(typeof(UIRoot));
-        // The UI child is hidden at the start of the exit and is not shown again here.
+        // The UI child is hidden at the start of the exit; OnTransitionStartingEnter shows it again.
         if (uiComponent) uiComponent.gameObject.SetActive(false);
         
         currentAnimationState = animation[endTransitionAnimationClip];

@@ -93,9 +93,11 @@ namespace UnityEngine
 			return found.Count > 0 ? found[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type)
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
-			foreach (Component c in Collect<Component>(false, false, false))
+			foreach (Component c in Collect<Component>(includeInactive, false, false))
 				if (type.IsInstanceOfType(c))
 					return c;
 			return null;
