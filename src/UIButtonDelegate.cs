@@ -44,8 +44,8 @@ public class UIButtonDelegate : MonoBehaviour
 	{
 		if (enabled)
 		{
-			if (onPress != null) onPress(this);
-			if (isPressed && onMouseOut != null) onMouseOut(this);
+			if (isPressed && onPress != null) onPress(this);
+			if (!isPressed && onRelease != null) onRelease(this);
 			if (!isPressed && onMouseOut != null) onMouseOut(this);
 		}
 	}
