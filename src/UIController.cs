@@ -132,7 +132,7 @@ public class UIController : MonoRSCSingleton<UIController, UIController.Creator>
         {
             Ray ray = MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiInputCamera.GetComponent<Camera>().ScreenPointToRay(screenPosition);
             float maxDistance = (MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiInputCamera.GetComponent<Camera>().farClipPlane - MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiInputCamera.GetComponent<Camera>().nearClipPlane);
-            if (Physics.Raycast(ray, maxDistance, MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiInputCamera.GetComponent<Camera>().cullingMask | MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiCameraFront.GetComponent<Camera>().cullingMask))
+            if (Physics.Raycast(ray, maxDistance, MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiInputCamera.GetComponent<Camera>().cullingMask | (MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiCameraFront != null ? MonoRSCSingleton<UIController, UIController.Creator>.Instance.uiCameraFront.GetComponent<Camera>().cullingMask : 0)))
                 return true;
         }
         return false;
@@ -410,7 +410,7 @@ public class UIController : MonoRSCSingleton<UIController, UIController.Creator>
             if (panel != null && panel.ParentUnder != null)
             {
                 GameObject parentPanel = FindParent(instances, panel.ParentUnder.name);
-                if (parentPanel != null && parentPanel.transform.GetChild(0) != null)
+                if (parentPanel != null && parentPanel.transform.childCount > 0)
                 {
                     // Nested panels go under the first child of their parent panel, at its origin,
                     // keeping their own scale.
