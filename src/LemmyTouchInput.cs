@@ -246,10 +246,10 @@ public class LemmyTouchInput : MonoBehaviour {
 			// These are progress fractions in 0..1 for on-screen feedback. For example, with
 			// swipeDeltaVertical = 1 and delta.y = -0.4, the down value is 0.4 and the other two
 			// depend on x.
-			float delta11 = Mathf.Clamp01(-delta.y / TweakableData.Instance.swipeDeltaVertical);
-			float delta12 = Mathf.Clamp01(-delta.x / TweakableData.Instance.swipeDeltaHorizontal);
-			float delta13 = Mathf.Clamp01(delta.x / TweakableData.Instance.swipeDeltaHorizontal);
-			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.InputMessages.PowerSwipeUpdated(delta11, delta12, delta13));
+			float bombFraction = Mathf.Clamp01(-delta.y / TweakableData.Instance.swipeDeltaVertical);
+			float shieldFraction = Mathf.Clamp01(-delta.x / TweakableData.Instance.swipeDeltaHorizontal);
+			float bezerkFraction = Mathf.Clamp01(delta.x / TweakableData.Instance.swipeDeltaHorizontal);
+			MessageSystem.Send(new ElvaRen.Messages.Tentacles2Touch.InputMessages.PowerSwipeUpdated(bombFraction, shieldFraction, bezerkFraction));
 		}
 		
 		
