@@ -261,7 +261,7 @@ namespace ElvaRen.Framework
                 
                 if(queuPool.HasQueue())
                 {
-                    queuPool.SendQueue2();
+                    queuPool.SendQueue();
                 }
 
                 sendQueued = false;
@@ -377,7 +377,7 @@ namespace ElvaRen.Framework
                 return queue.Count > 0;
             }
 
-            public void SendQueue2()
+            public void SendQueue()
             {
                 // Handles one record, then recurses for the rest before running this record's
                 // callback, so the callbacks run in reverse order.
@@ -409,7 +409,7 @@ namespace ElvaRen.Framework
 
                 if(queue.Count > 0)
                 {
-                    SendQueue2();
+                    SendQueue();
                 }
 
                 if (sendMessage.callback != null)
