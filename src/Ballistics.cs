@@ -81,12 +81,11 @@ public class Ballistics
 
         // Solving y = x*tan - g*x^2*(1+tan^2)/(2*v^2) for v gives v^2 = -g*x^2*(1+tan^2) / (2*(y -
         // x*tan)).
-        float SOMETHING = -g * x * x * (t * t + 1);
-        float somethingElse = (-x * t + y) * 2;
+        float numerator = -g * x * x * (t * t + 1);
+        float denominator = (-x * t + y) * 2;
         // The target must lie below the line of the launch angle (y < x*tan); otherwise the
         // quotient is negative and the result is NaN.
-        float s = Mathf.Sqrt(SOMETHING / somethingElse);
-        return s;
+        return Mathf.Sqrt(numerator / denominator);
     }
 
     public static float SpeedToHitTargetWithAngle(Vector3 startPosition, Vector3 targetPosition, float gravity, float angleRadians)
