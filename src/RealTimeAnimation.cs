@@ -78,7 +78,7 @@ public class RealTimeAnimation : BatchedBehavior<RealTimeAnimationBatcher, RealT
 		}
 	}
 	
-	public void BatchateUpdate(float unscaledDeltaTime)
+	public void BatchUpdate(float unscaledDeltaTime)
 	{
 		if( currentClip!=null && animationState != null )
 		{
@@ -145,7 +145,7 @@ public class RealTimeAnimation : BatchedBehavior<RealTimeAnimationBatcher, RealT
 				GetComponent<Animation>().AddClip(clip, clip.name);
 			GetComponent<Animation>().Play(clip.name);
 			animationState = GetComponent<Animation>()[currentClip.name];
-			// Zero speed leaves advancing entirely to BatchateUpdate.
+			// Zero speed leaves advancing entirely to BatchUpdate.
 			animationState.speed = 0f;
 		}
 	}

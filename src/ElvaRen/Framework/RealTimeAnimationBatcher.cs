@@ -12,7 +12,7 @@ namespace ElvaRen.Framework
 			// until the next frame.
 			for( i=0, count=batched.Count; i<count; i++ )
 			{
-				batched[i].BatchateUpdate(unscaledDt);
+				batched[i].BatchUpdate(unscaledDt);
 			}
 		}
 	}
