@@ -136,39 +136,39 @@ public class PathFollowCameraController : BaseCameraController
         // outsideFramingSizeForwardLook means less turning.
         Vector3 forwardLookTarget = (Vector3.forward * outsideFramingSizeForwardLook + (Vector3)added).normalized * 10.0f;
 
-        Quaternion pathRotation2 = this.pathTracker.rotation * camAngle;
-        Quaternion pathRotation3 = Quaternion.LookRotation(forwardLookTarget, Vector3.up);
+        Quaternion targetRotation = this.pathTracker.rotation * camAngle;
+        Quaternion lookAheadRotation = Quaternion.LookRotation(forwardLookTarget, Vector3.up);
 
-        pathRotation2 *= pathRotation3;
+        targetRotation *= lookAheadRotation;
 
-        Vector3 directionWithXYRotation = pathRotation2 * Vector3.forward;
+        Vector3 directionWithXYRotation = targetRotation * Vector3.forward;
 
         // Rebuilt with the tracker's up so the path's banking sets the roll instead of the
         // intermediate rotation.
-        pathRotation2 = Quaternion.LookRotation(directionWithXYRotation, this.pathTracker.up);
+        targetRotation = Quaternion.LookRotation(directionWithXYRotation, this.pathTracker.up);
 
         Vector3 positionWithOffset;
 		if(lockToPath)
 		{
-			positionWithOffset = (pathTracker.position) + (pathRotation2 * (Vector3.back * distance + offset));
+			positionWithOffset = (pathTracker.position) + (targetRotation * (Vector3.back * distance + offset));
 		}
 		else
 		{
 			// The free mode anchors 60 percent on Lemmy and 40 percent on the path point before
 			// adding the rotated offset.
-			positionWithOffset = ((followThis.transform.position * 0.6f) + (pathTracker.position * 0.4f)) + (pathRotation2 * (Vector3.back * distance + offset));
+			positionWithOffset = ((followThis.transform.position * 0.6f) + (pathTracker.position * 0.4f)) + (targetRotation * (Vector3.back * distance + offset));
 		}
 
         // q and -q are the same rotation, so flipping onto the same hemisphere as the current
         // rotation stops Slerp from taking the long way round.
-        if (FlipQuaternion && Quaternion.Dot(basedOn.rotation, pathRotation2) < 0.0f)
+        if (FlipQuaternion && Quaternion.Dot(basedOn.rotation, targetRotation) < 0.0f)
         {
-            pathRotation2 = MathUtils.Flip(pathRotation2);
+            targetRotation = MathUtils.Flip(targetRotation);
         }
 
         // Frame-rate scaled easing: t is deltaTime times the smoothing factor, for example 0.016
         // times 1.55 is about 0.025 of the remaining gap per frame.
-        settings.rotation = Quaternion.Slerp(basedOn.rotation, pathRotation2, deltaTime * rotateSmoothing);
+        settings.rotation = Quaternion.Slerp(basedOn.rotation, targetRotation, deltaTime * rotateSmoothing);
 		settings.position = Vector3.Lerp(basedOn.position, positionWithOffset, deltaTime * positionSmoothing);
         settings.gameplayRotation = basedOn.rotation;
 
