@@ -54,7 +54,7 @@ public class InputAxis {
 		}
 		// Rescales the range above the dead zone back to 0..1 before the curve, e.g. dead zone 0.2
 		// and raw 0.6 give 0.5.
-		float septicValueU = (axisValueU - deadZone) / (1 - deadZone);
-		this.axisValue = inputCurve.Evaluate(septicValueU) * sign;
+		float rescaledValueU = (axisValueU - deadZone) / (1 - deadZone);
+		this.axisValue = inputCurve.Evaluate(rescaledValueU) * sign;
 	}
 }
