@@ -280,9 +280,9 @@ public class Claw : FSMMecanim
 
         if(!GhostClaw){
             RaycastHit hit;
-            // Layer mask 257 is bits 0 and 8. A ghost claw skips this test and passes through
+            // The allWalls mask is bits 0 and 8. A ghost claw skips this test and passes through
             // walls.
-            bool didHit = Physics.Linecast(onBodyRoot.position, target.transform.position, out hit, 257);
+            bool didHit = Physics.Linecast(onBodyRoot.position, target.transform.position, out hit, TweakableData.allWalls);
 
             if (didHit) {
                 if(clawBounceParticles != null) {

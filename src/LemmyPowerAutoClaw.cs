@@ -192,7 +192,7 @@ public class LemmyPowerAutoClaw : MonoBehaviour, ILemmyPower
     {
         // Targets already marked as targeted are excluded by the mask passed here; a target is
         // returned even when the shot fails.
-        InputTarget target = InputTarget.GetBestTargetInSphere(transform.position, range, InputTarget.TargetType.Creature, 257);
+        InputTarget target = InputTarget.GetBestTargetInSphere(transform.position, range, InputTarget.TargetType.Creature, TweakableData.allWalls);
         if (target != null)
         {
             Claw claw = GetAvailableClaw();

@@ -193,9 +193,9 @@ public class LemmyTentacleLogic : MonoBehaviour
         force += (TweakableData.Instance.emphasizeFirstShotTentacle - 1f) * lastShotForce;
 
         RaycastHit hit;
-        // Casts up to 10 units along the pull using layer mask 257. On a hit, the pull is cut to
+        // Casts up to 10 units along the pull using the allWalls mask. On a hit, the pull is cut to
         // 75% and an equal-size push toward the main path position is added.
-        if (Physics.Raycast(transform.position, force.normalized, out hit, 10f, 257))
+        if (Physics.Raycast(transform.position, force.normalized, out hit, 10f, TweakableData.allWalls))
         {
             force *= 0.75f;
 

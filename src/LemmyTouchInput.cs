@@ -432,7 +432,7 @@ public class LemmyTouchInput : MonoBehaviour {
 		// The cast stops 5 units short of the target so it does not hit the target surface itself.
 		angleAwarePathDirectionDistance = Mathf.Min(TweakableData.Instance.ledgeClimbHelpDistance_RaycastBased, direction.magnitude - 5);
 		RaycastHit hit;
-		bool success = Physics.Linecast(Lemmy.Instance.transform.position, Lemmy.Instance.transform.position + direction.normalized * angleAwarePathDirectionDistance, out hit, 257);
+		bool success = Physics.Linecast(Lemmy.Instance.transform.position, Lemmy.Instance.transform.position + direction.normalized * angleAwarePathDirectionDistance, out hit, TweakableData.allWalls);
 		if (success){
 			Vector3 edgeNormal = hit.normal;
 			Vector3 toLedge = position - Lemmy.Instance.transform.position;
@@ -476,7 +476,7 @@ public class LemmyTouchInput : MonoBehaviour {
 		float distToTarget = (closestTarget.inputTransform.position - screenToHit.origin).magnitude;
 		
 		// If the line of sight is blocked, the tap falls through to the tentacle checks.
-		if (Physics.Raycast(screenToHit, distToTarget, 257)){
+		if (Physics.Raycast(screenToHit, distToTarget, TweakableData.allWalls)){
 			//Something's in the way - we should just attack using a tentacle
 			return false;
 		}

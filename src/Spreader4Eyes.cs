@@ -74,7 +74,7 @@ public class Spreader4Eyes : BasicTankBehaviour
 
         // Turns angry only when the first thing hit from the head is the player's collider and it
         // lies within range; anything else hit first blocks sight.
-        if (Physics.Linecast(head.position, lemmyTransform.position, out hit, 769) && hit.collider == Lemmy.Instance.collider && hit.distance < range)
+        if (Physics.Linecast(head.position, lemmyTransform.position, out hit, TweakableData.wallsAndLemmy) && hit.collider == Lemmy.Instance.collider && hit.distance < range)
         {
             fireZeeCannon = true;
             ChangeEnemyState(angry);
@@ -112,7 +112,7 @@ public class Spreader4Eyes : BasicTankBehaviour
         {
             desiredLookPosition = thisTransform.position + head.forward * 1000;
         }
-        if (Physics.Linecast(head.position, desiredLookPosition, out hit, 769))
+        if (Physics.Linecast(head.position, desiredLookPosition, out hit, TweakableData.wallsAndLemmy))
         {
             if (hit.collider == Lemmy.Instance.collider)
             {
@@ -284,7 +284,7 @@ public class Spreader4Eyes : BasicTankBehaviour
             // Snaps the enemy to the ground once. The ray starts two units above the pivot so a
             // pivot just under the surface still finds it. It keeps trying each update until
             // something is hit.
-            if (Physics.Raycast(thisTransform.position + (thisTransform.up * 2), -thisTransform.up, out hitInfo, 100, 257))
+            if (Physics.Raycast(thisTransform.position + (thisTransform.up * 2), -thisTransform.up, out hitInfo, 100, TweakableData.allWalls))
             {
                 hasBeenAdjusted = true;
                 thisTransform.position = hitInfo.point;
