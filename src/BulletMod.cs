@@ -42,7 +42,7 @@ public class BulletMod_CorkScrew : BulletMod
         // The phase repeats every period seconds; with period 1.5, a lifetime of 2.25 gives 0.5,
         // which is half a turn.
         float lifeTimePercentage = (lifetimeCounter % period) / period;
-        float angle = lifeTimePercentage * (3.14159265f * 2);
+        float angle = lifeTimePercentage * (Mathf.PI * 2);
 
         // The push turns around the bullet's local forward axis, which makes the path spiral.
         Vector3 f = transform.rotation * MathUtils.RadiansToXY(angle);

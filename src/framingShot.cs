@@ -28,29 +28,29 @@ public sealed class framingShot
 		{
 			case framingShot_t.EXTREME_CLOSE_UP:
 			{
-				return 1f;
+				return EXTREME_CLOSE_UP;
 			}
 			case framingShot_t.CLOSE_UP:
 			{
-				return 3f;
+				return CLOSE_UP;
 			}
 			case framingShot_t.MEDIUM_CLOSE_UP:
 			{
-				return 6f;
+				return MEDIUM_CLOSE_UP;
 			}
 			case framingShot_t.LONG_SHOT:
 			{
-				return 20f;
+				return LONG_SHOT;
 			}
 			case framingShot_t.EXTREME_LONG_SHOT:
 			{
-				return 100f;
+				return EXTREME_LONG_SHOT;
 			}
 			case framingShot_t.ALL:
 			{
-				return 1000f;
+				return ALL;
 			}
 		}
-		return 6f;
+		return MEDIUM_CLOSE_UP;
 	}
 }
