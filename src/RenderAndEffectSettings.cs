@@ -118,7 +118,7 @@ public class AmbientLightSettings
 
     public void SetFromSceneSettings()
     {
-        // Reads Unity's global RenderSettings, not the class in this file.
+        // Reads Unity's global RenderSettings.
         this.ambientLight = RenderSettings.ambientLight;
     }
 }
