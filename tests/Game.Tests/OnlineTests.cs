@@ -21,7 +21,7 @@ using static ElvaRen.Messages.Tentacles2Touch.UIMessages;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The online jobs on the service stand-ins, which answer as a device with no account and no network.
+	/// The online features on the service stand-ins, which answer as a device with no account and no network.
 	/// </summary>
 	public class OnlineTests
 	{
