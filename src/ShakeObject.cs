@@ -35,21 +35,21 @@ public class ShakeObject : MonoBehaviour
 		if (this.timeSinceShakeStart >= 0f)
 		{
 			this.timeSinceShakeStart += Time.deltaTime;
-			float num = this.timeSinceShakeStart / this.shakeDuration;
+			float progress = this.timeSinceShakeStart / this.shakeDuration;
 			// At full duration the original rotation is restored.
-			if (num >= 1f)
+			if (progress >= 1f)
 			{
 				this.EndShake();
 				return;
 			}
-			Vector3 vector = this.originalLocalRotation * Vector3.forward;
-			Vector3 vector2 = this.originalLocalRotation * Vector3.right;
-			Vector3 vector3 = this.originalLocalRotation * Vector3.up;
-			float num2 = this.frequencyCurve.Evaluate(num) * this.frequency;
+			Vector3 forward = this.originalLocalRotation * Vector3.forward;
+			Vector3 right = this.originalLocalRotation * Vector3.right;
+			Vector3 up = this.originalLocalRotation * Vector3.up;
+			float currentFrequency = this.frequencyCurve.Evaluate(progress) * this.frequency;
 			// The forward axis is tilted along the right and up axes; the 796 offset makes the two
 			// axes read different parts of the noise.
-			Vector3 direction = vector + (vector2 * this.perlin.Noise((float)this.perlinArg + num * num2) + vector3 * this.perlin.Noise((float)this.perlinArg + num * num2 + 796f)) * this.amplitudeCurve.Evaluate(num) * this.amplitude;
-			base.transform.localRotation = Quaternion.LookRotation(direction, vector3);
+			Vector3 direction = forward + (right * this.perlin.Noise((float)this.perlinArg + progress * currentFrequency) + up * this.perlin.Noise((float)this.perlinArg + progress * currentFrequency + 796f)) * this.amplitudeCurve.Evaluate(progress) * this.amplitude;
+			base.transform.localRotation = Quaternion.LookRotation(direction, up);
 		}
 	}
 
