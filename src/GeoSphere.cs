@@ -15,20 +15,20 @@ public class GeoSphere : MonoBehaviour
 		this.segments = Mathf.Max(1, this.segments);
 		this.segments = Mathf.Min(100, this.segments);
 		this.radius = Mathf.Max(0.01f, this.radius);
-		Vector4[,] array = IcosaHedron.GeoSphereStrips(this.radius, this.segments);
+		Vector4[,] strips = IcosaHedron.GeoSphereStrips(this.radius, this.segments);
 		for (int i = 0; i != this.segments * 5; i++)
 		{
 			// Equals Vector3.zero and marks that there is no previous point yet; drawn points
 			// never reach it because they have length of at least 0.01.
-			Vector3 vector = Vector3.zero * -1f;
+			Vector3 previous = Vector3.zero * -1f;
 			for (int j = 0; j != this.segments * 4 + 2; j++)
 			{
-				Vector3 a = new Vector3(array[i, j].x, array[i, j].y, array[i, j].z) * array[i, j].w;
-				if (vector != Vector3.zero * -1f)
+				Vector3 point = new Vector3(strips[i, j].x, strips[i, j].y, strips[i, j].z) * strips[i, j].w;
+				if (previous != Vector3.zero * -1f)
 				{
-					Gizmos.DrawLine(a, vector);
+					Gizmos.DrawLine(point, previous);
 				}
-				vector = a;
+				previous = point;
 			}
 		}
 	}

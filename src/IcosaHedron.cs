@@ -9,39 +9,39 @@ internal class IcosaHedron
 	/// </summary>
 	public static Vector3[] regularIcosaVerts()
 	{
-		float num = (float)Math.Sqrt(5.0);
+		float sqrt5 = (float)Math.Sqrt(5.0);
 		// 1/sqrt(5), roughly 0.447, is the height of both rings; vertex 1 is (0, 0.447, 0.894),
 		// which has length 1.
-		float num2 = num / 5f;
-		float num3 = (5f + num) / 10f;
-		float num4 = (5f - num) / 10f;
+		float ringHeight = sqrt5 / 5f;
+		float num3 = (5f + sqrt5) / 10f;
+		float num4 = (5f - sqrt5) / 10f;
 		float num5 = (float)Math.Sqrt((double)num3);
 		float num6 = (float)Math.Sqrt((double)num4);
-		Vector3[] array = new Vector3[12];
-		array[0] = Vector3.up;
-		array[1] = new Vector3(0f, num2, 2f * num2);
-		array[2] = new Vector3(num5, num2, num4);
-		array[3] = new Vector3(num6, num2, -num3);
-		array[4] = new Vector3(-num6, num2, -num3);
-		array[5] = new Vector3(-num5, num2, num4);
-		array[6] = new Vector3(num6, -num2, num3);
-		array[7] = new Vector3(num5, -num2, -num4);
-		array[8] = new Vector3(0f, -num2, -2f * num2);
-		array[9] = new Vector3(-num5, -num2, -num4);
-		array[10] = new Vector3(-num6, -num2, num3);
-		array[11] = -Vector3.up;
+		Vector3[] verts = new Vector3[12];
+		verts[0] = Vector3.up;
+		verts[1] = new Vector3(0f, ringHeight, 2f * ringHeight);
+		verts[2] = new Vector3(num5, ringHeight, num4);
+		verts[3] = new Vector3(num6, ringHeight, -num3);
+		verts[4] = new Vector3(-num6, ringHeight, -num3);
+		verts[5] = new Vector3(-num5, ringHeight, num4);
+		verts[6] = new Vector3(num6, -ringHeight, num3);
+		verts[7] = new Vector3(num5, -ringHeight, -num4);
+		verts[8] = new Vector3(0f, -ringHeight, -2f * ringHeight);
+		verts[9] = new Vector3(-num5, -ringHeight, -num4);
+		verts[10] = new Vector3(-num6, -ringHeight, num3);
+		verts[11] = -Vector3.up;
 		// These values are already unit length, so normalizing only removes float rounding.
-		array[1].Normalize();
-		array[2].Normalize();
-		array[3].Normalize();
-		array[4].Normalize();
-		array[5].Normalize();
-		array[6].Normalize();
-		array[7].Normalize();
-		array[8].Normalize();
-		array[9].Normalize();
-		array[10].Normalize();
-		return array;
+		verts[1].Normalize();
+		verts[2].Normalize();
+		verts[3].Normalize();
+		verts[4].Normalize();
+		verts[5].Normalize();
+		verts[6].Normalize();
+		verts[7].Normalize();
+		verts[8].Normalize();
+		verts[9].Normalize();
+		verts[10].Normalize();
+		return verts;
 	}
 
 	/// <summary>
@@ -50,77 +50,77 @@ internal class IcosaHedron
 	/// </summary>
 	public static Vector4[,] GeoSphereStrips(float radius, int segments)
 	{
-		Vector3[] array = IcosaHedron.regularIcosaVerts();
+		Vector3[] icosaVerts = IcosaHedron.regularIcosaVerts();
 		// For each of the 5 wedges: 0 is the top, 3 and 4 are this wedge's upper and lower
 		// vertices, 1 and 2 the neighbouring wedge's, and 5 is the bottom.
-		Vector3[,] array2 = new Vector3[5, 6];
+		Vector3[,] wedgeVerts = new Vector3[5, 6];
 		for (int i = 0; i != 5; i++)
 		{
-			array2[i, 0] = array[0];
-			array2[i, 3] = array[i + 1];
-			array2[i, 4] = array[i + 6];
-			array2[i, 5] = array[11];
+			wedgeVerts[i, 0] = icosaVerts[0];
+			wedgeVerts[i, 3] = icosaVerts[i + 1];
+			wedgeVerts[i, 4] = icosaVerts[i + 6];
+			wedgeVerts[i, 5] = icosaVerts[11];
 		}
-		array2[0, 1] = array[2];
-		array2[0, 2] = array[7];
-		array2[1, 1] = array[3];
-		array2[1, 2] = array[8];
-		array2[2, 1] = array[4];
-		array2[2, 2] = array[9];
-		array2[3, 1] = array[5];
-		array2[3, 2] = array[10];
-		array2[4, 1] = array[1];
-		array2[4, 2] = array[6];
-		Vector3[] array3 = new Vector3[4];
-		Vector3[] array4 = new Vector3[4];
-		Vector4[,] array5 = new Vector4[5 * segments, 4 * segments + 2];
+		wedgeVerts[0, 1] = icosaVerts[2];
+		wedgeVerts[0, 2] = icosaVerts[7];
+		wedgeVerts[1, 1] = icosaVerts[3];
+		wedgeVerts[1, 2] = icosaVerts[8];
+		wedgeVerts[2, 1] = icosaVerts[4];
+		wedgeVerts[2, 2] = icosaVerts[9];
+		wedgeVerts[3, 1] = icosaVerts[5];
+		wedgeVerts[3, 2] = icosaVerts[10];
+		wedgeVerts[4, 1] = icosaVerts[1];
+		wedgeVerts[4, 2] = icosaVerts[6];
+		Vector3[] upperCorners = new Vector3[4];
+		Vector3[] lowerCorners = new Vector3[4];
+		Vector4[,] strips = new Vector4[5 * segments, 4 * segments + 2];
 		for (int j = 0; j != 5; j++)
 		{
 			for (int k = 0; k != segments; k++)
 			{
 				// Every lerped point is normalized so it lies on the unit sphere instead of on a
 				// flat face.
-				array3[0] = Vector3.Lerp(array2[j, 3], array2[j, 0], (float)k / (float)segments);
-				array3[0].Normalize();
-				array3[1] = Vector3.Lerp(array2[j, 4], array2[j, 1], (float)k / (float)segments);
-				array3[1].Normalize();
-				array3[2] = Vector3.Lerp(array2[j, 3], array2[j, 0], (float)(k + 1) / (float)segments);
-				array3[2].Normalize();
-				array3[3] = Vector3.Lerp(array2[j, 4], array2[j, 1], (float)(k + 1) / (float)segments);
-				array3[3].Normalize();
-				array4[0] = Vector3.Lerp(array2[j, 4], array2[j, 1], (float)k / (float)segments);
-				array4[0].Normalize();
-				array4[1] = Vector3.Lerp(array2[j, 5], array2[j, 2], (float)k / (float)segments);
-				array4[1].Normalize();
-				array4[2] = Vector3.Lerp(array2[j, 4], array2[j, 1], (float)(k + 1) / (float)segments);
-				array4[2].Normalize();
-				array4[3] = Vector3.Lerp(array2[j, 5], array2[j, 2], (float)(k + 1) / (float)segments);
-				array4[3].Normalize();
+				upperCorners[0] = Vector3.Lerp(wedgeVerts[j, 3], wedgeVerts[j, 0], (float)k / (float)segments);
+				upperCorners[0].Normalize();
+				upperCorners[1] = Vector3.Lerp(wedgeVerts[j, 4], wedgeVerts[j, 1], (float)k / (float)segments);
+				upperCorners[1].Normalize();
+				upperCorners[2] = Vector3.Lerp(wedgeVerts[j, 3], wedgeVerts[j, 0], (float)(k + 1) / (float)segments);
+				upperCorners[2].Normalize();
+				upperCorners[3] = Vector3.Lerp(wedgeVerts[j, 4], wedgeVerts[j, 1], (float)(k + 1) / (float)segments);
+				upperCorners[3].Normalize();
+				lowerCorners[0] = Vector3.Lerp(wedgeVerts[j, 4], wedgeVerts[j, 1], (float)k / (float)segments);
+				lowerCorners[0].Normalize();
+				lowerCorners[1] = Vector3.Lerp(wedgeVerts[j, 5], wedgeVerts[j, 2], (float)k / (float)segments);
+				lowerCorners[1].Normalize();
+				lowerCorners[2] = Vector3.Lerp(wedgeVerts[j, 4], wedgeVerts[j, 1], (float)(k + 1) / (float)segments);
+				lowerCorners[2].Normalize();
+				lowerCorners[3] = Vector3.Lerp(wedgeVerts[j, 5], wedgeVerts[j, 2], (float)(k + 1) / (float)segments);
+				lowerCorners[3].Normalize();
 				// Row j*segments+k holds band k of wedge j; consecutive points alternate between
 				// two edges, so drawing them as a polyline gives the triangle edges.
-				array5[j * segments + k, 0] = new Vector4(array3[2].x, array3[2].y, array3[2].z, radius);
-				array5[j * segments + k, 1] = new Vector4(array3[0].x, array3[0].y, array3[0].z, radius);
-				array5[j * segments + k, 2 * segments + 1] = new Vector4(array3[0].x, array3[0].y, array3[0].z, radius);
-				int num = 2;
+				strips[j * segments + k, 0] = new Vector4(upperCorners[2].x, upperCorners[2].y, upperCorners[2].z, radius);
+				strips[j * segments + k, 1] = new Vector4(upperCorners[0].x, upperCorners[0].y, upperCorners[0].z, radius);
+				strips[j * segments + k, 2 * segments + 1] = new Vector4(upperCorners[0].x, upperCorners[0].y, upperCorners[0].z, radius);
+				int column = 2;
 				for (int l = 1; l <= segments; l++)
 				{
-					float num2 = (float)l / (float)segments;
-					Vector3 vector = Vector3.Lerp(array3[2], array3[3], num2);
-					vector.Normalize();
-					array5[j * segments + k, num] = new Vector4(vector.x, vector.y, vector.z, radius);
-					vector = Vector3.Lerp(array3[0], array3[1], num2);
-					vector.Normalize();
-					array5[j * segments + k, num + 1] = new Vector4(vector.x, vector.y, vector.z, radius);
-					vector = Vector3.Lerp(array4[2], array4[3], num2);
-					vector.Normalize();
-					array5[j * segments + k, 2 * segments + num] = new Vector4(vector.x, vector.y, vector.z, radius);
-					vector = Vector3.Lerp(array4[0], array4[1], num2);
-					vector.Normalize();
-					array5[j * segments + k, 2 * segments + num + 1] = new Vector4(vector.x, vector.y, vector.z, radius);
-					num += 2;
+					float fraction = (float)l / (float)segments;
+					Vector3 point = Vector3.Lerp(upperCorners[2], upperCorners[3], fraction);
+					point.Normalize();
+					strips[j * segments + k, column] = new Vector4(point.x, point.y, point.z, radius);
+					point = Vector3.Lerp(upperCorners[0], upperCorners[1], fraction);
+					point.Normalize();
+					strips[j * segments + k, column + 1] = new Vector4(point.x, point.y, point.z, radius);
+					point = Vector3.Lerp(lowerCorners[2], lowerCorners[3], fraction);
+					point.Normalize();
+					strips[j * segments + k, 2 * segments + column] = new Vector4(point.x, point.y, point.z, radius);
+					point = Vector3.Lerp(lowerCorners[0], lowerCorners[1], fraction);
+					point.Normalize();
+					strips[j * segments + k, 2 * segments + column + 1] = new Vector4(point.x, point.y, point.z, radius);
+					column += 2;
 				}
 			}
 		}
-		return array5;
+		return strips;
 	}
 }

@@ -9,7 +9,7 @@ public class OctaHedron : MonoBehaviour
 	/// </summary>
 	public static int Create(Facet3[] f, int iterations)
 	{
-		Vector3[] array = new Vector3[]
+		Vector3[] vertices = new Vector3[]
 		{
 			new Vector3(0f, 0f, 1f),
 			new Vector3(0f, 0f, -1f),
@@ -18,84 +18,84 @@ public class OctaHedron : MonoBehaviour
 			new Vector3(1f, 1f, 0f),
 			new Vector3(-1f, 1f, 0f)
 		};
-		Vector3 a = Vector3.zero;
-		Vector3 a2 = Vector3.zero;
-		Vector3 a3 = Vector3.zero;
+		Vector3 mid12 = Vector3.zero;
+		Vector3 mid23 = Vector3.zero;
+		Vector3 mid31 = Vector3.zero;
 		// Scaling x and y by 1/sqrt(2) puts (1,1,0) at (0.707, 0.707, 0), which has unit length.
-		double num = 1.0 / Math.Sqrt(2.0);
+		double scale = 1.0 / Math.Sqrt(2.0);
 		for (int i = 0; i < 6; i++)
 		{
-			array[i].x *= (float)num;
-			array[i].y *= (float)num;
+			vertices[i].x *= (float)scale;
+			vertices[i].y *= (float)scale;
 		}
-		f[0].p1 = array[0];
-		f[0].p2 = array[3];
-		f[0].p3 = array[4];
-		f[1].p1 = array[0];
-		f[1].p2 = array[4];
-		f[1].p3 = array[5];
-		f[2].p1 = array[0];
-		f[2].p2 = array[5];
-		f[2].p3 = array[2];
-		f[3].p1 = array[0];
-		f[3].p2 = array[2];
-		f[3].p3 = array[3];
-		f[4].p1 = array[1];
-		f[4].p2 = array[4];
-		f[4].p3 = array[3];
-		f[5].p1 = array[1];
-		f[5].p2 = array[5];
-		f[5].p3 = array[4];
-		f[6].p1 = array[1];
-		f[6].p2 = array[2];
-		f[6].p3 = array[5];
-		f[7].p1 = array[1];
-		f[7].p2 = array[3];
-		f[7].p3 = array[2];
-		int num2 = 8;
+		f[0].p1 = vertices[0];
+		f[0].p2 = vertices[3];
+		f[0].p3 = vertices[4];
+		f[1].p1 = vertices[0];
+		f[1].p2 = vertices[4];
+		f[1].p3 = vertices[5];
+		f[2].p1 = vertices[0];
+		f[2].p2 = vertices[5];
+		f[2].p3 = vertices[2];
+		f[3].p1 = vertices[0];
+		f[3].p2 = vertices[2];
+		f[3].p3 = vertices[3];
+		f[4].p1 = vertices[1];
+		f[4].p2 = vertices[4];
+		f[4].p3 = vertices[3];
+		f[5].p1 = vertices[1];
+		f[5].p2 = vertices[5];
+		f[5].p3 = vertices[4];
+		f[6].p1 = vertices[1];
+		f[6].p2 = vertices[2];
+		f[6].p3 = vertices[5];
+		f[7].p1 = vertices[1];
+		f[7].p2 = vertices[3];
+		f[7].p3 = vertices[2];
+		int facetCount = 8;
 		if (iterations < 1)
 		{
-			return num2;
+			return facetCount;
 		}
 		for (int j = 0; j < iterations; j++)
 		{
 			// Snapshot of the count, so facets appended in this pass are not split again until the
 			// next pass.
-			int num3 = num2;
-			for (int k = 0; k < num3; k++)
+			int facetsBeforePass = facetCount;
+			for (int k = 0; k < facetsBeforePass; k++)
 			{
-				a.x = (f[k].p1.x + f[k].p2.x) / 2f;
-				a.y = (f[k].p1.y + f[k].p2.y) / 2f;
-				a.z = (f[k].p1.z + f[k].p2.z) / 2f;
-				a2.x = (f[k].p2.x + f[k].p3.x) / 2f;
-				a2.y = (f[k].p2.y + f[k].p3.y) / 2f;
-				a2.z = (f[k].p2.z + f[k].p3.z) / 2f;
-				a3.x = (f[k].p3.x + f[k].p1.x) / 2f;
-				a3.y = (f[k].p3.y + f[k].p1.y) / 2f;
-				a3.z = (f[k].p3.z + f[k].p1.z) / 2f;
+				mid12.x = (f[k].p1.x + f[k].p2.x) / 2f;
+				mid12.y = (f[k].p1.y + f[k].p2.y) / 2f;
+				mid12.z = (f[k].p1.z + f[k].p2.z) / 2f;
+				mid23.x = (f[k].p2.x + f[k].p3.x) / 2f;
+				mid23.y = (f[k].p2.y + f[k].p3.y) / 2f;
+				mid23.z = (f[k].p2.z + f[k].p3.z) / 2f;
+				mid31.x = (f[k].p3.x + f[k].p1.x) / 2f;
+				mid31.y = (f[k].p3.y + f[k].p1.y) / 2f;
+				mid31.z = (f[k].p3.z + f[k].p1.z) / 2f;
 				// Normalizing pushes the edge midpoints out onto the unit sphere.
-				a.Normalize();
-				a2.Normalize();
-				a3.Normalize();
-				f[num2].p1 = f[k].p1;
-				f[num2].p2 = a;
-				f[num2].p3 = a3;
-				num2++;
-				f[num2].p1 = a;
-				f[num2].p2 = f[k].p2;
-				f[num2].p3 = a2;
-				num2++;
-				f[num2].p1 = a2;
-				f[num2].p2 = f[k].p3;
-				f[num2].p3 = a3;
-				num2++;
+				mid12.Normalize();
+				mid23.Normalize();
+				mid31.Normalize();
+				f[facetCount].p1 = f[k].p1;
+				f[facetCount].p2 = mid12;
+				f[facetCount].p3 = mid31;
+				facetCount++;
+				f[facetCount].p1 = mid12;
+				f[facetCount].p2 = f[k].p2;
+				f[facetCount].p3 = mid23;
+				facetCount++;
+				f[facetCount].p1 = mid23;
+				f[facetCount].p2 = f[k].p3;
+				f[facetCount].p3 = mid31;
+				facetCount++;
 				// The parent facet is reused for the middle triangle, so each pass multiplies the
 				// count by 4.
-				f[k].p1 = a;
-				f[k].p2 = a2;
-				f[k].p3 = a3;
+				f[k].p1 = mid12;
+				f[k].p2 = mid23;
+				f[k].p3 = mid31;
 			}
 		}
-		return num2;
+		return facetCount;
 	}
 }
