@@ -64,17 +64,17 @@ public class ParticleSystemDestroyer : MonoBehaviour
 
 	private void CheckForDestroy()
 	{
-		bool flag = false;
+		bool anyAlive = false;
 		for (int i = 0; i < this.particleSystems.Length; i++)
 		{
 			// IsAlive(true) also counts child systems, so the object is destroyed only when
 			// nothing is left alive.
 			if (this.particleSystems[i].IsAlive(true))
 			{
-				flag = true;
+				anyAlive = true;
 			}
 		}
-		if (!flag)
+		if (!anyAlive)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

@@ -7,10 +7,10 @@ public class RandomizeEnabledRenderer : EditorBehaviour
 	public void Randomize()
 	{
 		// The integer overload excludes the maximum, so exactly one renderer ends up enabled.
-		int num = Random.Range(0, this.renderers.Length);
+		int enabledIndex = Random.Range(0, this.renderers.Length);
 		for (int i = 0; i < this.renderers.Length; i++)
 		{
-			if (i == num)
+			if (i == enabledIndex)
 			{
 				this.renderers[i].enabled = true;
 			}
