@@ -29,8 +29,7 @@ public static class ScreenTools
 			{
 				return ScreenTools.DefaultDPI;
 			}
-			float num = Screen.dpi;
-			return num;
+			return Screen.dpi;
 		}
 	}
 
