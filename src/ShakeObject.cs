@@ -48,7 +48,7 @@ public class ShakeObject : MonoBehaviour
 			float currentFrequency = this.frequencyCurve.Evaluate(progress) * this.frequency;
 			// The forward axis is tilted along the right and up axes; the 796 offset makes the two
 			// axes read different parts of the noise.
-			Vector3 direction = forward + (right * this.perlin.Noise((float)this.perlinArg + progress * currentFrequency) + up * this.perlin.Noise((float)this.perlinArg + progress * currentFrequency + 796f)) * this.amplitudeCurve.Evaluate(progress) * this.amplitude;
+			Vector3 direction = forward + (right * this.perlin.Noise(this.perlinArg + progress * currentFrequency) + up * this.perlin.Noise(this.perlinArg + progress * currentFrequency + 796f)) * this.amplitudeCurve.Evaluate(progress) * this.amplitude;
 			base.transform.localRotation = Quaternion.LookRotation(direction, up);
 		}
 	}
