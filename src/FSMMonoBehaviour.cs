@@ -240,12 +240,12 @@ public abstract class FSMMonoBehaviour : BatchedBehavior<FSMMonoBehaviorBatcher,
 
 	public FSMState AddStateToList(string name, Action<float> onUpdateState, Action onEnterState, Action onExitState)
 	{
-		return (FSMState)AddStateToList<FSMState>(name, onUpdateState, onEnterState, onExitState);
+		return AddStateToList<FSMState>(name, onUpdateState, onEnterState, onExitState);
 	}
 
 	public FSMState AddStateToList(string name, Action<float> onUpdateState, Action onEnterState)
 	{
-		return (FSMState)AddStateToList<FSMState>(name, onUpdateState, onEnterState);
+		return AddStateToList<FSMState>(name, onUpdateState, onEnterState);
 	}
 
 	public FSMState AddStateToList(string name)
@@ -255,7 +255,7 @@ public abstract class FSMMonoBehaviour : BatchedBehavior<FSMMonoBehaviorBatcher,
 
 	public FSMState AddStateToList(string name, Action<float> onUpdateState)
 	{
-		return (FSMState)AddStateToList<FSMState>(name, onUpdateState);
+		return AddStateToList<FSMState>(name, onUpdateState);
 	}
 
 	public T AddStateToList<T>(T newState) where T : FSMState
