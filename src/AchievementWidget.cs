@@ -39,7 +39,7 @@ public class AchievementWidget : MonoBehaviour {
         {
 
             // Integer division shows score in hundreds, e.g. 250 becomes 2.
-            GamerScoreLabel.text = ((int)(achievement.Gamerscore / 100)).ToString(CultureInfo.CurrentCulture);
+            GamerScoreLabel.text = (achievement.Gamerscore / 100).ToString(CultureInfo.CurrentCulture);
         }
 
         if (DescriptionLabel != null)

@@ -226,7 +226,7 @@ public class BaseAction : BatchedBehavior<ElvaRen.Tentacles2Touch.BaseActionBatc
 					
 					if (conditions[i] is MonoBehaviour)
 					{
-						Gizmos.DrawLine(transform.position, ((MonoBehaviour)conditions[i]).transform.position);
+						Gizmos.DrawLine(transform.position, conditions[i].transform.position);
 					}
 				}
 			}

@@ -263,7 +263,7 @@ public class InputTarget : MonoBehaviour {
 	public bool CheckInsideRadius(Vector2 mousePosition) {
 
 		Vector2 distanceVector = (Vector2)screenPosition - mousePosition;
-		return ((Vector2)ScreenTools.ScreenPixelsToInches(distanceVector)).magnitude < GetTargetSizeRadiusInches();
+		return ScreenTools.ScreenPixelsToInches(distanceVector).magnitude < GetTargetSizeRadiusInches();
 
 	}
 

@@ -30,7 +30,7 @@ public class ItemList : IEnumerable<ItemType>, IComparer<ItemType>{
 
     public IEnumerator<ItemType> GetEnumerator()
     {
-        return (IEnumerator<ItemType>)list.GetEnumerator();    
+        return list.GetEnumerator();    
     }
 
 

@@ -19,7 +19,7 @@ public class UserDataToLabel : MonoBehaviour
     private void Awake()
     {
         // Any label assigned in the inspector is overwritten by the one on this object.
-        this.label = gameObject.GetComponent<UILabel>() as UILabel;
+        this.label = gameObject.GetComponent<UILabel>();
         this.Register<VaultChanged>(this.OnVaultChanged);
     }
 

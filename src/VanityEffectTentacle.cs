@@ -32,6 +32,6 @@ public class VanityEffectTentacle : VanityEffect
     {
         // Registers the tentacle's transform with the shared keeper. _tentacle must be assigned,
         // or reading transform throws.
-        MonoSingleton<PrefabReferenceKeeper>.Instance.KeepReferences(((Component)_tentacle).transform);
+        MonoSingleton<PrefabReferenceKeeper>.Instance.KeepReferences(_tentacle.transform);
     }
 }
