@@ -17,10 +17,10 @@ namespace ElvaRen.Framework.PlayMaker
 		}
 		
 		public override void Reset(){
-			this.uiTableComponent = (FsmGameObject)null;
-			this.table = (UIFastTable)null;
-			this.everyFrame = (FsmBool)null;
-			this.fastUpdate = (FsmBool)null;
+			this.uiTableComponent = null;
+			this.table = null;
+			this.everyFrame = null;
+			this.fastUpdate = null;
 		}
 
 		public override void OnUpdate(){

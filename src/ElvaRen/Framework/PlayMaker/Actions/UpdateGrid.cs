@@ -16,8 +16,8 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		}
 
 		public override void Reset(){
-			this.component = (FsmGameObject)null;
-			this.grid = (UIGrid)null;
+			this.component = null;
+			this.grid = null;
 		}
 
 		public override void OnUpdate(){

@@ -15,8 +15,8 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		}
 
 		public override void Reset(){
-			this.panel = (FsmGameObject)null;
-			this.cachedPanel = (UICachedPanel)null;
+			this.panel = null;
+			this.cachedPanel = null;
 		}
 
 		/// <summary>

@@ -15,8 +15,8 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		}
 
 		public override void Reset(){
-			this.panel = (FsmGameObject)null;
-			this.animatedPanel = (AnimatedPanel)null;
+			this.panel = null;
+			this.animatedPanel = null;
 		}
 
 		public override void OnLateUpdate(){
