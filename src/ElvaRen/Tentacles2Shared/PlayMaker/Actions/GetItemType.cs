@@ -21,8 +21,9 @@ namespace ElvaRen.Tentacles2Shared.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // The explicit cast throws if GetPower returns something that is not an ItemType.
-            storePower.Value = (ItemType)power.GetPower();
+            // GetPower's ItemTypeUpgradePair is always an ItemType; when it finds no power it returns
+            // null, and null is stored.
+            storePower.Value = power.GetPower();
 
             Finish();
         }
