@@ -380,12 +380,9 @@ public class MainCamera : MonoBehaviour
         {
             return currentSettings;
         }
-        if (totalWeight > 0.0f)
-        {
-            position /= totalWeight;
-            camForward /= totalWeight;
-            camUp /= totalWeight;
-        }
+        position /= totalWeight;
+        camForward /= totalWeight;
+        camUp /= totalWeight;
 
         settings.position = position;
         if (camForward != Vector3.zero)
