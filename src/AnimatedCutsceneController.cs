@@ -66,10 +66,13 @@ public class AnimatedCutsceneController : MonoBehaviour
         //Force it to be done! (since its not time scale dependent we can't rely on Time.deltaTime)
         if (isPlaying && animationPlayTime >= totalDuration)
         {
-            MessageSystem.Send(new Ended(this));
+            // While the pause still holds, Ended waits until time resumes, as its listener may tear
+            // the cutscene down.
+            waitingToResume = !removedStopTimeMod && animationPlayTime < totalDuration + removePauseTimeOffset;
+            if (!waitingToResume)
+                MessageSystem.Send(new Ended(this));
 
             isPlaying = false;
-            waitingToResume = !removedStopTimeMod;
             for (int i = 0; i < animations.Length; i++)
             {
                 animations[i].Reset();
@@ -85,7 +88,11 @@ public class AnimatedCutsceneController : MonoBehaviour
             MessageSystem.UnRegister<AnyInput>(OnAnyInput);
             SkipButton.Close();
             removedStopTimeMod = true;
-            waitingToResume = false;
+            if (waitingToResume)
+            {
+                waitingToResume = false;
+                MessageSystem.Send(new Ended(this));
+            }
         }
 
         // isPlaying may have been cleared just above; after the end only the clock advances, so the

@@ -319,6 +319,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnIntroHoldingItsLastFrameResumesTimeBeforeItIsTornDown()
+		{
+			MessageSystem.Register<ElvaRen.Messages.Tentacles2Touch.CutsceneMessages.Loaded>(message => message.cutscene.removePauseTimeOffset = 0.5f);
+			Hear<ExitFirstPitStop>();
+			Hear<IntroSequenceDone>();
+			CampaignFlow flow = BuildLevel<CampaignFlow>();
+			flow.tutorialSprint = new SprintData { entries = { "TutorialMovement", "TutorialAttacking" } };
+			Frames(3f);
+			Assert.Equal(new[] { "ExitFirstPitStop", "IntroSequenceDone" }, heard);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
 		public void DeathOffersAReviveAndAForfeitedOneRestartsTheLayer()
 		{
 			var begun = new List<int>();
