@@ -37,7 +37,7 @@ public class ConnectionWidget : FSMMonoBehaviour {
 		
 		// This registration comes in addition to the one made in OnEnable, so OnConnectionSucceded
 		// may be registered twice.
-		MessageSystem.Register<ConnectionSucceeded>(OnConnectionSucceded);
+		MessageSystem.Register<ConnectionSucceeded>(OnConnectionSucceded, gameObject);
 
         foreach (var item in Buttons_ConnectToFacebook)
         {
@@ -64,7 +64,7 @@ public class ConnectionWidget : FSMMonoBehaviour {
     protected override void OnEnable()
     {
         MessageSystem.Register<ConnectionFailed>(OnConnectionFailed);
-        MessageSystem.Register<ConnectionSucceeded>(OnConnectionSucceded);
+        MessageSystem.Register<ConnectionSucceeded>(OnConnectionSucceded, gameObject);
 
         // Runs on every enable so the display matches the current connections even if results
         // arrived while the widget was disabled.
