@@ -316,9 +316,10 @@ public class LemmyPowerBomb : FSMMonoBehaviour, ILemmyPower
         }
         else
         {
-            // Targets destroyed since collection read as null and are dropped from the end; the
-            // loop checks the count first, so an all-null list empties and goes to round-off.
-            while (affectedTargets.Count > 0 && affectedTargets.Last().Target == null)
+            // Targets destroyed since collection read as null through the engine's object and are
+            // dropped from the end; the loop checks the count first, so an all-null list empties and
+            // goes to round-off.
+            while (affectedTargets.Count > 0 && (affectedTargets.Last().Target as UnityEngine.Object) == null)
             {
                 affectedTargets.RemoveLast();
             }
