@@ -39,7 +39,7 @@ namespace ElvaRen.Framework.PlayMaker
 		/// </summary>
 		public override void OnEnter(){
 			this.table = this.uiTableComponent.Value.GetComponent<UIFastTable>();
-			if(!(bool)(UnityEngine.Object)this.table){
+			if(!this.table){
 				this.Finish();
 				return;
 			}

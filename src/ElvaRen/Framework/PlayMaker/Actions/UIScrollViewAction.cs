@@ -25,7 +25,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		/// </summary>
 		public override void OnEnter(){
 			UIScrollView scrollView = (this.ScrollView.Value != null) ? this.ScrollView.Value.GetComponent<UIScrollView>() : null;
-			if ((UnityEngine.Object) scrollView != (UnityEngine.Object) null && this.ResetPosition.Value)
+			if (scrollView != null && this.ResetPosition.Value)
 				scrollView.ResetPosition();
 			this.Finish();
 		}

@@ -32,7 +32,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		/// </summary>
 		public override void OnEnter(){
 			this.grid = this.component.Value.GetComponent<UIGrid>();
-			if(!(bool)(UnityEngine.Object)this.grid){
+			if(!this.grid){
 				this.Finish();
 				return;
 			}

@@ -24,7 +24,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		/// first late update instead of waiting forever.
 		/// </summary>
 		public override void OnLateUpdate(){
-			if((UnityEngine.Object)this.cachedPanel != (UnityEngine.Object)null){
+			if(this.cachedPanel != null){
 				if(!this.cachedPanel.IsClosed)
 					return;
 				this.Finish();
@@ -34,7 +34,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		}
 		
 		public override void OnEnter(){
-			if(this.panel != null && (UnityEngine.Object)this.panel.Value != (UnityEngine.Object)null){
+			if(this.panel != null && this.panel.Value != null){
 				this.cachedPanel = this.panel.Value.GetComponent<UICachedPanel>();
 			}else{
 				this.Finish();

@@ -20,7 +20,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		}
 
 		public override void OnLateUpdate(){
-			if((UnityEngine.Object)this.animatedPanel != (UnityEngine.Object)null){
+			if(this.animatedPanel != null){
 				if(!this.animatedPanel.IsOpen)
 					return;
 				this.Finish();
@@ -34,7 +34,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		/// finishes on the next late update.
 		/// </summary>
 		public override void OnEnter(){
-			if(this.panel != null && (UnityEngine.Object)this.panel.Value != (UnityEngine.Object)null){
+			if(this.panel != null && this.panel.Value != null){
 				this.animatedPanel = this.panel.Value.GetComponent<AnimatedPanel>();
 			}else{
 				this.LogError("Panel was null");
