@@ -68,7 +68,7 @@ public class ShowTutorialStepAction : BaseAction {
 				case ResumeTime.ShootTentacle:
 				// The handler is registered on every activation with StopTime set. Only
 				// m_isTimeStopped keeps it from resuming twice.
-				ElvaRen.Framework.MessageSystem.Register<OnLemmyShoot>((System.Action<OnLemmyShoot>)(message => {
+				ElvaRen.Framework.MessageSystem.Register<OnLemmyShoot>(message => {
 					
 					if (m_isTimeStopped){
 						TimeUtils.RemoveStopTime("TutorialMessage");
@@ -77,17 +77,17 @@ public class ShowTutorialStepAction : BaseAction {
 						TimeUtils.AddTimeScaleMod("TutorialTimeFadeIn", 0.5f, TimeScaleMod.ApplyMode.Multiply, 4, 0, 2f);
 						m_isTimeStopped = false;
 					}
-				}), gameObject);
+				}, gameObject);
 				break;
 				case ResumeTime.ShootClaw:
-				ElvaRen.Framework.MessageSystem.Register<ClawShoot>((System.Action<ClawShoot>)(message => {
+				ElvaRen.Framework.MessageSystem.Register<ClawShoot>(message => {
 					
 					if (m_isTimeStopped){
 						TimeUtils.RemoveStopTime("TutorialMessage");
 						TimeUtils.AddTimeScaleMod("TutorialTimeFadeIn", 0.5f, TimeScaleMod.ApplyMode.Multiply, 4, 0, 2f);
 						m_isTimeStopped = false;
 					}
-				}), gameObject);
+				}, gameObject);
 				break;
 			}
 
