@@ -13,22 +13,23 @@ internal class IcosaHedron
 		// 1/sqrt(5), roughly 0.447, is the height of both rings; vertex 1 is (0, 0.447, 0.894),
 		// which has length 1.
 		float ringHeight = sqrt5 / 5f;
-		float num3 = (5f + sqrt5) / 10f;
-		float num4 = (5f - sqrt5) / 10f;
-		float num5 = (float)Math.Sqrt((double)num3);
-		float num6 = (float)Math.Sqrt((double)num4);
+		// The ring radius 2/sqrt(5) times the cosine and sine of 36 and 72 degrees, vertex 1 lying at 0 degrees.
+		float ringCos36 = (5f + sqrt5) / 10f;
+		float ringCos72 = (5f - sqrt5) / 10f;
+		float ringSin72 = (float)Math.Sqrt(ringCos36);
+		float ringSin36 = (float)Math.Sqrt(ringCos72);
 		Vector3[] verts = new Vector3[12];
 		verts[0] = Vector3.up;
 		verts[1] = new Vector3(0f, ringHeight, 2f * ringHeight);
-		verts[2] = new Vector3(num5, ringHeight, num4);
-		verts[3] = new Vector3(num6, ringHeight, -num3);
-		verts[4] = new Vector3(-num6, ringHeight, -num3);
-		verts[5] = new Vector3(-num5, ringHeight, num4);
-		verts[6] = new Vector3(num6, -ringHeight, num3);
-		verts[7] = new Vector3(num5, -ringHeight, -num4);
+		verts[2] = new Vector3(ringSin72, ringHeight, ringCos72);
+		verts[3] = new Vector3(ringSin36, ringHeight, -ringCos36);
+		verts[4] = new Vector3(-ringSin36, ringHeight, -ringCos36);
+		verts[5] = new Vector3(-ringSin72, ringHeight, ringCos72);
+		verts[6] = new Vector3(ringSin36, -ringHeight, ringCos36);
+		verts[7] = new Vector3(ringSin72, -ringHeight, -ringCos72);
 		verts[8] = new Vector3(0f, -ringHeight, -2f * ringHeight);
-		verts[9] = new Vector3(-num5, -ringHeight, -num4);
-		verts[10] = new Vector3(-num6, -ringHeight, num3);
+		verts[9] = new Vector3(-ringSin72, -ringHeight, -ringCos72);
+		verts[10] = new Vector3(-ringSin36, -ringHeight, ringCos36);
 		verts[11] = -Vector3.up;
 		// These values are already unit length, so normalizing only removes float rounding.
 		verts[1].Normalize();
