@@ -42,12 +42,11 @@ public class Ballistics
     public static Vector3 DirectionToHitTarget_LowAngle(Vector3 startPosition, Vector3 targetPosition, float gravity, float speed)
     {
         Vector3 diff = targetPosition - startPosition;
-        // Despite its name, diffHor is the vertical rise; diffHorMag is the flat ground distance.
-        float diffHor = diff.y;
+        float diffVert = diff.y;
         diff.y = 0;
         float diffHorMag = diff.magnitude;
 
-        float angle = SmallestAngleToHitCoord(diffHorMag, diffHor, gravity, speed);
+        float angle = SmallestAngleToHitCoord(diffHorMag, diffVert, gravity, speed);
         // Adding tan(angle) times up to a flat unit vector tilts it by that angle. For example, at
         // 45 degrees this gives (1,1) before normalising.
         return (diff.normalized + Vector3.up * Mathf.Tan(angle)).normalized;
@@ -55,11 +54,11 @@ public class Ballistics
     public static Vector3 DirectionToHitTarget_HighAngle(Vector3 startPosition, Vector3 targetPosition, float gravity, float speed)
     {
         Vector3 diff = targetPosition - startPosition;
-        float diffHor = diff.y;
+        float diffVert = diff.y;
         diff.y = 0;
         float diffHorMag = diff.magnitude;
 
-        float angle = LargestAngleToHitCoord(diffHorMag, diffHor, gravity, speed);
+        float angle = LargestAngleToHitCoord(diffHorMag, diffVert, gravity, speed);
         return (diff.normalized + Vector3.up * Mathf.Tan(angle)).normalized;
     }
 
@@ -91,21 +90,21 @@ public class Ballistics
     public static float SpeedToHitTargetWithAngle(Vector3 startPosition, Vector3 targetPosition, float gravity, float angleRadians)
     {
         Vector3 diff = targetPosition - startPosition;
-        float diffHor = diff.y;
+        float diffVert = diff.y;
         diff.y = 0;
         float diffHorMag = diff.magnitude;
 
-        return SpeedToHitCoordWithAngle(diffHorMag, diffHor, gravity, angleRadians);
+        return SpeedToHitCoordWithAngle(diffHorMag, diffVert, gravity, angleRadians);
     }
 
     public static Vector3 VelocityToHitTargetWithAngle(Vector3 startPosition, Vector3 targetPosition, float gravity, float angleRadians)
     {
         Vector3 diff = targetPosition - startPosition;
-        float diffHor = diff.y;
+        float diffVert = diff.y;
         diff.y = 0;
         float diffHorMag = diff.magnitude;
 
-        float speed = SpeedToHitCoordWithAngle(diffHorMag, diffHor, gravity, angleRadians);
+        float speed = SpeedToHitCoordWithAngle(diffHorMag, diffVert, gravity, angleRadians);
 
         Vector3 adjusted = new Vector3(0, Mathf.Tan(angleRadians), 0);
         diff = (diff.normalized + adjusted);
