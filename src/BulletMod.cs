@@ -94,8 +94,8 @@ public class BulletSearchingLemmy : BulletMod
         // Turn speed is degrees per second according to the field's comment, but RotateTowards
         // reads its angle step as radians.
         float rotationSpeed = rotation * Time.deltaTime * this.rotationByLifeTime.Evaluate(this.lifetimeCounter);
-        Vector3 normalized = Vector3.RotateTowards(velocity, toTarget, rotationSpeed, 10000);
+        Vector3 turnedVelocity = Vector3.RotateTowards(velocity, toTarget, rotationSpeed, 10000);
         // Keeps the speed at zero or above. The turned vector gives only the new direction.
-        velocity = Mathf.Clamp(velocity.magnitude + (speedUp * Time.deltaTime * this.speedUpByLifeTime.Evaluate(this.lifetimeCounter)), 0f, float.MaxValue) * normalized.normalized;
+        velocity = Mathf.Clamp(velocity.magnitude + (speedUp * Time.deltaTime * this.speedUpByLifeTime.Evaluate(this.lifetimeCounter)), 0f, float.MaxValue) * turnedVelocity.normalized;
     }
 }
