@@ -336,22 +336,22 @@ public class Claw : FSMMecanim
     }
     
     private void EnterHideInBody() {
-        Vector3 localOnBodyRootPos = onBodyRoot.position;
-        transform.position = localOnBodyRootPos;
+        Vector3 onBodyRootPos = onBodyRoot.position;
+        transform.position = onBodyRootPos;
         tentacle.thicknessMod = 0f;
 
-        tentacle.SetStraight(localOnBodyRootPos, localOnBodyRootPos, float.MaxValue);
+        tentacle.SetStraight(onBodyRootPos, onBodyRootPos, float.MaxValue);
     }
     /// <summary>
     /// The update deactivates the game object, so the state only stays while the claw is disabled;
     /// OnEnable reactivates the tentacle.
     /// </summary>
     private void UpdateHideInBody(float deltaTime) {
-        Vector3 localOnBodyRootPos = onBodyRoot.position;
-        transform.position = localOnBodyRootPos;
+        Vector3 onBodyRootPos = onBodyRoot.position;
+        transform.position = onBodyRootPos;
         tentacle.thicknessMod = 0f;
         
-        tentacle.SetStraight(localOnBodyRootPos, localOnBodyRootPos, float.MaxValue);
+        tentacle.SetStraight(onBodyRootPos, onBodyRootPos, float.MaxValue);
         
         gameObject.SetActive(false);
     }
@@ -434,8 +434,8 @@ public class Claw : FSMMecanim
 
         // The bend axes are built from the camera's up, so the sideways bend looks sideways on
         // screen. A target straight along camera up would make the cross product zero.
-        Vector3 dirTowardsCam = MainCamera.Instance.transform.up;
-        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, dirTowardsCam).normalized;
+        Vector3 upAxis = MainCamera.Instance.transform.up;
+        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, upAxis).normalized;
         ripDirOrthogonalVertical = Vector3.Cross(ripDirOrthogonalHorizontal,dirTowardsEye).normalized;
 
         // eyeBeingRipped still holds the previous eye here; it is only set on entering the rip.
@@ -484,8 +484,8 @@ public class Claw : FSMMecanim
 
         Vector3 dirTowardsEye = eyeRipPosition-root.position;
 
-        Vector3 dirTowardsCam = MainCamera.Instance.transform.up;
-        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, dirTowardsCam).normalized;
+        Vector3 upAxis = MainCamera.Instance.transform.up;
+        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, upAxis).normalized;
         ripDirOrthogonalVertical = Vector3.Cross(ripDirOrthogonalHorizontal,dirTowardsEye).normalized;
 
         // The end point sits at the eye end location's distance from the body, in the direction
@@ -560,8 +560,8 @@ public class Claw : FSMMecanim
     /// </summary>
     private void EyeOutOfReachEnter() {
         Vector3 dirTowardsEye = target.transform.position-root.position;
-        Vector3 dirTowardsCam = root.up;
-        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, dirTowardsCam).normalized;
+        Vector3 upAxis = root.up;
+        ripDirOrthogonalHorizontal = Vector3.Cross(dirTowardsEye, upAxis).normalized;
         ripDirOrthogonalVertical = Vector3.Cross(ripDirOrthogonalHorizontal,dirTowardsEye).normalized;
         horizontalPullMagnitude =  MathUtils.RandomSign()*UnityEngine.Random.Range(6f,9f);
         verticalPullMagnitude = MathUtils.RandomSign()*UnityEngine.Random.Range(6f,9f);
