@@ -76,9 +76,9 @@ public class AudioReverbZoneEvents : MonoBehaviour
     {
         // Squared distances avoid a square root each frame. A minDistance of 10 is compared
         // against 100.
-        float distance = (FabricAudioManager.ListenerTransform.position - transform.position).sqrMagnitude;
+        float sqrDistance = (FabricAudioManager.ListenerTransform.position - transform.position).sqrMagnitude;
 
-        if (distance <= Distance * Distance)
+        if (sqrDistance <= Distance * Distance)
         {
             Enter();
         }

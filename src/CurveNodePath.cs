@@ -196,16 +196,16 @@ public class CurveNodePath : MonoBehaviour
 	/// </summary>
 	public void GetClosestPathInfo(Vector3 worldPosition, out float distance, out float localPathPos, out CurveNode node)
 	{
-		var closestNodeSqrDist = -1f;
+		var closestNodeDist = -1f;
 		CurveNode closest = null;
 
 		for (int i = 0; i < this.nodes.Count; i++) 
 		{
 			var dist = this.nodes[i].DistanceToStraightLineNodePath(worldPosition);
-			if (closestNodeSqrDist == -1f || dist < closestNodeSqrDist )
+			if (closestNodeDist == -1f || dist < closestNodeDist )
 			{
 				closest = this.nodes[i];	
-				closestNodeSqrDist = dist ;
+				closestNodeDist = dist ;
 			}
 		}
 
@@ -254,16 +254,16 @@ public class CurveNodePath : MonoBehaviour
 	/// </summary>
 	public CurveNode GetClosestNode( Vector3 worldPosition )
 	{
-		var minSqrDist = this.nodes[0].DistanceToNodePath( worldPosition );
+		var minDist = this.nodes[0].DistanceToNodePath( worldPosition );
 		var idx = 0;
 
 		for ( int i = 1; i < this.nodes.Count; i++ ) 
 		{
 			var dist = this.nodes[i].DistanceToNodePath( worldPosition );
-			if ( dist < minSqrDist ) 
+			if ( dist < minDist ) 
 			{
 				idx = i;
-				minSqrDist = dist;
+				minDist = dist;
 			}
 		}
 

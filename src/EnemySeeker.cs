@@ -71,9 +71,9 @@ public class EnemySeeker : FSMAutoMecanim {
     {
         // Squared distances on both sides skip a square root; with MaxShootingDistance 300 the
         // threshold is 90000.
-        float distance = (Lemmy.Transform.position - transform.position).sqrMagnitude;
+        float sqrDistance = (Lemmy.Transform.position - transform.position).sqrMagnitude;
 
-        if (distance < FloatExtensions.Squared(MaxShootingDistance))
+        if (sqrDistance < FloatExtensions.Squared(MaxShootingDistance))
         {
             // The countdown only runs while in range and is not reset on leaving it, so the delay
             // accumulates across brief visits.

@@ -123,20 +123,20 @@ public class InputTarget : MonoBehaviour {
 		if (type == InputTarget.TargetType.TentacleMagnet) {
 			targets = renderedTentacleMagnetTargets;
 		}
-		float bestTargetDistance = -1;
+		float bestTargetSqrDistance = -1;
 		// An unmatched type leaves targets null and this throws.
 		for (int i = 0; i < targets.Count; i++) {
 			if (!targets[i].isInvincible && !targets[i].allreadyTargeted) { 
-				float distance = (targets[i].inputTransform.position - position).sqrMagnitude;
-				if (distance <= radius.Squared()) {
+				float sqrDistance = (targets[i].inputTransform.position - position).sqrMagnitude;
+				if (sqrDistance <= radius.Squared()) {
 					RaycastHit hit = new RaycastHit ();
 					// Check if line of sight on target is blocked
 					if (!Physics.Linecast (targets[i].inputTransform.position, position, out hit, obstructingLayers.value)) {
 						// Compares squared distances, so the nearest unobstructed target wins
 						// without a square root.
-						if (bestTargetDistance == -1 || distance < bestTargetDistance) {
+						if (bestTargetSqrDistance == -1 || sqrDistance < bestTargetSqrDistance) {
 							bestTarget = targets [i];
-							bestTargetDistance = distance;
+							bestTargetSqrDistance = sqrDistance;
 						}
 					}
 				}

@@ -254,12 +254,12 @@ public class LemmyPowerShield : MonoBehaviour, ILemmyPower
                 List<BaseEnemy> activeEnemies = BaseEnemy.ActiveEnemies;
                 Vector3 position = Lemmy.Instance.transform.position;
                 // Squared so it compares directly with sqrMagnitude.
-                float range = shieldSpikeDistance.Squared();
+                float sqrRange = shieldSpikeDistance.Squared();
                 for (int i = 0; i < activeEnemies.Count; i++)
                 {
                     BaseEnemy baseEnemy = activeEnemies[i];
                     float sqrMagnitude = (position - baseEnemy.transform.position).sqrMagnitude;
-                    if (sqrMagnitude <= range)
+                    if (sqrMagnitude <= sqrRange)
                     {
                         baseEnemy.ExplodeAllEyes();
                     }

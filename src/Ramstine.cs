@@ -124,9 +124,9 @@ public class Ramstine : FSMMecanim
 
     private bool AtRammingDistance()
     {
-        float distance = (transform.position - Lemmy.Transform.position).sqrMagnitude;
+        float sqrDistance = (transform.position - Lemmy.Transform.position).sqrMagnitude;
 
-        if (distance < FloatExtensions.Squared(ramDistance))
+        if (sqrDistance < FloatExtensions.Squared(ramDistance))
         {
             return true;
         }
