@@ -93,12 +93,12 @@ public static class DrawDebug {
 		// The circle lies in rot's local XY plane with radius size. Stepping 20 degrees from -180
 		// to 180 inclusive draws 19 segments, and the last one, 180 to 200 degrees, overlaps the
 		// first.
-		float deg = 20.0F * Mathf.Deg2Rad;
+		float stepRadians = 20.0F * Mathf.Deg2Rad;
 		for (int i = -180; i <= 180; i += 20) {
 			
 			float arc = Mathf.Deg2Rad * i;
 			Vector3 point = rot * new Vector3(Mathf.Cos(arc), Mathf.Sin(arc), 0.0F) * size;
-			Vector3 next = rot * new Vector3(Mathf.Cos(arc + deg), Mathf.Sin(arc + deg), 0.0F) * size;
+			Vector3 next = rot * new Vector3(Mathf.Cos(arc + stepRadians), Mathf.Sin(arc + stepRadians), 0.0F) * size;
 
 			Debug.DrawLine(center+point, center+next, color, duration);
 			

@@ -88,19 +88,19 @@ public class FabricMecanimStateEvent : BatchedBehavior<FabricMecanimStateEventBa
                 // The hash uses the "Layer.State" form so it matches nameHash from the animator.
                 item.StateNameHash = Animator.StringToHash(layerName + "." + item.stateName);
                 // Figure out if there are multiple events for the same animation state and if so link them
-                FabricAnimationEventStateEntry test;
+                FabricAnimationEventStateEntry tail;
                 // Entries sharing a state form a singly linked chain; later entries are appended
                 // at the tail in array order.
-                if (!eventMap.TryGetValue(item.StateNameHash, out test))
+                if (!eventMap.TryGetValue(item.StateNameHash, out tail))
                     eventMap.Add(item.StateNameHash, item);
                 else
                 {
                     //last event traverse thru to top;
-                    while (test.NextEntry != null)
+                    while (tail.NextEntry != null)
                     {
-                        test = test.NextEntry;
+                        tail = tail.NextEntry;
                     }
-                    test.NextEntry = item;
+                    tail.NextEntry = item;
                 }
             }
         }

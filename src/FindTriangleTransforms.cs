@@ -79,15 +79,15 @@ public class FindTriangleTransforms : MonoBehaviour
 			Vector3 p1 = Vector3.Normalize(verts[1] - verts[2]);
 			Vector3 p2 = Vector3.Cross (p0, p1);
 
-			GameObject newTransform = new GameObject("Tri: " + tri);
-			newTransform.transform.parent = _container.transform;
-			newTransform.transform.position = verts[0];
+			GameObject marker = new GameObject("Tri: " + tri);
+			marker.transform.parent = _container.transform;
+			marker.transform.position = verts[0];
 			Quaternion rot = Quaternion.identity;
 			// Each marker sits on vertex 0 facing along p0. SetLookRotation makes the up vector
 			// orthogonal to p0 itself.
 			rot.SetLookRotation(p0, -p2);
-			newTransform.transform.rotation = rot;
-			_triList[tri] = newTransform;
+			marker.transform.rotation = rot;
+			_triList[tri] = marker;
 		}
 	}
 	
@@ -153,7 +153,7 @@ public class FindTriangleTransforms : MonoBehaviour
 		}
 		
 		
-		int max = 0;
+		int linkCount = 0;
 		// All ordered pairs closer than archRadius are linked. Every node therefore links to
 		// itself, and each close pair counts twice. For example, two nodes 3 apart with radius 6
 		// give 4 links.
@@ -165,12 +165,12 @@ public class FindTriangleTransforms : MonoBehaviour
 				if (dist < archRadius) 
 				{
 					nodeGraph[i].links.Add(nodeGraph[j]);
-					max ++;
+					linkCount ++;
 				}
 			}
 		}
 
-		Debug.Log ("total links " + max);
+		Debug.Log ("total links " + linkCount);
 
 	}
 }

@@ -140,7 +140,7 @@ public class HealthHUD : MonoBehaviour
 		// Truncates toward zero, so the integer part counts full hearts and the remainder fills
 		// the next one. Example: 3.4 health gives hearts 0 to 2 full, heart 3 at 0.4, the rest
 		// empty.
-		int hugeHealth = (int)health;
+		int fullHearts = (int)health;
 		
 		// The heart list only ever grows; when MaxHealth drops, extra hearts are hidden rather
 		// than destroyed.
@@ -165,12 +165,12 @@ public class HealthHUD : MonoBehaviour
 		// while disabled and applies them on enable.
 		for(int i = 0; i < hearts.Count; i++)
 		{
-			if(i < hugeHealth) 	hearts[i].SetFraction(1);
-			else if(i == hugeHealth)
+			if(i < fullHearts) 	hearts[i].SetFraction(1);
+			else if(i == fullHearts)
 			{
 				// When health is a whole number this heart gets fraction 0, yet it still marks the
 				// bling position.
-				hearts[i].SetFraction(health - hugeHealth);
+				hearts[i].SetFraction(health - fullHearts);
 				if(LastHeartPosition != null)
 					LastHeartPosition.transform.position = hearts[i].transform.position;
 			}
