@@ -281,11 +281,11 @@ public class LemmyPowerShield : MonoBehaviour, ILemmyPower
         if (distortActive)
         {
             float t = isActive ? activationCurve.Evaluate(areaDistortTime) : deactivationCurve.Evaluate(1f - areaDistortTime);
-            Vector4 vector = transform.position;
-            vector[3] = distortRange * t;
+            Vector4 areaDistort = transform.position;
+            areaDistort[3] = distortRange * t;
             // Switches the shader to its inactive variant only once the radius has shrunk to
             // nearly zero after deactivation.
-            if (!isActive && vector[3] < 0.001f && vector[3] > -0.0001f)
+            if (!isActive && areaDistort[3] < 0.001f && areaDistort[3] > -0.0001f)
             {
                 Shader.DisableKeyword("LEMMYSHIELD_ACTIVE");
                 Shader.EnableKeyword("LEMMYSHIELD_INACTIVE");
@@ -297,8 +297,8 @@ public class LemmyPowerShield : MonoBehaviour, ILemmyPower
             }
             // Passed as the negative reciprocal of the radius, floored at 0.001 so it never
             // divides by zero; e.g. radius 50 gives -0.02.
-            vector[3] = 1.0f / -Mathf.Max(0.001f, vector[3]);
-            Shader.SetGlobalVector(ID_AreaDistort, vector);
+            areaDistort[3] = 1.0f / -Mathf.Max(0.001f, areaDistort[3]);
+            Shader.SetGlobalVector(ID_AreaDistort, areaDistort);
             Shader.SetGlobalFloat(ID_AreaDistortIntensity, distortIntensity);
             
             if (areaDistortTime <= 0.0)

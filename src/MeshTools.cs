@@ -502,16 +502,16 @@ public class MeshTools
             newTriangles.Add(new List<int>(triangles.Length));
             for(int i = 0; i < triangles.Length; i += 3)
             {
-                Vector3 i0 = vertices[triangles[i]];
-                Vector3 i1 = vertices[triangles[i + 1]];
-                Vector3 i2 = vertices[triangles[i + 2]];
-                Vector3 center = (i0 + i1 + i2) / 3f;
+                Vector3 v0 = vertices[triangles[i]];
+                Vector3 v1 = vertices[triangles[i + 1]];
+                Vector3 v2 = vertices[triangles[i + 2]];
+                Vector3 center = (v0 + v1 + v2) / 3f;
 
                 bool removeTri = false;
                 Vector3 realCenter = matrix.MultiplyPoint(center);
                 if(realCenter.z > cullStart)
                 {
-                    Vector3 normal = MathUtils.TriangleNormal(i0, i1, i2);
+                    Vector3 normal = MathUtils.TriangleNormal(v0, v1, v2);
                     // The normal is tested in mesh space against Vector3.forward, while the depth
                     // test uses the transformed centre.
                     if(Vector3.Dot(forward, normal) > cullCos)

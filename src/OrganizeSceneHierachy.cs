@@ -105,36 +105,36 @@ public class OrganizeSceneHierachy : MonoBehaviour
 	/// </summary>
 	public static Transform FindOrCreateOrganizationGO(string name, bool setPermanent = false)
 	{
-		GameObject x;
+		GameObject folder;
 		if (OrganizeSceneHierachy.cachedGOs.ContainsKey(name))
 		{
-			x = OrganizeSceneHierachy.cachedGOs[name];
+			folder = OrganizeSceneHierachy.cachedGOs[name];
 		}
 		else
 		{
-			x = null;
+			folder = null;
 		}
-		if (x == null)
+		if (folder == null)
 		{
-			x = GameObject.Find(name);
+			folder = GameObject.Find(name);
 		}
-		if (x == null)
+		if (folder == null)
 		{
-			x = new GameObject();
-			x.name = name;
+			folder = new GameObject();
+			folder.name = name;
 		}
 		// A name is added only once; a later call does not replace an existing entry.
 		if (!OrganizeSceneHierachy.cachedGOs.ContainsKey(name))
 		{
-			OrganizeSceneHierachy.cachedGOs.Add(name, x);
+			OrganizeSceneHierachy.cachedGOs.Add(name, folder);
 		}
 		// Runs on every permanent request, including for a folder that was found rather than
 		// created.
 		if (setPermanent)
 		{
-			DontDestroyOnLoad(x);
+			DontDestroyOnLoad(folder);
 		}
-		return x.transform;
+		return folder.transform;
 	}
 
 	public enum Folder

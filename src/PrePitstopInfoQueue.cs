@@ -204,11 +204,11 @@ public partial class PrePitstopInfoQueue : MonoBehaviour {
 
         // Example: with PercentageChanceForSponsoredRun at 25, about one run in four passes this
         // roll.
-        bool hasAdBeenPlayed = Random.Range(0f, 100f) <= TweakableData.Instance.PercentageChanceForSponsoredRun;
+        bool offerSponsoredRun = Random.Range(0f, 100f) <= TweakableData.Instance.PercentageChanceForSponsoredRun;
         // The ad offer is added only when fewer than two messages are already queued, so it never
         // follows a long sequence such as a completed challenge plus a new one. When no offer is
         // made, the earnings are sent with no doubling.
-        if (hasAdBeenPlayed && _infoQueue.Count < 2 && SessionHandler.SprintSession.GoldAtLastCashIn >= TweakableData.Instance.MinimumGoldToWatchAd && MonoSingleton<AdHandler>.Instance.IsRewardedAdReady) {
+        if (offerSponsoredRun && _infoQueue.Count < 2 && SessionHandler.SprintSession.GoldAtLastCashIn >= TweakableData.Instance.MinimumGoldToWatchAd && MonoSingleton<AdHandler>.Instance.IsRewardedAdReady) {
             QueueMessage(new DoubleEarningsInfo(SessionHandler.SprintSession));
         } else {
             MessageSystem.Send(new SprintDoubleEarning(SessionHandler.SprintSession.Gold,0));

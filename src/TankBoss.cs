@@ -251,12 +251,12 @@ public class TankBoss : FSMMecanim
 
         bulletGunsRoot.transform.localRotation = Quaternion.AngleAxis(activeShootingStage.rotationCurve.Evaluate(t) * activeShootingStage.rotationScale, Vector3.up);
 
-        Vector3 dire = Lemmy.Transform.position - transform.position;
-        dire.y = 0;
+        Vector3 dirToLemmy = Lemmy.Transform.position - transform.position;
+        dirToLemmy.y = 0;
 
-        var distance = dire.magnitude;
+        var distance = dirToLemmy.magnitude;
         // Divides by zero if the player stands straight above the boss's center.
-        dire /= distance;
+        dirToLemmy /= distance;
 
         timeToShoot -= deltaTime;
 
@@ -303,7 +303,7 @@ public class TankBoss : FSMMecanim
             timeToChangeState = activeShootingStage.duration;
         }
 
-        float angle = Vector3.Angle(dire, transform.forward);
+        float angle = Vector3.Angle(dirToLemmy, transform.forward);
 
         if (angle > shootBulletsMaxLemmyAngle)
         {
@@ -463,10 +463,10 @@ public class TankBoss : FSMMecanim
         currentPushbackDistance += deltaTime*pushBackSpeed;
         forceField.radius = currentPushbackDistance;
 
-        Vector3 vector = Lemmy.Instance.transform.position - transform.position;
-        float squared = vector.sqrMagnitude;
+        Vector3 toLemmy = Lemmy.Instance.transform.position - transform.position;
+        float sqrDistanceToLemmy = toLemmy.sqrMagnitude;
         // The player's grip is released while they are inside the expanding wave's radius.
-        if (squared < FloatExtensions.Squared(currentPushbackDistance))
+        if (sqrDistanceToLemmy < FloatExtensions.Squared(currentPushbackDistance))
         {
             MessageSystem.Send(default(ReleaseAllTentacles));
         }

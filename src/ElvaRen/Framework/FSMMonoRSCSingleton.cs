@@ -57,8 +57,8 @@ namespace ElvaRen.Framework
 				return;
 			}
 
-			C resourcePath = default (C);
-			var prefab = Resources.Load(resourcePath.ResourcePath, typeof(T)) as T;
+			C creator = default (C);
+			var prefab = Resources.Load(creator.ResourcePath, typeof(T)) as T;
 			Object.Instantiate(prefab);
 			// Depends on Awake having assigned instance during Instantiate.
 			instance.gameObject.name = "_" + typeof (T).Name;

@@ -61,8 +61,8 @@ namespace ElvaRen.Framework
 
 		protected static T LoadFromResources()
 		{
-			C cMyStructVar = new C();
-			return Resources.Load(cMyStructVar.ResourcePath, typeof(T)) as T;
+			C creator = new C();
+			return Resources.Load(creator.ResourcePath, typeof(T)) as T;
 		}
 
 		protected virtual void Awake()

@@ -549,9 +549,9 @@ namespace ElvaRen.Tentacles2Touch
 
             public void Update()
             {
-                SprintTier stats = SprintTier.CurrentTier;
+                SprintTier tier = SprintTier.CurrentTier;
                 // Endless mode has no tier, so -1 marks the layer as not applicable.
-                Layer = MonoSingleton<SessionHandler>.Instance.GameMode == GameMode.EndlessRunner ? -1 : stats.TierNumber;
+                Layer = MonoSingleton<SessionHandler>.Instance.GameMode == GameMode.EndlessRunner ? -1 : tier.TierNumber;
                 EyeCount = SessionHandler.GameSession.RippedEyes;
                 Device = UnityEngine.SystemInfo.deviceModel;
                 TotalGold = IdentityHandler.Vault.Coins;

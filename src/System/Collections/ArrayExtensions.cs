@@ -15,13 +15,13 @@ namespace System.Collections
 		public static T SelectRandomWithWeighedIndex<T>(this List<T> items, Func<T, float> getWeight)
 	    {
 	        float totalWeight = PPLinqList.Sum<T>(items, getWeight);
-	        float randomWeightedIndex = UnityEngine.Random.Range(0f, totalWeight);
+	        float randomWeight = UnityEngine.Random.Range(0f, totalWeight);
 	        float current = 0;
 	        for(int i = 0;i < items.Count; i++)
 			{
 				current += getWeight(items[i]);
 				// With >=, a roll of exactly 0 returns the first item, even if its weight is 0.
-				if (current >= randomWeightedIndex) 
+				if (current >= randomWeight) 
 					return items[i];
 			}
 			return default( T );
@@ -31,12 +31,12 @@ namespace System.Collections
         public static T SelectRandomWithWeighedIndex<T>(this T[] items, System.Func<T, float> getWeight)
         {
             float totalWeight = PPLinqArray.Sum<T>(items, getWeight);
-            float randomWeightedIndex = UnityEngine.Random.Range(0f, totalWeight);
+            float randomWeight = UnityEngine.Random.Range(0f, totalWeight);
             float current = 0;
             for (int i = 0; i < items.Length; i++)
             {
                 current += getWeight(items[i]);
-                if (current >= randomWeightedIndex)
+                if (current >= randomWeight)
                     return items[i];
             }
             return default(T);

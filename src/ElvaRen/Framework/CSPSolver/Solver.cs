@@ -96,16 +96,16 @@ namespace ElvaRen.Framework.CSPSolver
 					{
 						// stack.Count is the index of the next unassigned variable, because
 						// variables are pushed in list order.
-						var var = variables[stack.Count];
+						var variable = variables[stack.Count];
 						// A true narrow result yields the partial stack as a solution immediately,
 						// and the next variable is not pushed.
-						if (var.Narrow(this))
+						if (variable.Narrow(this))
 						{
 							yield return new Solution(stack.Reverse().Select(v => v.CurrentEnumerator.Current).ToArray());
 						}
 						else
 						{
-							PushVariable(stack, var);
+							PushVariable(stack, variable);
 						}
 					}
 				}

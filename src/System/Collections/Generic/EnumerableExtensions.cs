@@ -13,13 +13,13 @@ namespace System.Collections.Generic
 	    public static T SelectRandomWithWeighedIndex<T>(this IEnumerable<T> items, Func<T, float> getWeight)
 	    {
 	        float totalWeight = items.Sum(getWeight);
-	        float randomWeightedIndex = UnityEngine.Random.Range(0f, totalWeight);
+	        float randomWeight = UnityEngine.Random.Range(0f, totalWeight);
 	        float current = 0;
 	        foreach (T item in items)
 	        {
 	            current += getWeight(item);
 
-	            if (current >= randomWeightedIndex)
+	            if (current >= randomWeight)
 	                return item;
 	        }
 	        return default(T);
