@@ -131,8 +131,7 @@ public class ChallengeHandler : MonoRSCSingleton<ChallengeHandler, ChallengeHand
         {
             if (challengeLibrary[i].challengeID == challengeID) return challengeLibrary[i];
         }
-        var procedural = GetProceduralChallenge(challengeID);
-        return procedural;
+        return GetProceduralChallenge(challengeID);
     }
 
     /// <summary>
@@ -145,8 +144,7 @@ public class ChallengeHandler : MonoRSCSingleton<ChallengeHandler, ChallengeHand
         {
             if (MonoSingleton<SessionHandler>.Instance.SaveGame.completedChallenges.Count > 0)
             {
-                var db = GetChallengePrefab(MonoSingleton<SessionHandler>.Instance.SaveGame.completedChallenges[MonoSingleton<SessionHandler>.Instance.SaveGame.completedChallenges.Count - 1]);
-                return db;
+                return GetChallengePrefab(MonoSingleton<SessionHandler>.Instance.SaveGame.completedChallenges[MonoSingleton<SessionHandler>.Instance.SaveGame.completedChallenges.Count - 1]);
             }
         }
         return null;

@@ -11,8 +11,7 @@ namespace ElvaRen.LevelSections
         {
             // Resources.Load returns null when no asset named SprintRandomizerSettings sits under
             // a Resources folder, so callers get null rather than an exception.
-            SprintRandomizerSettings settings = (SprintRandomizerSettings) Resources.Load("SprintRandomizerSettings", typeof(SprintRandomizerSettings));
-            return settings;
+            return (SprintRandomizerSettings) Resources.Load("SprintRandomizerSettings", typeof(SprintRandomizerSettings));
         }
     }
 }
