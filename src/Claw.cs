@@ -153,24 +153,24 @@ public class Claw : FSMMecanim
 	public void Initialize() {
         clawSettings = EffectSetting<ClawSettings, ClawEffect>.Get();
         
-        hideInBodyState = AddStateToList(new FSMState(this, "HideInBody", new Action<float>(this.UpdateHideInBody), new Action(this.EnterHideInBody), new Action(this.ExitHideInBody)));
-        appearingState = AddStateToList(new FSMMecanimState(this, "Appearing", null, new Action(EnterAppearing)));
+        hideInBodyState = AddStateToList(new FSMState(this, "HideInBody", this.UpdateHideInBody, this.EnterHideInBody, this.ExitHideInBody));
+        appearingState = AddStateToList(new FSMMecanimState(this, "Appearing", null, EnterAppearing));
         appearingState.onLateUpdateState += UpdateIdle;
 
-        idleState = AddStateToList(new FSMMecanimState(this, "Idle", null, new Action(EnterIdle), new Action(ExitIdle)));
+        idleState = AddStateToList(new FSMMecanimState(this, "Idle", null, EnterIdle, ExitIdle));
         idleState.onLateUpdateState += UpdateIdle;
 
         appearingState.stateDuration = 0f;
         appearingState.nextState = idleState;
         
-        shootingForTargetState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "ShootingForTarget", new Action<float>(this.ShootingForTargetUpdate), new Action(this.ShootingForTargetEnter), new Action(this.ShootingForTargetExit)));
-        rippingEyeState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "RippingEye", new Action<float>(this.RippingEyeUpdate), new Action(this.RippingEyeEnter), null));
+        shootingForTargetState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "ShootingForTarget", this.ShootingForTargetUpdate, this.ShootingForTargetEnter, this.ShootingForTargetExit));
+        rippingEyeState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "RippingEye", this.RippingEyeUpdate, this.RippingEyeEnter, null));
         // Fires at 58 percent of the rip pull-back, sending the grabbed-eye message while the eye
         // is still being pulled.
         rippingEyeState.AddTimedEventFraction(StartBodyGrabAnim, 0.58f);
-        eatingEyeState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "EatingEye", new Action<float>(this.EatingEyeUpdate), new Action(this.EatingEyeEnter), new Action(this.EatingEyeExit)));
-        bounceState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "Bouncing", new Action<float>(this.UpdateBounce), null, null));
-        eyeOutOfReachState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "ReachingForEye", new Action<float>(this.EyeOutOfReachUpdate), new Action(this.EyeOutOfReachEnter), null));
+        eatingEyeState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "EatingEye", this.EatingEyeUpdate, this.EatingEyeEnter, this.EatingEyeExit));
+        bounceState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "Bouncing", this.UpdateBounce, null, null));
+        eyeOutOfReachState = AddStateToList<FSMMecanimState>(new FSMMecanimState(this, "ReachingForEye", this.EyeOutOfReachUpdate, this.EyeOutOfReachEnter, null));
 
         eyeOutOfReachState.stateDuration = 1.6f;
         eyeOutOfReachState.nextState = idleState;

@@ -93,9 +93,9 @@ public class EnemyEye : BatchedBehavior<EnemyEyeBatcher, EnemyEye>
 			return;
 		}
 
-		// Casting to Object makes the check use Unity's destroyed-object test, so a second rip
-		// does not destroy the component twice.
-		if( inputTarget as Object )
+		// The check uses Unity's destroyed-object test, so a second rip does not destroy the
+		// component twice.
+		if( inputTarget )
 		{
 			Destroy( inputTarget );
 		}

@@ -26,7 +26,7 @@ namespace ElvaRen.Tentacles2Touch
 		void Start()
 		{
 			items = ItemLibrary.Items(Category);
-			items.Sort(new Comparison<ItemType>(CompareItems));
+			items.Sort(CompareItems);
 			for(var i=0; i<items.Count; i++)
 			{
 				// Widgets are created only when there are fewer than items, so existing ones are

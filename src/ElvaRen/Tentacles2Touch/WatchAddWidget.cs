@@ -21,8 +21,8 @@ namespace ElvaRen.Tentacles2Touch
 
 		void Awake()
 		{
-			EventDelegate.Add(watchAdd.onClick, new EventDelegate.Callback(ClickWatchAdd));
-			EventDelegate.Add(skipAdd.onClick, new EventDelegate.Callback(ClickSkipAdd));
+			EventDelegate.Add(watchAdd.onClick, ClickWatchAdd);
+			EventDelegate.Add(skipAdd.onClick, ClickSkipAdd);
 		}
 
 

@@ -28,7 +28,7 @@ namespace ElvaRen.Framework.PlayMaker
             ItemTypeGear gearItem = (Item.Value as ItemTypeGear);
             if (gearItem != null && IdentityHandler.Vault.Has(gearItem))
             {
-                storeCurrentItem.Value = LemmyVanityItemsHandler.Instance.ApplyItem(gearItem) as Object;
+                storeCurrentItem.Value = LemmyVanityItemsHandler.Instance.ApplyItem(gearItem);
             }
             Finish();
         }

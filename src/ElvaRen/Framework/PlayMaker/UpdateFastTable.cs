@@ -11,7 +11,7 @@ namespace ElvaRen.Framework.PlayMaker
 		public FsmGameObject uiTableComponent;
 		private UIFastTable table;
 		public FsmBool fastUpdate;
-		public FsmBool everyFrame = (FsmBool)false;
+		public FsmBool everyFrame = false;
 		
 		public UpdateFastTable(){
 		}

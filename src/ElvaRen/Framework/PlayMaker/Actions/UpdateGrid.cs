@@ -10,7 +10,7 @@ namespace ElvaRen.Framework.PlayMaker.Actions
 		[RequiredField]
 		public FsmGameObject component;
 		private UIGrid grid;
-		public FsmBool everyFrame = (FsmBool)false;
+		public FsmBool everyFrame = false;
 		
 		public UpdateGrid(){
 		}
