@@ -117,7 +117,7 @@ public class FlyBurst : BasicEnemyBehaviour
     bool IsLemmyInSight()
     {
         // check if Lemmy is visible or not
-        int layerMask = 1 << 0 | 1 << 8;
+        int layerMask = TweakableData.allWalls;
         if (!Physics.Linecast(thisTransform.position, lemmyTransform.position, layerMask))
         {
             return true;

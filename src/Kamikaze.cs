@@ -126,7 +126,7 @@ public class Kamikaze : BasicEnemyBehaviour
 
         bool shouldSlowDown = false;
 
-        int layerMask = 1 << 0 | 1 << 8;
+        int layerMask = TweakableData.allWalls;
         if (Physics.Linecast(myPosition, lemmyPosition, layerMask))
         {
             RaycastHit hitInfo;
@@ -170,7 +170,7 @@ public class Kamikaze : BasicEnemyBehaviour
     bool IsLemmyInSight()
     {
         // check if Lemmy is visible or not
-        int layerMask = 1 << 0 | 1 << 8;
+        int layerMask = TweakableData.allWalls;
         if (!Physics.Linecast(thisTransform.position, lemmyTransform.position, layerMask))
         {
             return true;

@@ -311,7 +311,7 @@ public class LemmyTouchInput : MonoBehaviour {
 		
 		Debug.DrawRay(screenToHit.origin, screenToHit.direction*200, Color.black, 1000);
 		
-		wallHits = Physics.RaycastAll(screenToHit, 300, 1);
+		wallHits = Physics.RaycastAll(screenToHit, 300, TweakableData.tentacleConnectionLayerMask);
 		
 		int closestIndex = -1;
 		bool foundHit = false;
@@ -340,7 +340,7 @@ public class LemmyTouchInput : MonoBehaviour {
 		Ray screenToHit = MainCamera.Instance.ScreenPointToRay(screenPosition);
 		
 		RaycastHit hit;
-		bool success = Physics.Raycast(screenToHit, out hit, 300f, 256);
+		bool success = Physics.Raycast(screenToHit, out hit, 300f, TweakableData.tentacleBounceLayerMask);
 		
 		if (success){
 			ShootTentacleAtWall(hit.point, hit.normal);

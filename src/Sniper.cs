@@ -119,7 +119,7 @@ public class Sniper : FSMMecanim
 		{
 			// When the player is not seen, the beam length comes from whatever the laser hits;
 			// with no hit it is drawn at 2500 units.
-			if( !Physics.Raycast( ShootFromTransform.position, ShootFromTransform.forward, out hit, 2500, ( 1 << 0 ) | ( 1 << 8 ) ) )
+			if( !Physics.Raycast( ShootFromTransform.position, ShootFromTransform.forward, out hit, 2500, TweakableData.allWalls ) )
 			{
 				hit.distance = 2500f;
 			}
@@ -337,7 +337,7 @@ public class Sniper : FSMMecanim
 	{
 		// Any hit on layers 0 or 8 between gun and player counts as blocked; the hit then holds
 		// the cover point and normal.
-		var linecastHitDetection = Physics.Linecast( ShootFromTransform.position, lemmyTransform.position, out hit, ( 1 << 0 ) | ( 1 << 8 ) );
+		var linecastHitDetection = Physics.Linecast( ShootFromTransform.position, lemmyTransform.position, out hit, TweakableData.allWalls );
 		if ( linecastHitDetection )
 		{
 			return false;

@@ -81,7 +81,7 @@ public class SpitterOneEye : BasicTankBehaviour
 		RaycastHit hit;
 		// Layer 9 is included here so the player's collider can be the hit; anything nearer on
 		// these layers blocks sight.
-		if (Physics.Linecast (lookAtLemmyBone.position, lemmyTransform.position, out hit, 1 << 0 | 1 << 8 | 1 << 9)) 
+		if (Physics.Linecast (lookAtLemmyBone.position, lemmyTransform.position, out hit, TweakableData.wallsAndLemmy)) 
 		{
 			if (hit.collider == Lemmy.Instance.collider && hit.distance < range) 
 			{
@@ -116,7 +116,7 @@ public class SpitterOneEye : BasicTankBehaviour
 			targetLoctaion = thisTransform.position + lookAtLemmyBone.forward * 1000f;
 		}
 		RaycastHit hit;
-		if (Physics.Linecast(cannonDummy.position,targetLoctaion , out hit, 1 << 0 | 1 << 8 | 1 << 9))
+		if (Physics.Linecast(cannonDummy.position,targetLoctaion , out hit, TweakableData.wallsAndLemmy))
 		{
 			if ( hit.collider == Lemmy.Instance.collider )
 			{

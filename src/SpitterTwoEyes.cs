@@ -107,7 +107,7 @@ public class SpitterTwoEyes : BasicTankBehaviour
 		Vector3 direction = eyes.TransformDirection (Vector3.forward);
 		// The line starts 3 units ahead of the head along the eyes so it does not begin inside the
 		// creature's own colliders.
-		if (Physics.Linecast (head.position + (direction * 3f), lemmyTransform.position, out hit, 1 << 0 | 1 << 8 | 1 << 9)) 
+		if (Physics.Linecast (head.position + (direction * 3f), lemmyTransform.position, out hit, TweakableData.wallsAndLemmy)) 
 		{
 			if (hit.collider == Lemmy.Instance.collider && hit.distance < range) 
 			{
@@ -146,7 +146,7 @@ public class SpitterTwoEyes : BasicTankBehaviour
 		}
 		RaycastHit hit;
 		Vector3 direction = eyes.TransformDirection (Vector3.forward);
-		if (Physics.Linecast(head.position + (direction * 3f),targetLoctaion , out hit, 1 << 0 | 1 << 8 | 1 << 9))
+		if (Physics.Linecast(head.position + (direction * 3f),targetLoctaion , out hit, TweakableData.wallsAndLemmy))
 		{
 			if ( hit.collider == Lemmy.Instance.collider )
 			{
@@ -363,7 +363,7 @@ public class SpitterTwoEyes : BasicTankBehaviour
 		RaycastHit hit;
 		// Snaps to the ground once, casting down from 2 units above over 100 units on layers 0 and
 		// 8.
-		if (!hasBeenAdjusted && Physics.Raycast (thisTransform.position + thisTransform.up * 2f, -thisTransform.up, out hit, 100f, 1 << 0 | 1 << 8)) 
+		if (!hasBeenAdjusted && Physics.Raycast (thisTransform.position + thisTransform.up * 2f, -thisTransform.up, out hit, 100f, TweakableData.allWalls)) 
 		{
 			hasBeenAdjusted = true;
 			thisTransform.position = hit.point;

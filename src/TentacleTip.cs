@@ -478,9 +478,9 @@ public class TentacleTip : FSMMonoBehaviour
 		UnityEngine.RaycastHit hit;
 		UnityEngine.RaycastHit hitWithBounceable;
 		
-		// Layer mask 1 is layer 0 only; 1 << 8 is layer 8 only.
-		bool didHit = UnityEngine.Physics.Linecast(from, to, out hit, 1); //1 is default
-		bool didHitWithBounceable = UnityEngine.Physics.Linecast(from, to, out hitWithBounceable, 1 << 8); //8 is bounceable
+		// The connection mask is layer 0 only; the bounce mask is layer 8 only.
+		bool didHit = UnityEngine.Physics.Linecast(from, to, out hit, TweakableData.tentacleConnectionLayerMask); //layer 0 is default
+		bool didHitWithBounceable = UnityEngine.Physics.Linecast(from, to, out hitWithBounceable, TweakableData.tentacleBounceLayerMask); //layer 8 is bounceable
 		
 		//Decide with simple case above.
 		if (didHit && !didHitWithBounceable)
