@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using ElvaRen.LevelSections;
 using ElvaRen.Tentacles2Touch;
@@ -82,6 +83,14 @@ namespace Game.Tests
 			}
 			// The whole library is shorter than the sprint asked for.
 			Assert.Empty(SprintRandomizer.CreateSceneSectionsORRandomLibrarySprint(SprintData.CreateStartSprint(), 100, start, end).entries);
+		}
+
+		[Fact]
+		public void SolverWithOnlyTheUniqueConstraintGivesEveryOrderOfTheValues()
+		{
+			var solver = new ElvaRen.Framework.CSPSolver.Solver(ElvaRen.Framework.CSPSolver.Variable.CreateVariables(3, new ElvaRen.Framework.CSPSolver.Domain<string>(new[] { "a", "b", "c" })));
+			solver.AddConstraint(new ElvaRen.Framework.CSPSolver.UniqueConstraint());
+			Assert.Equal(new[] { "012", "021", "102", "120", "201", "210" }, solver.Solutions().Select(solution => string.Concat(solution.Values)));
 		}
 	}
 }

@@ -97,16 +97,10 @@ namespace ElvaRen.Framework.CSPSolver
 						// stack.Count is the index of the next unassigned variable, because
 						// variables are pushed in list order.
 						var variable = variables[stack.Count];
-						// A true narrow result yields the partial stack as a solution immediately,
-						// and the next variable is not pushed.
-						if (variable.Narrow(this))
-						{
-							yield return new Solution(stack.Reverse().Select(v => v.CurrentEnumerator.Current).ToArray());
-						}
-						else
-						{
-							PushVariable(stack, variable);
-						}
+						// The next variable is pushed whatever the narrow result; one narrowed to no
+						// values is popped again at once, which backtracks.
+						variable.Narrow(this);
+						PushVariable(stack, variable);
 					}
 				}
 				else

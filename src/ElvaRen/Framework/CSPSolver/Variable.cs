@@ -185,8 +185,7 @@ namespace ElvaRen.Framework.CSPSolver
 		/// <param name="solver">Solver.</param>
 		public bool Narrow(Solver solver)
 		{
-			// With no constraints, narrowing reports true, so Solver yields a partial solution at
-			// the first step.
+			// With no constraints, narrowing reports true.
 			if (solver.Constraints.Any())
 			{
 				return solver.Constraints.Aggregate(true, (current, c) => current & c.Narrow(solver, this));
