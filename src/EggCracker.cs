@@ -93,10 +93,8 @@ public class EggCracker : MonoBehaviour
 
     void OnEnable()
     {
-        cracked = false;
-
-        // If the global holds no egg, the previously shown egg and crack count stay as they were,
-        // and only the labels below are reset.
+        // If the global holds no egg, the previously shown egg, crack count and cracked flag stay
+        // as they were, and only the labels below are reset.
         eggToCrack = PlayMakerGlobals.Instance.Variables.FindFsmObject("CrackEggLvl").Value as ItemTypeEgg;
         if (eggToCrack != null)
         {
@@ -121,6 +119,7 @@ public class EggCracker : MonoBehaviour
             }
 
             crackCount = 0;
+            cracked = false;
             PlayAnim(AnimPlaying.Reset);
         }
 

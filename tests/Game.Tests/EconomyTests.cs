@@ -386,6 +386,14 @@ namespace Game.Tests
 			Assert.Equal(500, vault.Coins);
 			Assert.False(vault.Has("Hammer_1"));
 			Assert.True(vault.Has("Egg_1"));
+			// Reopened with no egg picked, the cracked egg is not cracked again.
+			cracked = null;
+			PlayMakerGlobals.Instance.Variables.GetFsmObject("CrackEggLvl").Value = null;
+			screen.SetActive(false);
+			screen.SetActive(true);
+			Assert.True(screen.GetComponent<EggCracker>().cracked);
+			EngineLoop.Frame(0.02f);
+			Assert.Null(cracked);
 
 			MonoSingleton<Core>.Create();
 			MessageSystem.Send(new EnterPitStop(null));
