@@ -282,6 +282,19 @@ namespace Game.Tests
 			Assert.Contains("SprintIsReady", heard);
 			Assert.True(heard.IndexOf("TransitionOut") < heard.IndexOf("EnterPitStop"), string.Join(", ", heard));
 			Assert.Equal("StartRunPitstop", entered.connectedSection.name);
+
+			// The next sprint runs from pit stop A to B: A, once left, is not entered again.
+			Build<UICachedPanel>("Leaderboard").gameObject.SetActive(true);
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+			RunIntoPitStop("PitstopA");
+			Frames(1f);
+			UIController.Instance.ClosePanel("Leaderboard");
+			Frames(3f);
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+			RunIntoPitStop("PitstopA");
+			Assert.Equal(2, heard.Count(name => name == "EnterPitStop"));
 		}
 
 		[Fact]
@@ -411,6 +424,7 @@ namespace Game.Tests
 			var layers = new List<int>();
 			MessageSystem.Register<BeginLayer>(message => layers.Add(message.LayerIndex));
 			SprintTier first = TweakableData.Instance.SprintTiers[0];
+			Hear<EnterPitStop>();
 			SaveGame save = SessionHandler.Instance.SaveGame;
 			save.HasBeenInPitstop = true;
 			BuildLevel<CampaignFlow>();
@@ -435,6 +449,11 @@ namespace Game.Tests
 			Assert.Equal(coins + 100, IdentityHandler.Vault.Coins);
 			Frames(2f);
 			Assert.True(GameObject.Find("PitStop").GetComponent<UICachedPanel>().IsOpen);
+			// Pit stop A, once left, is not entered again.
+			UIController.Instance.ClosePanel("PitStop");
+			Frames(0.5f);
+			RunIntoPitStop("PitstopA");
+			Assert.Equal(2, heard.Count(name => name == "EnterPitStop"));
 		}
 
 		[Fact]

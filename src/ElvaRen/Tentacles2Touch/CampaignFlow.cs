@@ -339,12 +339,12 @@ namespace ElvaRen.Tentacles2Touch
 			
 			if (m_otherPitstopSection == pitStopSectionB)
 			{
-				pitstopA.doEnterPitstop = true;
+				pitstopA.doEnterPitstop = false;
 				pitstopB.doEnterPitstop = true;
 			}
 			else
 			{
-				pitstopB.doEnterPitstop = true;
+				pitstopB.doEnterPitstop = false;
 				pitstopA.doEnterPitstop = true;
 			}
 

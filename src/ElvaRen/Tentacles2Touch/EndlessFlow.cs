@@ -298,12 +298,12 @@ public class EndlessFlow : GameFlow
 
         if (m_otherPitstopSection == pitStopSectionB)
         {
-            pitstopA.doEnterPitstop = true;
+            pitstopA.doEnterPitstop = false;
             pitstopB.doEnterPitstop = true;
         }
         else
         {
-            pitstopB.doEnterPitstop = true;
+            pitstopB.doEnterPitstop = false;
             pitstopA.doEnterPitstop = true;
         }
 
