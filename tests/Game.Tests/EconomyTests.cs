@@ -42,6 +42,22 @@ namespace Game.Tests
 			fsm.Start();
 		}
 
+		/// <summary>
+		/// Runs the action as a graph's state with a transition for each event, and gives the state it leads to.
+		/// </summary>
+		static string Route(FsmStateAction action, params FsmEvent[] events)
+		{
+			Fsm fsm = new Fsm();
+			fsm.AddState("state", action);
+			foreach (FsmEvent fsmEvent in events)
+			{
+				fsm.AddState(fsmEvent.Name);
+				fsm.AddTransition("state", fsmEvent.Name, fsmEvent.Name);
+			}
+			fsm.Start();
+			return fsm.ActiveState.Name;
+		}
+
 		static FsmObject Object(UnityEngine.Object value)
 		{
 			return new FsmObject { Value = value };
@@ -133,6 +149,11 @@ namespace Game.Tests
 			Assert.Equal(0.25f, offers[0].Discount);
 			Assert.Equal(300, offers[0].Price);
 			Assert.Equal(400, offers[1].Price);
+			// A rare offer is shown as rare, not as common.
+			ItemType rare = ScriptableObject.CreateInstance<ItemTypeGear>();
+			rare.rarity = 4;
+			FsmEvent common = new FsmEvent("Common"), gold = new FsmEvent("Gold");
+			Assert.Equal("Gold", Route(new IsItemRareAction { ItemType = Object(rare), CommonEvent = common, GoldRareEvent = gold }, common, gold));
 			var discounted = new GetDiscountedItem();
 			Run(discounted);
 			Assert.Equal(offers[0], discounted.outDiscountedItem.Value);

@@ -41,10 +41,10 @@ namespace ElvaRen.Tentacles2Touch {
 				}
 			}else{
 				LogError("ItemType was null or wrong type");
+				
+				// Defaults to just Common
+				Fsm.Event( CommonEvent );
 			}
-			
-			// Defaults to just Common
-			Fsm.Event( CommonEvent );
 			
 			Finish();
 		}
