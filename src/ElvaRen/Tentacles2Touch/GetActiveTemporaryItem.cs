@@ -31,13 +31,12 @@ namespace ElvaRen.Tentacles2Touch
 			}
 			else
 			{
-				// NoItem is sent only when an output variable is set, so without one neither event
-				// fires.
 				if(outTemporaryItem != null)
 				{
 					outTemporaryItem.Value = null;
-					Fsm.Event(NoItem);
 				}
+				
+				Fsm.Event(NoItem);
 			}
 			Finish();
 		}
