@@ -57,14 +57,14 @@ namespace ElvaRen.Tentacles2Shared
                 fake.Add(type.BrainCloudKey, ret);
             }
             
+			// Set before the event is sent, so the state it leads to reads this answer; storeResult
+			// is not optional here and must be assigned or this line throws.
+			storeResult.Value = ret;
             if (ret)
                 Fsm.Event(TrueEvent);
             else
                 Fsm.Event(FalseEvent);
 
-			// Set after the event is sent; storeResult is not optional here and must be assigned
-			// or this line throws.
-			storeResult.Value = ret;
             Finish();
         }
     }
