@@ -12,7 +12,8 @@ public class Joypad {
 		"joystick button 1",
 		"joystick 1 button 1",
 		"joystick 2 button 1",
-		"joystick 3 button 1"
+		"joystick 3 button 1",
+		"joystick 4 button 1"
 	};
 
 	/// <summary>
@@ -22,7 +23,8 @@ public class Joypad {
 		"joystick button 2",
 		"joystick 1 button 2",
 		"joystick 2 button 2",
-		"joystick 3 button 2"
+		"joystick 3 button 2",
+		"joystick 4 button 2"
 	};
 
 	/// <summary>
@@ -32,7 +34,8 @@ public class Joypad {
 		"joystick button 3",
 		"joystick 1 button 3",
 		"joystick 2 button 3",
-		"joystick 3 button 3"
+		"joystick 3 button 3",
+		"joystick 4 button 3"
 	};
 
 	/// <summary>
@@ -42,7 +45,8 @@ public class Joypad {
 		"joystick button 4",
 		"joystick 1 button 4",
 		"joystick 2 button 4",
-		"joystick 3 button 4"
+		"joystick 3 button 4",
+		"joystick 4 button 4"
 	};
 
 	/// <summary>
@@ -52,7 +56,8 @@ public class Joypad {
 		"joystick button 5",
 		"joystick 1 button 5",
 		"joystick 2 button 5",
-		"joystick 3 button 5"
+		"joystick 3 button 5",
+		"joystick 4 button 5"
 	};
 
 	/// <summary>
@@ -62,7 +67,8 @@ public class Joypad {
 		"joystick button 6",
 		"joystick 1 button 6",
 		"joystick 2 button 6",
-		"joystick 3 button 6"
+		"joystick 3 button 6",
+		"joystick 4 button 6"
 	};
 
 	/// <summary>
@@ -72,7 +78,8 @@ public class Joypad {
 		"joystick button 7",
 		"joystick 1 button 7",
 		"joystick 2 button 7",
-		"joystick 3 button 7"
+		"joystick 3 button 7",
+		"joystick 4 button 7"
 	};
 
 	/// <summary>
@@ -82,7 +89,8 @@ public class Joypad {
 		"joystick button 8",
 		"joystick 1 button 8",
 		"joystick 2 button 8",
-		"joystick 3 button 8"
+		"joystick 3 button 8",
+		"joystick 4 button 8"
 	};
 
 	/// <summary>
@@ -92,7 +100,8 @@ public class Joypad {
 		"joystick button 12",
 		"joystick 1 button 12",
 		"joystick 2 button 12",
-		"joystick 3 button 12"
+		"joystick 3 button 12",
+		"joystick 4 button 12"
 	};
 
 	/// <summary>
@@ -102,7 +111,8 @@ public class Joypad {
 		"joystick button 13",
 		"joystick 1 button 13",
 		"joystick 2 button 13",
-		"joystick 3 button 13"
+		"joystick 3 button 13",
+		"joystick 4 button 13"
 	};
 
 	/// <summary>
@@ -112,7 +122,8 @@ public class Joypad {
 		"joystick 0 horizontal left",
 		"joystick 1 horizontal left",
 		"joystick 2 horizontal left",
-		"joystick 3 horizontal left"
+		"joystick 3 horizontal left",
+		"joystick 4 horizontal left"
 	};
 
 	/// <summary>
@@ -122,7 +133,8 @@ public class Joypad {
 		"joystick 0 vertical left",
 		"joystick 1 vertical left",
 		"joystick 2 vertical left",
-		"joystick 3 vertical left"
+		"joystick 3 vertical left",
+		"joystick 4 vertical left"
 	};
 
 	/// <summary>
@@ -132,7 +144,8 @@ public class Joypad {
 		"joystick 0 horizontal right",
 		"joystick 1 horizontal right",
 		"joystick 2 horizontal right",
-		"joystick 3 horizontal right"
+		"joystick 3 horizontal right",
+		"joystick 4 horizontal right"
 	};
 
 	/// <summary>
@@ -142,7 +155,8 @@ public class Joypad {
 		"joystick 0 vertical right",
 		"joystick 1 vertical right",
 		"joystick 2 vertical right",
-		"joystick 3 vertical right"
+		"joystick 3 vertical right",
+		"joystick 4 vertical right"
 	};
 
 	/// <summary>
@@ -152,7 +166,8 @@ public class Joypad {
 		"joystick 0 left trigger",
 		"joystick 1 left trigger",
 		"joystick 2 left trigger",
-		"joystick 3 left trigger"
+		"joystick 3 left trigger",
+		"joystick 4 left trigger"
 	};
 
 	/// <summary>
@@ -162,7 +177,8 @@ public class Joypad {
 		"joystick 0 right trigger",
 		"joystick 1 right trigger",
 		"joystick 2 right trigger",
-		"joystick 3 right trigger"
+		"joystick 3 right trigger",
+		"joystick 4 right trigger"
 	};
 
 	
@@ -192,8 +208,6 @@ public class Joypad {
 	  // == Ouput/Reaction ==
 	  // Register the Input
 	  AButton = new InputButton(A_ButtonKey[index]);
-	  // Every key table below is indexed by the same value, so index must be 0 to 3; 4 is out of
-	  // range even though the summary mentions it.
 	  BButton = new InputButton(B_ButtonKey[index]);
 	  XButton = new InputButton(X_ButtonKey[index]);
 	  YButton = new InputButton(Y_ButtonKey[index]);
