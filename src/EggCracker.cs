@@ -93,11 +93,12 @@ public class EggCracker : MonoBehaviour
 
     void OnEnable()
     {
-        // If the global holds no egg, the previously shown egg, crack count and cracked flag stay
-        // as they were, and only the labels below are reset.
-        eggToCrack = PlayMakerGlobals.Instance.Variables.FindFsmObject("CrackEggLvl").Value as ItemTypeEgg;
-        if (eggToCrack != null)
+        // If the global holds no egg, the previous egg, crack count and cracked flag stay as they
+        // were, and only the labels below are reset.
+        ItemTypeEgg pickedEgg = PlayMakerGlobals.Instance.Variables.FindFsmObject("CrackEggLvl").Value as ItemTypeEgg;
+        if (pickedEgg != null)
         {
+            eggToCrack = pickedEgg;
 
             // The reward is rolled each time the screen is enabled, before any tap, so reopening
             // the screen rolls a new one.

@@ -415,6 +415,20 @@ namespace Game.Tests
 			Assert.True(screen.GetComponent<EggCracker>().cracked);
 			EngineLoop.Frame(0.02f);
 			Assert.Null(cracked);
+			// An egg left half cracked is still cracked when the screen is reopened with no egg picked.
+			vault.Give("Hammer_1", 1, false);
+			PlayMakerGlobals.Instance.Variables.GetFsmObject("CrackEggLvl").Value = egg;
+			screen.SetActive(false);
+			screen.SetActive(true);
+			screen.SendMessage("OnPress", true);
+			PlayMakerGlobals.Instance.Variables.GetFsmObject("CrackEggLvl").Value = null;
+			screen.SetActive(false);
+			screen.SetActive(true);
+			screen.SendMessage("OnPress", true);
+			screen.SendMessage("OnPress", true);
+			EngineLoop.Frame(0.02f);
+			Assert.Equal(egg, cracked.Value.Egg);
+			Assert.False(vault.Has("Hammer_1"));
 
 			MonoSingleton<Core>.Create();
 			MessageSystem.Send(new EnterPitStop(null));
