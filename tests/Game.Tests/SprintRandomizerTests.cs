@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ElvaRen.Framework.CSPSolver;
 using ElvaRen.LevelSections;
 using ElvaRen.Tentacles2Touch;
 using UnityEngine;
@@ -88,8 +89,8 @@ namespace Game.Tests
 		[Fact]
 		public void SolverWithOnlyTheUniqueConstraintGivesEveryOrderOfTheValues()
 		{
-			var solver = new ElvaRen.Framework.CSPSolver.Solver(ElvaRen.Framework.CSPSolver.Variable.CreateVariables(3, new ElvaRen.Framework.CSPSolver.Domain<string>(new[] { "a", "b", "c" })));
-			solver.AddConstraint(new ElvaRen.Framework.CSPSolver.UniqueConstraint());
+			var solver = new Solver(Variable.CreateVariables(3, new Domain<string>(new[] { "a", "b", "c" })));
+			solver.AddConstraint(new UniqueConstraint());
 			Assert.Equal(new[] { "012", "021", "102", "120", "201", "210" }, solver.Solutions().Select(solution => string.Concat(solution.Values)));
 		}
 	}
